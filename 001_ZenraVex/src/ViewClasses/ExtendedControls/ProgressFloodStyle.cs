@@ -1,0 +1,11 @@
+namespace ZenraVex.ViewClasses.ExtendedControls
+{
+    /// <summary>
+    /// Fill rendering variants.
+    /// </summary>
+    public enum ProgressFloodStyle
+    {
+        Standard,
+        Horizontal,
+    }
+}
