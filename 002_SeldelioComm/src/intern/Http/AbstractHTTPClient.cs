@@ -49,7 +49,7 @@ namespace Seldelio.Comm.intern.Http
 				inputProcessor.Start();
 				//thread starts...
 			}
-			catch (Exception exception)
+			catch (System.Exception exception)
 			{
 				// Notify application that connection was not established
 				OnThrowable(this, tcpClient, exception);
@@ -135,7 +135,7 @@ namespace Seldelio.Comm.intern.Http
 				/**
 				 * @see AbstractInputProcessor
 				 */
-				public override void OnThrowable(Exception throwable)
+				public override void OnThrowable(System.Exception throwable)
 				{
 						// Exception detected into the thread
 						m_client.OnThrowable(m_client, m_tcpClient, throwable);

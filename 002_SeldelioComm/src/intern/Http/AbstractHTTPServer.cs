@@ -83,13 +83,21 @@ namespace Seldelio.Comm.intern.Http
 
             // Every accepted client is handled on this thread. If OnTCPConnected blocks in Join,
             // no further clients are accepted until it returns.
+            // Stop() clears m_tcpListener and stops the listener, which ends a blocked AcceptTcpClient.
+            TcpListener listener = m_tcpListener;
             m_listenerThread = new Thread(() => {
-                while (m_listenerThread != null)
+                try
                 {
-                    OnTCPConnected(m_tcpListener.AcceptTcpClient());
+                    while (m_tcpListener == listener)
+                    {
+                        OnTCPConnected(listener.AcceptTcpClient());
+                    }
+                }
+                catch (SocketException)
+                {
                 }
 
-                m_tcpListener.Stop();
+                listener.Stop();
             });
             m_listenerThread.Name = LISTENER_THREAD_NAME;
             m_listenerThread.Start();

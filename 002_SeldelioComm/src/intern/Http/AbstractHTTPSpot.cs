@@ -99,7 +99,7 @@ namespace Seldelio.Comm.intern.Http
 		 *                Exception that has been thrown.
 		 */
 		public abstract void OnThrowable(AbstractHTTPSpot spot,
-						TcpClient tcpClient, Exception throwable);
+						TcpClient tcpClient, System.Exception throwable);
 
 		/**
 		 * Sets the time to wait before closing a client active connection.	

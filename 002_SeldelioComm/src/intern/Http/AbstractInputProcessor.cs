@@ -94,7 +94,7 @@ namespace Seldelio.Comm.intern.Http
 				 * @param throwable
 				 *                Exception that has been thrown.
 				 */
-				public abstract void OnThrowable(Exception throwable);
+				public abstract void OnThrowable(System.Exception throwable);
 
 				/**
 				 * Called by this input processor when the server-client connection is closed.
@@ -265,12 +265,12 @@ namespace Seldelio.Comm.intern.Http
 								{
 									m_reader.EndProcessingBytes();
 								}
-								catch (Exception)
+								catch (System.Exception)
 								{
 								}
 							}
 						}
-						catch (Exception exception)
+						catch (System.Exception exception)
 						{
 								if (m_reader != null)
 								{
@@ -278,7 +278,7 @@ namespace Seldelio.Comm.intern.Http
 										{
 												m_reader.EndProcessingBytes();
 										}
-										catch (Exception)
+										catch (System.Exception)
 										{
 										}
 								}

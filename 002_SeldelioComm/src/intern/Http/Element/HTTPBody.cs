@@ -44,7 +44,7 @@ namespace Seldelio.Comm.intern.Http.Element
 
                 if (properties.ContainsKey(HTTPAttribute.CONTENT_ID.GetAttribute()))
                 {
-                    id = properties[HTTPAttribute.CONTENT_ID.GetAttribute()] = "";
+                    id = properties[HTTPAttribute.CONTENT_ID.GetAttribute()];
                 } else
                 {
                     id = "";
