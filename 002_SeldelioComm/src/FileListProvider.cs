@@ -82,8 +82,8 @@ namespace Seldelio.Comm
             {
                 XmlElement DirEntry = myDoc.CreateElement(DIRECTORY_ENTRY_ELEMENT_NAME);
 
-                // Any type other than File is written as "0".
-                DirEntry.SetAttribute(TYPE_ATTRIBUTE_NAME, (ListItem.type == FileType.File ? "1" : "0"));
+                // Any type other than FILE is written as "0".
+                DirEntry.SetAttribute(TYPE_ATTRIBUTE_NAME, (ListItem.type == FileType.FILE ? "1" : "0"));
                 DirEntry.SetAttribute(NAME_ATTRIBUTE_NAME, ListItem.name);
                 DirEntry.SetAttribute(SIZE_ATTRIBUTE_NAME, ListItem.size.ToString());
                 // Written without a time zone, as the DateTime value stands.

@@ -1,5 +1,4 @@
 using Seldelio.Comm.intern.ServiceMan3;
-using Seldelio.Comm.Exceptions;
 
 namespace Seldelio.Comm.intern.ServiceMan3
 {

@@ -365,7 +365,7 @@ namespace Seldelio.Comm.intern.ServiceMasterPlus
                                 }
                             }
                         }
-                        catch (Exception ex)
+                        catch (System.Exception ex)
                         {
                             SimpleLogger.log.WriteLine(DateTime.Now.ToString("dd.MM.yyyy-HH:mm:ss.ffff") +  " Exception in onlineModeThread: " + ex);
                             throw ex;

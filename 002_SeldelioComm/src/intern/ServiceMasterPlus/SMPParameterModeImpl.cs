@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using Seldelio.Comm.intern.ServiceMan3;
 using System.Globalization;
-using Seldelio.Comm.Exceptions;
 
 using System.IO;
 using System.Text.RegularExpressions;
@@ -110,7 +109,7 @@ namespace Seldelio.Comm.intern.ServiceMasterPlus
                         returnList.Add(e);
                     }
                 }
-                catch (Exception e)
+                catch (System.Exception e)
                 {
                     // A line whose size or date fails to parse is logged with its text and
                     // skipped. The rest of the listing is still returned.

@@ -1,0 +1,12 @@
+namespace Seldelio.Comm
+{
+    /// <summary>
+    /// The transports DeviceManager.getConnectedDevices searches.
+    /// </summary>
+    public enum CommunicationType
+    {
+        usb,
+        ethernet,
+        all
+    }
+}
