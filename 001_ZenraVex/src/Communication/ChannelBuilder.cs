@@ -42,7 +42,7 @@ namespace ZenraVex.Communication
 
             // The pressure target unit is set only when AUX is inactive. An AUX input shows
             // auxValUnit, and its sensor target unit is left unchanged.
-            if ((measurement.projectProperties.inputDescriptions[inputIndex].activeChannels & ActiveChannels.AUX) == 0)
+            if ((measurement.projectProperties.inputDescriptions[inputIndex].activeChannels & InputDescription.ActiveChannel.AUX) == 0)
             {
                 measurement.channels[measurement.channels.Count - 1].unit = measurement.projectProperties.inputDescriptions[inputIndex].pUnit;
                 sensorParameters.pChannelData[inputIndex].targetUnit = measurement.channels[measurement.channels.Count - 1].unit;

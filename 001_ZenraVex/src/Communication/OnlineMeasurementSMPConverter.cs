@@ -241,9 +241,8 @@ namespace ZenraVex.Communication
                 temp_online_data.Clear();
                 m_measurement.UnlockChannels();
                 #endregion inline online data into records
+                return result;
             }
-
-            return result;
         }
     }
 }

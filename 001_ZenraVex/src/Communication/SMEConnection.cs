@@ -538,6 +538,24 @@ namespace ZenraVex.Communication
         }
 
 
+        /// <summary>
+        /// Reads exactly len bytes into m_receiveBuffer from index 0; fewer bytes within the read
+        /// timeout are a CONNECTION_ERROR.
+        /// </summary>
+        private ConnectionStatus ReceiveSequence(uint len)
+        {
+            FT_STATUS status;
+            uint numBytesRead;
+            unsafe
+            {
+                fixed (byte* intPtrRecBuff = m_receiveBuffer)
+                    status = FTD2XX.FT_Read(m_hComm, intPtrRecBuff, len, out numBytesRead);
+            }
+            if (status != FT_STATUS.FT_OK || numBytesRead != len)
+                return ConnectionStatus.CONNECTION_ERROR;
+            return ConnectionStatus.OK;
+        }
+
         private void ReceiveThread()
         {
             while (m_responseHandler != null)
