@@ -4,14 +4,8 @@ using System;
 using System.Drawing;
 using System.Xml.Serialization;
 using System.Windows.Forms;
-using ZenraVex.ViewClasses;
-using ZenraVex.ViewClasses.ExtendedControls;
 using ZedGraph;
-using ZenraVex.Communication;
-using ZenraVex.Mailing;
-using ZenraVex.ViewClasses.ViewControls;
 using ZenraVex.Utilities;
-using ZenraVex.ViewClasses.Wizard;
 
 #endregion
 

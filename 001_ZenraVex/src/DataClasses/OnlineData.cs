@@ -5,7 +5,6 @@ namespace ZenraVex.DataClasses
 	using System.Drawing;
 	using System.Windows.Forms;
 	using System.Xml.Serialization;
-	using ZenraVex.Resources;
 	using ZenraVex.Utilities;
 	
 	/// <summary>

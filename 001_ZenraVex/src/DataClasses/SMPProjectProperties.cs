@@ -6,7 +6,6 @@ using System.Data.OleDb ;
 using System.ComponentModel ;
 using System.Globalization;
 using ZenraVex.Utilities;
-using ZenraVex.Communication;
 
 #endregion
 

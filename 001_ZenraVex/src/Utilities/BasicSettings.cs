@@ -21,6 +21,7 @@ namespace ZenraVex.Utilities
         {
             eZeroToMax,
             eAutoSkal,
+            eMaxRangeSkal,
         }
         private YSkalMode m_ySkalMode = YSkalMode.eAutoSkal;
         public enum YCombineMode

@@ -203,6 +203,14 @@ namespace ZenraVex.Utilities
         }
 
         /// <summary>
+        /// Deserializes an object from a file, read-only, without keeping it open and without a checksum test
+        /// </summary>
+        public static object DeserializeObject(Type type, string filename)
+        {
+            return DeserializeObject(type, filename, false, true, false);
+        }
+
+        /// <summary>
         /// Deserializes an object from a file
         /// </summary>
         /// <param name="type">type of the object to be deserialized</param>
