@@ -186,7 +186,7 @@ namespace ZenraVex
 				// A save-interval sequence ends on every stop. A measure-interval sequence ends
 				// only once all its intervals have started, so stops between intervals keep it
 				// running.
-				if (Sequence.SeqIntervallType.eIntervallSave == m_ActiveSequence.IntervallType || 
+				if (Sequence.SeqIntervallType.eSingleMeasure == m_ActiveSequence.IntervallType || 
 				   (Sequence.SeqIntervallType.eIntervallMeasure == m_ActiveSequence.IntervallType &&
 				     m_ActiveSequence.AllIntervallsStarted()))
 				{

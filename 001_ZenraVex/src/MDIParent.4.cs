@@ -111,7 +111,7 @@ namespace ZenraVex
                 Communication.DeviceInfo.DeviceType desiredDevice 
                     = Communication.DeviceInfo.DeviceType.SMP;
                 
-                if (Sequence.SeqDeviceType.eSE == m_ActiveSequence.DeviceType)
+                if (Sequence.SeqDeviceType.eSME == m_ActiveSequence.DeviceType)
                     desiredDevice = Communication.DeviceInfo.DeviceType.SME;
 
                 if (Sequence.SeqDeviceType.eSM == m_ActiveSequence.DeviceType)
@@ -175,7 +175,7 @@ namespace ZenraVex
                     // started, ends completely. Otherwise only the measurement stops and the timer
                     // keeps running, so a later tick can start the next interval.
                     if (
-                            Sequence.SeqIntervallType.eNoIntervall == m_ActiveSequence.IntervallType 
+                            Sequence.SeqIntervallType.eSingleMeasure == m_ActiveSequence.IntervallType 
                             || Sequence.SeqIntervallType.eIntervallMeasure == m_ActiveSequence.IntervallType && m_ActiveSequence.AllIntervallsStarted()
                         )
                     {
@@ -189,7 +189,7 @@ namespace ZenraVex
                 // start only when IntervallReached reports true, whatever AutoStart says. A
                 // single-run sequence cannot restart itself here, because reaching its stop time
                 // calls StopSequence.
-                if (m_ActiveSequence.AutoStart && (Sequence.SeqIntervallType.eNoIntervall == m_ActiveSequence.IntervallType))
+                if (m_ActiveSequence.AutoStart && (Sequence.SeqIntervallType.eSingleMeasure == m_ActiveSequence.IntervallType))
                 {
                     startOnline = true;
                 }
@@ -205,7 +205,7 @@ namespace ZenraVex
                 // when the start handler runs.
                 m_AutoSeqPrint = m_ActiveSequence.AutoPrint;
 
-                if (Sequence.SeqProjectType.eSimpleMeasure == m_ActiveSequence.ProjectType)
+                if (Sequence.SeqProjectType.eOnlineMeasure == m_ActiveSequence.ProjectType)
                 {
                     // The menu handlers are called directly. They see that m_ActiveSequence is
                     // set, take their settings from the sequence and skip the start dialog.

@@ -413,7 +413,7 @@ namespace ZenraVex.ViewClasses
 					SMPProjectProperties.RecProjectType.eTriggerLogic)
 				{
 					if (measurement.SMPProjectProperties.LogicalStartOperation==
-						SMPProjectProperties.LogicalStartOperationType.eANone)
+						SMPProjectProperties.LogicalStartOperationType.e1A)
 					{
 						s0 = measurement.SMPProjectProperties.ConditionA;
 					}
@@ -431,7 +431,7 @@ namespace ZenraVex.ViewClasses
 					}
 
 					if (measurement.SMPProjectProperties.LogicalStopOperation==
-						SMPProjectProperties.LogicalStopOperationType.eCNone)
+						SMPProjectProperties.LogicalStopOperationType.e1C)
 					{
 						s0+=" / "+measurement.SMPProjectProperties.ConditionC;
 					}
