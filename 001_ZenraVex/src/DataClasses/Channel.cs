@@ -19,7 +19,7 @@ namespace ZenraVex.DataClasses
         /// <summary>
         /// Eigenschaften
         /// </summary>
-        private const int m_maxUnitLength = 5;
+        private const int m_maxUnitLength = 7;
         private string m_name = "";
         private string m_short_name = "";
         private string m_unit = "";
@@ -91,7 +91,7 @@ namespace ZenraVex.DataClasses
             get { return m_unit; }
             set
             {
-                // The unit is cut to five characters before trimming. A null value throws here.
+                // The unit is cut to seven characters before trimming. A null value throws here.
                 if (value.Length <= m_maxUnitLength)
                 {
                     m_unit = value.Trim();
@@ -434,7 +434,7 @@ namespace ZenraVex.DataClasses
         {
             yVal = double.MinValue;
             xVal = 0;
-            List<double> list = getViewedList(true);
+            List<double> list = getViewedList(false);
             double x = 0;
 
             for (int i = 0; i < list.Count; i++)
@@ -525,7 +525,7 @@ namespace ZenraVex.DataClasses
                     }
                     else
                     {
-                        sum += (Math.Pow(((list[i] + maxList[i]) / 2), 2));
+                        sum += (Math.Pow(((list[i] + maxList[i]) / 2) + m_viewingOptions.yOffset, 2));
                     }
                     nbrOfElements++;
                 }
@@ -695,7 +695,7 @@ namespace ZenraVex.DataClasses
                     minVal = val;
                 }
 
-                else if (val > maxVal)
+                if (val > maxVal)
                 {
                     maxVal = val;
                 }
@@ -985,17 +985,17 @@ namespace ZenraVex.DataClasses
                     List<double> minVals = new List<double>(minValues.Count * 2);
                     List<double> maxVals = new List<double>(maxValues.Count * 2);
                     //2ms intervall: two values representing 1ms intervall! Threfore double values for each!
-                    for (int i = 0; i < actValues.Count-1; i++)
+                    for (int i = 0; i < actValues.Count; i++)
                     {
                         actVals.Add(actValues[i]);
                         actVals.Add(actValues[i]);
                     }
-                    for (int i = 0; i < minValues.Count - 1; i++)
+                    for (int i = 0; i < minValues.Count; i++)
                     {
                         minVals.Add(minValues[i]);
                         minVals.Add(minValues[i]);
                     }
-                    for (int i = 0; i < maxValues.Count - 1; i++)
+                    for (int i = 0; i < maxValues.Count; i++)
                     {
                         maxVals.Add(maxValues[i]);
                         maxVals.Add(maxValues[i]);
@@ -1092,9 +1092,9 @@ namespace ZenraVex.DataClasses
         /// <returns>The Data serialized into a byte array</returns>
         private byte[] GetSerializedValues(List<double> list)
         {
-            // Binary storage is used only for SM. For SMP an empty array is written, and the hex
-            // string properties carry the curve instead.
-            if (this.SMType == Measurement.ServiceMasterType.SM)
+            // Binary storage is used for SME (and the channels built in the program, which keep the
+            // SME default). SMP and SM write an empty array; their hex string properties carry the curve.
+            if (this.SMType == Measurement.ServiceMasterType.SME)
             {
                 System.IO.MemoryStream memStream = new System.IO.MemoryStream();
                 // The deflate stream is opened with leaveOpen set to true. Closing it flushes the
@@ -1227,9 +1227,9 @@ namespace ZenraVex.DataClasses
         /// <param name="list">The List where the deserialized data should be stored (VALUE PARAMETER)</param>
         private void SetSerializedValues(byte[] valuesRead, ref List<double> list)
         {
-            // For any type other than SM the target list is not touched, so an empty array read
-            // back for SMP leaves the values read from the SMP strings in place.
-            if (this.SMType == Measurement.ServiceMasterType.SM)
+            // For any type other than SME the target list is not touched, so an empty array read
+            // back for SMP or SM leaves the values read from their hex strings in place.
+            if (this.SMType == Measurement.ServiceMasterType.SME)
             {
                 System.IO.MemoryStream memStream = new System.IO.MemoryStream(valuesRead);
                 System.IO.Compression.DeflateStream zipWriteStream = new System.IO.Compression.DeflateStream(memStream, System.IO.Compression.CompressionMode.Decompress);

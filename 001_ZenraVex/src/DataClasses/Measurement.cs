@@ -233,8 +233,9 @@ namespace ZenraVex.DataClasses
                     if (result < (UInt64)channel.minValues.Count)
                         result = (UInt64)channel.minValues.Count;
                 }
-                // cardinal to ordinal
-                result = (UInt64)((result - 1UL) * m_interval);
+                // cardinal to ordinal (no samples: 0)
+                if (result > 0)
+                    result = (UInt64)((result - 1UL) * m_interval);
 
                 return result;
             }

@@ -12,10 +12,10 @@ namespace ZenraVex.DataClasses
     public class SMProjectProperties : BasicDataClass, IChecksum
     {
         public enum SMProjectType { eStartStop = 0, ePoint = 1 }
-        public enum DataFormatType { ACT = 0, ACT_MIN_MAX = 1 }
+        public enum SMDataFormatType { ACT = 0, ACT_MIN_MAX = 1 }
 
         private SMProjectType m_RecProject = SMProjectType.eStartStop;
-        private DataFormatType m_DataFormat = DataFormatType.ACT_MIN_MAX;
+        private SMDataFormatType m_DataFormat = SMDataFormatType.ACT_MIN_MAX;
         private List<SMInputDescription> m_SMInputDescriptions = new List<SMInputDescription>();
         private ulong m_cs;
 
@@ -30,7 +30,7 @@ namespace ZenraVex.DataClasses
             set { m_RecProject = value; }
         }
 
-        public DataFormatType DataFormat
+        public SMDataFormatType DataFormat
         {
             get { return m_DataFormat; }
             set { m_DataFormat = value; }

@@ -21,7 +21,8 @@ namespace ZenraVex.Utilities
 
         private StringLoader(string languageFile)
         {
-            string dir = Path.GetDirectoryName(typeof(StringLoader).Assembly.Location);
+            // The program's folder (the tables are not copied along when an assembly is shadow-copied).
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
             // The English table fills every key that the chosen language lacks.
             ReadTable(Path.Combine(dir, DefaultLanguageFile));
             if (!string.IsNullOrEmpty(languageFile) && languageFile != DefaultLanguageFile)
