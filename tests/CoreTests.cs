@@ -70,6 +70,8 @@ namespace ZenraVex.Tests
                 channel.actValues.AddRange(new double[] { 1.5, 2.25, -3.125, 400 });
                 measurement.channels.Add(channel);
             }
+            measurement.channels[1].viewingOptions.timeOffset = TimeSpan.FromSeconds(2.5);
+            list.viewingOptions.cursorProperties.color = System.Drawing.Color.FromArgb(255, 10, 20, 30);
             list.measurements.Add(measurement);
             return list;
         }
@@ -92,6 +94,8 @@ namespace ZenraVex.Tests
             Assert.Equal("°C", loaded.measurements[0].channels[1].unit);
             Assert.Equal(new double[] { 1.5, 2.25, -3.125, 400 }, loaded.measurements[0].channels[0].actValues);
             Assert.Equal(300UL, loaded.measurements[0].duration);
+            Assert.Equal(TimeSpan.FromSeconds(2.5), loaded.measurements[0].channels[1].viewingOptions.timeOffset);
+            Assert.Equal(System.Drawing.Color.FromArgb(255, 10, 20, 30).ToArgb(), loaded.viewingOptions.cursorProperties.color.ToArgb());
         }
 
         [Fact]
@@ -189,6 +193,29 @@ namespace ZenraVex.Tests
             Channel tooHigh = AlternatingChannel();
             Assert.False(Filter.filterChannel(Filter.Type.eTP, tooHigh, 0, 30));
             Assert.Equal(AlternatingChannel().actValues, tooHigh.actValues);
+        }
+
+        [Fact]
+        public void AnalyseEvaluatesTheRangeBetweenTheCursors()
+        {
+            Channel channel = new Channel();
+            channel.interval = 1000;
+            channel.unit = "bar";
+            channel.viewingOptions.viwingType = ChannelViewingOptions.ViewingType.MIN_MAX;
+            channel.actValues.AddRange(new double[] { 2, 4, 6, 8, 10 });
+            channel.minValues.AddRange(new double[] { 1, 3, 5, 7, 9 });
+            channel.maxValues.AddRange(new double[] { 3, 5, 7, 9, 11 });
+            Analyse analyse = new Analyse();
+            analyse.channels = new List<Channel> { channel };
+            analyse.cursorA = 3;
+            analyse.cursorB = 1;
+
+            // Samples 1 s to 3 s: min from the min list, max from the max list.
+            Assert.Equal(3, analyse.Evaluate(Analyse.Type.eMin, channel));
+            Assert.Equal(9, analyse.Evaluate(Analyse.Type.eMax, channel));
+            Assert.Equal(6, analyse.Evaluate(Analyse.Type.eMean, channel));
+            Assert.Equal(2, analyse.Evaluate(Analyse.Type.eDelayTime, channel));
+            Assert.Equal(2, analyse.Evaluate(Analyse.Type.eGradient, channel));
         }
 
         [Fact]

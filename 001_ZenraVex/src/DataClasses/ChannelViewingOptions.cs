@@ -234,10 +234,20 @@ namespace ZenraVex.DataClasses
             set { m_yOffset = value; }
         }
         
+        [XmlIgnore]
         public TimeSpan timeOffset
         {
             get { return m_timeOffset; }
             set { m_timeOffset = value; }
+        }
+
+        /// <summary>
+        /// timeOffset in XML, in ticks: a TimeSpan itself is written as an empty element.
+        /// </summary>
+        public long timeOffsetSerialized
+        {
+            get { return m_timeOffset.Ticks; }
+            set { m_timeOffset = new TimeSpan(value); }
         }
 
         #endregion // Properties

@@ -264,10 +264,20 @@ namespace ZenraVex.DataClasses
 			}
 		}
 
+		[XmlIgnore()]
 		public Color color
 		{
 			get { return m_color; }
 			set { m_color = value; }
+		}
+
+		/// <summary>
+		/// color in XML, packed like TextItem.colorSerialized: a Color itself is written as an empty element.
+		/// </summary>
+		public uint colorSerialized
+		{
+			get { return (uint)(m_color.A) | ((uint)(m_color.R) << 8) | ((uint)(m_color.G) << 16) | ((uint)(m_color.B) << 24); }
+			set { m_color = Color.FromArgb((int)(value & 0xff), (int)((value >> 8) & 0xff), (int)((value >> 16) & 0xff), (int)((value >> 24) & 0xff)); }
 		}
 
 		public int channel
