@@ -132,6 +132,8 @@ namespace ZenraVex.Tests
                 Assert.Equal(1000, loaded.onlineFilter);
                 Assert.Equal(BasicSettings.YSkalMode.eMaxRangeSkal, loaded.ySkalMode);
                 Assert.Equal("LangResource_en.resx", loaded.language);
+                // Online measurements keep their temporary files in the default measurement folder.
+                Assert.True(Directory.Exists(loaded.measureDefaultDir));
             }
             finally
             {

@@ -79,7 +79,11 @@ namespace ZenraVex.Utilities
         {
             get
             {
-                string retVal = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonDocuments) + "\\" + AssemblyAccessor.AssemblyProduct + "\\";
+                string documents = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonDocuments);
+                // Mono has no common documents folder (empty): the user's documents take its place.
+                if (documents.Length == 0)
+                    documents = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
+                string retVal = documents + "\\" + AssemblyAccessor.AssemblyProduct + "\\";
                 // Any failure during the scan or folder creation is swallowed, and the product
                 // folder under CommonDocuments is returned even if it could not be created.
                 try
@@ -89,7 +93,7 @@ namespace ZenraVex.Utilities
                     // Walks all of CommonDocuments recursively on every read of this property, so
                     // each access costs a full directory scan. The first .scem file found under a
                     // "\demo\" folder decides the result.
-                    addFile(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonDocuments), "*.scem", lstDemoPath);
+                    addFile(documents, "*.scem", lstDemoPath);
                     foreach (string str in lstDemoPath)
                     {
 			if( str.ToLower().Contains ("\\demo\\") == true) {
@@ -100,6 +104,13 @@ namespace ZenraVex.Utilities
 				break;
 			}
                     }
+                }
+                catch (Exception)
+                {
+                }
+                try
+                {
+                    // A failed scan (e.g. a folder that vanished meanwhile) does not keep the folder from being made.
                     if(!Directory.Exists (retVal) ) {
                     	Directory .CreateDirectory(retVal);
                     }
