@@ -197,10 +197,14 @@ namespace DeviceStandIn
         private string ListDirectory(string folder)
         {
             StringBuilder list = new StringBuilder();
-            foreach (string dir in Directory.GetDirectories(folder))
+            string[] dirs = Directory.GetDirectories(folder);
+            string[] files = Directory.GetFiles(folder);
+            Array.Sort(dirs, StringComparer.Ordinal);
+            Array.Sort(files, StringComparer.Ordinal);
+            foreach (string dir in dirs)
                 list.AppendFormat("{0}\t0\t{1}\tDIR\n", Path.GetFileName(dir),
                     Directory.GetLastWriteTime(dir).ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture));
-            foreach (string file in Directory.GetFiles(folder))
+            foreach (string file in files)
                 list.AppendFormat("{0}\t{1}\t{2}\tFILE\n", Path.GetFileName(file), new FileInfo(file).Length,
                     File.GetLastWriteTime(file).ToString("dd.MM.yyyy HH:mm:ss", CultureInfo.InvariantCulture));
             return list.ToString();
