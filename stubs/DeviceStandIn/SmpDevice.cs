@@ -328,7 +328,18 @@ namespace DeviceStandIn
                         int interval = Math.Max(10, BitConverter.ToInt32(payload, 4));
                         SendInt(0x0001, interval);
                         m_online = true;
-                        m_onlineThread = new Thread(() => SendOnlineData(interval));
+                        m_onlineThread = new Thread(() =>
+                        {
+                            try
+                            {
+                                SendOnlineData(interval);
+                            }
+                            catch (Exception ex)
+                            {
+                                // The host went away (or the project cannot be read): stop sending.
+                                Console.WriteLine("SMP online data ended: " + ex.Message);
+                            }
+                        });
                         m_onlineThread.IsBackground = true;
                         m_onlineThread.Start();
                         break;
