@@ -5,6 +5,8 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using Seldelio.Comm;
+using ZenraVex.DataClasses;
+using ZenraVex.Utilities;
 using Xunit;
 
 namespace ZenraVex.Tests
@@ -73,13 +75,15 @@ namespace ZenraVex.Tests
             {
                 IParameterMode parameters = (IParameterMode)device.enterMode(DeviceMode.ParameterMode);
 
+                // Read as the application reads them: the project for online mode, a measurement for the readout.
                 string project = parameters.readXMLFile("Projects/Current/Project.xml");
-                Assert.Contains("<SMPProjectProperties", project);
-                Assert.Contains("<inputType>IN2</inputType>", project);
+                SMPProjectProperties properties = (SMPProjectProperties)SerializationHelper.DeserializeObject(typeof(SMPProjectProperties), project, false);
+                Assert.Equal(new[] { "IN1", "IN2" }, properties.InputDescriptions.Select(input => input.inputType));
 
                 string[] names = parameters.readDirectory("Measurements/SD").getFileList().Select(e => e.name).ToArray();
                 Assert.Equal(new[] { "M0001.scpm", "M0002.scpm" }, names);
-                Assert.Contains("<MeasurementList", parameters.readXMLFile("Measurements/SD/M0002.scpm"));
+                MeasurementList measurements = (MeasurementList)SerializationHelper.DeserializeObject(typeof(MeasurementList), parameters.readXMLFile("Measurements/SD/M0002.scpm"), false);
+                Assert.Equal(new[] { 30, 30 }, measurements.measurements[0].channels.Select(channel => channel.actValues.Count));
 
                 Assert.Throws<FileNotFoundException>(() => parameters.readXMLFile("Measurements/SD/none.scpm"));
                 Assert.Throws<DirectoryNotFoundException>(() => parameters.readDirectory("Measurements/SD/none"));
