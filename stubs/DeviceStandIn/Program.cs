@@ -51,6 +51,13 @@ namespace DeviceStandIn
 
             SmpDevice smp = new SmpDevice(Path.Combine(m_workFolder, "smp"));
             m_relayHandlers["SMP"] = smp.ServeRelay;
+            FtdiRelay ftdi = new FtdiRelay();
+            ftdi.Add(new SmeDevice(Path.Combine(m_workFolder, "sme")));
+            string[] fcuFiles = Directory.GetFiles(Path.Combine(m_workFolder, "fcu"), "*.txt");
+            Array.Sort(fcuFiles, StringComparer.Ordinal);
+            foreach (string file in fcuFiles)
+                ftdi.Add(new FcuDevice(file));
+            m_relayHandlers["FTDI"] = ftdi.ServeRelay;
 
             TcpListener commandListener = new TcpListener(IPAddress.Loopback, portBase);
             commandListener.Start();
