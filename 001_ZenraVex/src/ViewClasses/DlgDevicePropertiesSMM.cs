@@ -213,7 +213,7 @@ namespace ZenraVex.ViewClasses
                         if (deviceInfo != null)
                         {
                             SMConnection smConnection = new ZenraVex.Communication.SMConnection();
-                            if (smConnection.Open(deviceInfo) != ConnectionStatus.OKAY)
+                            if (smConnection.Open(deviceInfo) != ConnectionStatus.OK)
                             {
                                 MessageBox.Show(strLoader.LoadString("KEY_ERROR_OPEN_CONNECTION"), strLoader.LoadString("KEY_APPLICATION_TITLE"));
                             }
@@ -224,7 +224,7 @@ namespace ZenraVex.ViewClasses
                                     string strPropertyFile;
                                     // The connection is closed in both branches before any message
                                     // box is shown.
-                                    if (smConnection.ReceiveFile("CurrentProject", out strPropertyFile) != ConnectionStatus.OKAY)
+                                    if (smConnection.ReceiveFile("CurrentProject", out strPropertyFile) != ConnectionStatus.OK)
                                     {
                                         smConnection.Close();
                                         MessageBox.Show(strLoader.LoadString("KEY_ERROR_READ_PROPERTIES"), strLoader.LoadString("KEY_APPLICATION_TITLE"));
@@ -308,7 +308,7 @@ namespace ZenraVex.ViewClasses
                         if (deviceInfo != null)
                         {
                             SMConnection smConnection = new ZenraVex.Communication.SMConnection();
-                            if (smConnection.Open(deviceInfo, 0u) != ConnectionStatus.OKAY)
+                            if (smConnection.Open(deviceInfo, 0u) != ConnectionStatus.OK)
                             {
                                 MessageBox.Show(StringLoader.getInstance().LoadString("KEY_ERROR_OPEN_CONNECTION"), StringLoader.getInstance().LoadString("KEY_APPLICATION_TITLE"));
                             }
@@ -323,7 +323,7 @@ namespace ZenraVex.ViewClasses
                                     // Closed before the status is checked, so the connection is
                                     // released on every outcome.
                                     smConnection.Close();
-                                    if (status == ConnectionStatus.OKAY)
+                                    if (status == ConnectionStatus.OK)
                                     {
                                         // The baseline moves only on success. After a failed send
                                         // the dialog still reports unsaved changes.

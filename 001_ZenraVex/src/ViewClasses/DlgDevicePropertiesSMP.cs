@@ -347,7 +347,7 @@ namespace ZenraVex.ViewClasses
             }
 
             ZenraVex.Communication.SMPConnection connection = new ZenraVex.Communication.SMPConnection();
-            if (connection.Open(device) != Seldelio.Comm.Device.AsyncConnection.OpenError.NONE)
+            if (connection.Open(device) != ZenraVex.Communication.ConnectionStatus.OK)
             {
                 if (connection.GetLastReceivedError() != null)
                 {
@@ -384,7 +384,7 @@ namespace ZenraVex.ViewClasses
                 filelist = null;
                 // The first folder that cannot be listed aborts the whole read. Files collected
                 // from earlier folders are discarded.
-                if (connection.ReceiveFileList(dir, out filelist) != Seldelio.Comm.Device.BinaryConnection.ExecutionError.NONE)
+                if (connection.ReceiveFileList(dir, out filelist) != ZenraVex.Communication.ConnectionStatus.OK)
                 {
                     connection.Close();
 
@@ -432,7 +432,7 @@ namespace ZenraVex.ViewClasses
             int nIndex = (int)selectedMeasurements.GetValue(0);
 
             String readBuffer;
-            if (connection.ReceiveFile(total_filelist[nIndex], out readBuffer) == Seldelio.Comm.Device.BinaryConnection.ExecutionError.NONE)
+            if (connection.ReceiveFile(total_filelist[nIndex], out readBuffer) == ZenraVex.Communication.ConnectionStatus.OK)
             {
                 try
                 {
@@ -475,7 +475,7 @@ namespace ZenraVex.ViewClasses
             }
 
             String readBuffer;
-            if (connection.ReceiveFile("Projects/Current/Project.xml", out readBuffer) != Seldelio.Comm.Device.BinaryConnection.ExecutionError.NONE)
+            if (connection.ReceiveFile("Projects/Current/Project.xml", out readBuffer) != ZenraVex.Communication.ConnectionStatus.OK)
             {
                 connection.Close();
                 if (connection.GetLastReceivedError() != null)
@@ -541,7 +541,7 @@ namespace ZenraVex.ViewClasses
             // Serialized after cs is set, so the sent text carries the fresh checksum. cs also
             // stays in m_ProjectProperties and so enters the new baseline.
             String writeBuffer = SerializationHelper.SerializeObject(m_ProjectProperties);
-            if (connection.SendFile(writeName, writeBuffer) != Seldelio.Comm.Device.BinaryConnection.ExecutionError.NONE)
+            if (connection.SendFile(writeName, writeBuffer) != ZenraVex.Communication.ConnectionStatus.OK)
             {
                 connection.Close();
                 if (connection.GetLastReceivedError() != null)
