@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using ZenraVex.DataClasses;
-using ZenraVex.Common;
 
 namespace ZenraVex.Communication
 {

@@ -1,7 +1,6 @@
 #region using...
 
 using ZenraVex.DataClasses;
-using ZenraVex.Communication.Responses;
 
 #endregion
 

@@ -1,4 +1,3 @@
-using ZenraVex.Exceptions;
 namespace ZenraVex.Communication
 {
     /// <summary>
