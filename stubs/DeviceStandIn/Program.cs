@@ -51,6 +51,7 @@ namespace DeviceStandIn
 
             SmpDevice smp = new SmpDevice(Path.Combine(m_workFolder, "smp"));
             m_relayHandlers["SMP"] = smp.ServeRelay;
+            m_relayHandlers["SMM"] = new SmmDevice(Path.Combine(m_workFolder, "smm")).ServeRelay;
 
             TcpListener commandListener = new TcpListener(IPAddress.Loopback, portBase);
             commandListener.Start();
