@@ -23,6 +23,8 @@ namespace ZenraVex.Tests
         private static DeviceInfo FindSmm()
         {
             List<DeviceInfo> devices;
+            BasicSettings.getInstance().USBActive = true;
+            BasicSettings.getInstance().EthernetAskAdr = false;
             Assert.True(Devices.Enumerate(out devices, DeviceInfo.DeviceType.SMM, DeviceInfo.DeviceType.unkown));
             DeviceInfo device = devices.Single();
             Assert.Equal(DeviceInfo.DeviceType.SMM, device.Device);
