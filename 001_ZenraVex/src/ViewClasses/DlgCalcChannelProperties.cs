@@ -1383,12 +1383,13 @@ namespace ZenraVex.ViewClasses
 		/// <returns>Falls das Berechnen erfolgreich ist wird true sonst false geliefert</returns>
 		private static bool CalculateValue(ZenraVex.DataClasses.Measurement measurement, int valueIndex, double largestInterval, 
 			string parseString, ref int strIndex, DlgCalcChannelProperties.CalcType calcType, bool hasBracket, out double result, 
-			ZenraVex.DataClasses.MeasurementViewingOptions viewingOptions)
+			ZenraVex.DataClasses.MeasurementViewingOptions viewingOptions, bool term = false)
 		{
 			// Evaluates parseString from strIndex up to the end or the next unmatched ')', and
-			// leaves strIndex after what it consumed. '+' and '-' take everything that follows, up
-			// to that point, as their right operand through a recursive call. '*', '/' and '^'
-			// combine with the next single operand only. So 2+3*4 gives 14 and 2*3+4 gives 10.
+			// leaves strIndex after what it consumed. '+' and '-' take the following term (a term
+			// call stops before the next '+' or '-') as their right operand through a recursive
+			// call. '*', '/' and '^' combine with the next single operand only. So 2+3*4 gives 14,
+			// 2*3+4 gives 10 and 5-2+1 gives 4.
 			DlgCalcChannelProperties.CalcOperator oper = DlgCalcChannelProperties.CalcOperator.NUMBER;
 			bool isSuccess = false;
 			double opLeft = 0.0;
@@ -1396,6 +1397,9 @@ namespace ZenraVex.ViewClasses
 			bool hasRightOp = false;
 			
 			while(strIndex < parseString.Length){
+				if(term && oper == DlgCalcChannelProperties.CalcOperator.NUMBER && (parseString[strIndex] == '+' || parseString[strIndex] == '-')){
+					break;
+				}
 				switch(parseString[strIndex]){
 				case ' ' :
 					++strIndex;
@@ -1428,7 +1432,7 @@ namespace ZenraVex.ViewClasses
 					++strIndex;
 					oper = DlgCalcChannelProperties.CalcOperator.ADD;
 					if(!CalculateValue(measurement, valueIndex, largestInterval, parseString, ref strIndex, calcType,
-						false, out opRight, viewingOptions)){
+						false, out opRight, viewingOptions, true)){
 						result = 0.0;
 						return false;
 					}
@@ -1439,7 +1443,7 @@ namespace ZenraVex.ViewClasses
 					++strIndex;
 					oper = DlgCalcChannelProperties.CalcOperator.SUBTRACT;
 					if(!CalculateValue(measurement, valueIndex, largestInterval, parseString, ref strIndex, calcType, false, 
-						out opRight, viewingOptions)){
+						out opRight, viewingOptions, true)){
 						result = 0.0;
 						return false;
 					}
@@ -1483,7 +1487,7 @@ namespace ZenraVex.ViewClasses
 					} else {
 						// if not at the beginning of an expression, parse it as channel
 						if(!CalculateValue(measurement, valueIndex, largestInterval, parseString, ref strIndex, calcType, false, 
-							out opRight, viewingOptions)){
+							out opRight, viewingOptions, true)){
 							result = 0.0;
 							return false;
 						}
@@ -1498,7 +1502,7 @@ namespace ZenraVex.ViewClasses
 					} else {
 						// if not at the beginning of an expression, parse it as channel
 						if(!CalculateValue(measurement, valueIndex, largestInterval, parseString, ref strIndex, calcType, false, 
-							out opRight, viewingOptions)){
+							out opRight, viewingOptions, true)){
 							result = 0.0;
 							return false;
 						}
@@ -1512,7 +1516,7 @@ namespace ZenraVex.ViewClasses
 					} else {
 						// if not at the beginning of an expression, parse it as channel
 						if(!CalculateValue(measurement, valueIndex, largestInterval, parseString, ref strIndex, calcType, false, 
-							out opRight, viewingOptions)){
+							out opRight, viewingOptions, true)){
 							result = 0.0;
 							return false;
 						}
@@ -1538,7 +1542,7 @@ namespace ZenraVex.ViewClasses
 					} else {
 						// if not at the beginning of an expression, parse it as channel
 						if(!CalculateValue(measurement, valueIndex, largestInterval, parseString, ref strIndex, calcType, false, 
-							out opRight, viewingOptions)){
+							out opRight, viewingOptions, true)){
 							result = 0.0;
 							return false;
 						}

@@ -9,9 +9,6 @@ using SourceGrid;
 using SourceGrid.Cells;
 using SourceGrid.Cells.Editors;
 using SourceGrid.Cells.Controllers;
-using SourceGrid.Cells.Models;
-using SourceGrid.Cells.Views;
-using SourceGrid.Cells.Virtual;
 
 
 using ZenraVex.DataClasses;

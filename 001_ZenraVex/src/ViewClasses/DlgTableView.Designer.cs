@@ -1,5 +1,3 @@
-using ZenraVex.Definitions;
-using ZenraVex.ResourceClasses;
 using ZenraVex.Utilities;
 using SourceGrid.Cells.Editors;
 using System;

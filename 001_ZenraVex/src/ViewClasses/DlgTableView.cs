@@ -1,5 +1,3 @@
-using Seldelio.SensoControl;
-using ZenraVex.ResourceClasses;
 using ZenraVex.Utilities;
 using SourceGrid.Cells;
 using SourceGrid.Cells.Editors;

@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+using ZenraVex.DataClasses;
+using ZenraVex.Utilities;
+using ZenraVex.ViewClasses;
+
+namespace ZenraVex.Tests
+{
+    /// <summary>
+    /// The view classes on their grid and bar controls (run under Xvfb).
+    /// </summary>
+    public class ViewsTests
+    {
+        private static Channel NewChannel(string shortName, string name, string unit, params double[] act)
+        {
+            Channel ch = new Channel();
+            ch.short_name = shortName;
+            ch.name = name;
+            ch.unit = unit;
+            ch.interval = 100;
+            ch.actValues.AddRange(act);
+            return ch;
+        }
+
+        private static MeasurementList NewList(params Channel[] channels)
+        {
+            Measurement m = new Measurement();
+            m.short_name = "A";
+            m.name = "Test";
+            m.interval = 100;
+            m.channels.AddRange(channels);
+            MeasurementList list = new MeasurementList();
+            list.measurements.Add(m);
+            return list;
+        }
+
+        private static SourceGrid.Grid FindGrid(Control parent)
+        {
+            return (SourceGrid.Grid)parent.Controls.Find("grid", true)[0];
+        }
+
+        /// <summary>
+        /// A left click on a cell, as the user gives it.
+        /// </summary>
+        private static void Click(SourceGrid.Grid grid, int row, int col)
+        {
+            int x = 0, y = 0;
+            for (int c = 0; c < col; c++)
+                x += ((SourceGrid.Cells.Cell)grid[3, c]).Column.Width;
+            for (int r = 0; r < row; r++)
+                y += ((SourceGrid.Cells.Cell)grid[r, 0]).Row.Height;
+            MethodInfo onMouseDown = typeof(Control).GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic);
+            onMouseDown.Invoke(grid, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x + 5, y + 5, 0) });
+        }
+
+        private static void Type(SourceGrid.Grid grid, string text)
+        {
+            grid.Controls.OfType<DevAge.Windows.Forms.DevAgeTextBox>().Single().Text = text;
+        }
+
+        [Fact]
+        public void CalculatedChannelFollowsOperatorOrder()
+        {
+            MeasurementList list = NewList(NewChannel("A1", "p1", "bar", 10, 20), NewChannel("A2", "p2", "bar", 4, 6),
+                NewChannel("A3", "p3", "bar", 1, 2));
+            Measurement m = list.measurements[0];
+            string[] formulas = { "A1-A2+A3", "A1-A2-A3", "A1+A2*A3", "(A1-A2)*2", "A1/A2*A3", "2*sqrt(A2*A2)+1" };
+            double[][] expected =
+            {
+                new double[] { 7, 16 }, new double[] { 5, 12 }, new double[] { 14, 32 }, new double[] { 12, 28 },
+                new double[] { 2.5, 20.0 / 6 * 2 }, new double[] { 9, 13 },
+            };
+            for (int i = 0; i < formulas.Length; i++)
+            {
+                Channel calc = new Channel();
+                calc.interval = 100;
+                calc.formula = formulas[i];
+                Assert.True(DlgCalcChannelProperties.BuildChannel(m, calc, 2, false, list.viewingOptions), formulas[i]);
+                Assert.Equal(expected[i], calc.actValues.ToArray());
+            }
+
+            Channel byZero = new Channel();
+            byZero.interval = 100;
+            byZero.formula = "A1/(A2-A2)";
+            Assert.False(DlgCalcChannelProperties.BuildChannel(m, byZero, 2, false, list.viewingOptions));
+        }
+
+        [Fact]
+        public void LegendDetailViewListsEachChannel()
+        {
+            MeasurementList list = NewList(NewChannel("A1", "pressure", "bar", 1, 2), NewChannel("A2", "temperature", "°C", 3, 4));
+            using (DlgLegendView dlg = new DlgLegendView())
+            {
+                dlg.measurementList = list;
+                dlg.Show();
+                SourceGrid.Grid grid = FindGrid(dlg);
+                string channelKey = StringLoader.getInstance().LoadString("KEY_CHANNEL");
+                int row = Enumerable.Range(0, grid.RowsCount).First(r => grid[r, 0] != null && grid[r, 0].DisplayText == channelKey);
+                Assert.IsType<SourceGrid.Cells.Button>(grid[row, 1]);
+                Assert.Equal("A1", grid[row, 1].DisplayText);
+                Assert.Equal("A2", grid[row, 2].DisplayText);
+                Assert.Equal("pressure", grid[row + 1, 1].DisplayText);
+                Assert.Equal("temperature", grid[row + 1, 2].DisplayText);
+                dlg.Close();
+            }
+        }
+
+        [Fact]
+        public void TableViewShowsSamplesAndBuildsNewChannelByInterpolation()
+        {
+            MeasurementList list = NewList(NewChannel("A1", "p1", "bar", 1, 2, 3, 4, 5), NewChannel("A2", "p2", "bar", 5, 4, 3, 2, 1));
+            DlgTableView dlg = new DlgTableView();
+            dlg.measurementList = list;
+            dlg.editingNewChannel = true;
+            dlg.readOnly = false;
+            dlg.Show();
+            SourceGrid.Grid grid = FindGrid(dlg);
+
+            // Column 0 time, 1 the new channel, 2 and 3 the samples of A1 and A2 from row 3.
+            Assert.Equal("A3 " + StringLoader.getInstance().LoadString("KEY_NEW_CHANNEL"), grid[0, 1].DisplayText);
+            Assert.Equal("A1 p1", grid[0, 2].DisplayText);
+            for (int i = 0; i < 5; i++)
+            {
+                Assert.Equal(i + 1.0, double.Parse(grid[3 + i, 2].DisplayText));
+                Assert.Equal(5.0 - i, double.Parse(grid[3 + i, 3].DisplayText));
+                Assert.Equal("", grid[3 + i, 1].DisplayText);
+            }
+
+            // The user types the first and the last sample of the new channel, then interpolates.
+            Click(grid, 3, 1);
+            Type(grid, 10.ToString());
+            Click(grid, 7, 1);
+            Type(grid, 30.ToString());
+            Click(grid, 3, 0);
+            ((Button)dlg.Controls.Find("buttonInterpol", true)[0]).PerformClick();
+            Assert.Equal(20.0, double.Parse(FindGrid(dlg)[5, 1].DisplayText));
+
+            ((Button)dlg.Controls.Find("buttonOK", true)[0]).PerformClick();
+            if (!dlg.IsDisposed)
+                dlg.Close();
+            Channel added = dlg.measurementList.measurements[0].channels.Last();
+            Assert.Equal("A3", added.short_name);
+            Assert.Equal("TABLE", added.inputType);
+            Assert.Equal(new double[] { 10, 15, 20, 25, 30 }, added.actValues.ToArray());
+        }
+    }
+}
