@@ -774,7 +774,9 @@ namespace SourceGrid
 
         private void EditControl_LostFocus(object sender, EventArgs e)
         {
-            if (m_editEditor != null && m_editEditor.EditControl == sender)
+            // An open drop-down list is still part of the edit.
+            System.Windows.Forms.ComboBox combo = sender as System.Windows.Forms.ComboBox;
+            if (m_editEditor != null && m_editEditor.EditControl == sender && (combo == null || !combo.DroppedDown))
                 EndEdit(false);
         }
 
