@@ -147,5 +147,60 @@ namespace ZenraVex.Tests
             Assert.Equal("TABLE", added.inputType);
             Assert.Equal(new double[] { 10, 15, 20, 25, 30 }, added.actValues.ToArray());
         }
+
+        private static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        private static Channel ChannelOf(Control view)
+        {
+            return (Channel)view.GetType().GetProperty("channel").GetValue(view);
+        }
+
+        private static double ValueOf(string text, string unit)
+        {
+            Assert.EndsWith(unit, text);
+            return double.Parse(text.Substring(0, text.Length - unit.Length));
+        }
+
+        [Fact]
+        public void BarAndValueViewsShowChannelValue()
+        {
+            Channel inRange = NewChannel("A1", "p1", "bar", 30, 30, 30);
+            Channel above = NewChannel("A2", "p2", "bar", 150, 150);
+            Channel hidden = NewChannel("A3", "p3", "bar", 1);
+            hidden.viewingOptions.visible = false;
+            Channel digital = NewChannel("A4", "in", "V", 1);
+            digital.inputType = "D-IN";
+            digital.maxValues.AddRange(new double[] { 0, 1 });
+            List<Channel> channels = new List<Channel> { inRange, above, hidden, digital };
+            MeasurementList list = NewList(channels.ToArray());
+            foreach (Channel ch in channels)
+                ch.viewingOptions.statusRange = new double[] { 0, 20, 40, 60, 80, 100 };
+
+            using (CtrlBarGraphView bars = new CtrlBarGraphView())
+            using (CtrlValueView values = new CtrlValueView())
+            {
+                bars.channels = values.channels = channels;
+                bars.viewingOptions = values.viewingOptions = list.viewingOptions;
+                bars.updateView();
+                values.updateView();
+                List<Control> barViews = bars.Controls.Find("tableLayoutPanelBarGraph", false)[0].Controls.Cast<Control>().ToList();
+                List<Control> valueViews = values.Controls[0].Controls.Cast<Control>().ToList();
+                Assert.Equal(new[] { inRange, above, digital }, barViews.Select(ChannelOf));
+                Assert.Equal(new[] { inRange, above, digital }, valueViews.Select(ChannelOf));
+                Assert.IsType<CtrlChannelDigitalBarGraphView>(barViews[2]);
+                Assert.IsType<CtrlChannelDigitalValueView>(valueViews[2]);
+
+                // Status range 0..100 on a bar of 0..1000; a reading above the range fills the bar.
+                Assert.Equal(300, Find<ViewClasses.ExtendedControls.ProgressBar>(barViews[0], "progressBarValue").Value);
+                Assert.Equal(1000, Find<ViewClasses.ExtendedControls.ProgressBar>(barViews[1], "progressBarValue").Value);
+                Assert.Equal(30.0, ValueOf(Find<Label>(barViews[0], "labelUnitValue").Text, "bar"));
+                Assert.Equal(30.0, ValueOf(Find<Label>(valueViews[0], "labelUnitValue").Text, "bar"));
+                Assert.Equal(150.0, ValueOf(Find<Label>(valueViews[1], "labelUnitValue").Text, "bar"));
+                Assert.Equal(1.0, ValueOf(Find<Label>(valueViews[2], "labelUnitValue").Text, "V"));
+            }
+        }
     }
 }

@@ -51,6 +51,9 @@ namespace ZenraVex.ViewClasses
             Control control;
             foreach (Channel ch in m_channels)
             {
+                // Hidden channels get no bar, as the removal above expects.
+                if (!ch.viewingOptions.visible)
+                    continue;
                 control = null;
                 foreach (Control c in tableLayoutPanelBarGraph.Controls)
                 {

@@ -26,6 +26,10 @@ namespace ZenraVex.ViewClasses
             labelName = new Label();
             labelUnitValue = new Label();
             SuspendLayout();
+            labelChannelNr.Name = "labelChannelNr";
+            panelColor.Name = "panelColor";
+            labelName.Name = "labelName";
+            labelUnitValue.Name = "labelUnitValue";
             labelChannelNr.Font = new Font("Microsoft Sans Serif", 9.75f, FontStyle.Bold);
             labelChannelNr.Location = new Point(3, 3);
             labelChannelNr.Size = new Size(40, 20);
