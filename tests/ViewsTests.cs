@@ -8,6 +8,9 @@ using ZenraVex.DataClasses;
 using ZenraVex.Utilities;
 using ZenraVex.ViewClasses;
 
+// Windows Forms tests share Application.OpenForms and the message loop: no two classes run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ZenraVex.Tests
 {
     /// <summary>
