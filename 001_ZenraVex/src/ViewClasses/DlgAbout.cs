@@ -61,7 +61,7 @@ namespace ZenraVex.ViewClasses
             base.ShowIcon = false;
             base.ShowInTaskbar = false;
             base.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "KEY_MENU_HELP_INFO";
+            this.Text = "KEY_DLG_ABOUT_TITEL";
             base.Load += new EventHandler(this.UserLoad);
             this.tableLayoutPanelMain.ResumeLayout(false);
             this.tableLayoutPanelMain.PerformLayout();

@@ -123,7 +123,7 @@ namespace ZenraVex.ViewClasses
             base.ShowIcon = false;
             base.ShowInTaskbar = false;
             base.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "KEY_MENU_SETTINGS_BASIC";
+            this.Text = "KEY_DLG_BASIC_SETTINGS_TITEL";
             base.Load += new EventHandler(this.UserLoad);
             this.tableLayoutPanelMain.ResumeLayout(false);
             this.tableLayoutPanelMain.PerformLayout();

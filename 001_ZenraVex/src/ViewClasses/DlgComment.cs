@@ -134,7 +134,7 @@ namespace ZenraVex.ViewClasses
             base.ShowIcon = false;
             base.ShowInTaskbar = false;
             base.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "KEY_MENU_DOC_COMMENT";
+            this.Text = "KEY_DLG_COMMENT_TITEL";
             base.Load += new EventHandler(this.UserLoad);
             this.tabControl.ResumeLayout(false);
             this.tableLayoutPanelMain.ResumeLayout(false);

@@ -96,7 +96,7 @@ namespace ZenraVex.ViewClasses
             base.ShowIcon = false;
             base.ShowInTaskbar = false;
             base.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "KEY_MENU_SEQ_ASSIGN";
+            this.Text = "KEY_DLG_SEQ_BTN_TITEL";
             base.Load += new EventHandler(this.UserLoad);
             this.tableLayoutPanelMain.ResumeLayout(false);
             this.tableLayoutPanelMain.PerformLayout();

@@ -120,14 +120,14 @@ namespace ZenraVex.ViewClasses
             }
         }
 
-        private static ComboBox NewCombo(string name, params string[] keys)
+        private static ComboBox NewCombo(string name, Type enumType)
         {
             ComboBox combo = new ComboBox();
             combo.DropDownStyle = ComboBoxStyle.DropDownList;
             combo.Name = name;
             combo.Width = 220;
-            // The items are keys until the dialog loads; their order is that of the enum.
-            combo.Items.AddRange(keys);
+            // The items are the enum's member names, in its order, until the dialog loads.
+            combo.Items.AddRange(Enum.GetNames(enumType));
             return combo;
         }
 
@@ -154,8 +154,8 @@ namespace ZenraVex.ViewClasses
             this.textBoxName = new TextBox();
             this.textBoxName.Name = "textBoxName";
             this.textBoxName.Width = 220;
-            this.comboBoxDevice = NewCombo("comboBoxDevice", "KEY_SME", "KEY_SMP", "KEY_SMM");
-            this.comboBoxProjectType = NewCombo("comboBoxProjectType", "KEY_MENU_DEVICE_START_ONLINE", "KEY_MENU_DEVICE_START_ONLINE_PROJECT");
+            this.comboBoxDevice = NewCombo("comboBoxDevice", typeof(Sequence.SeqDeviceType));
+            this.comboBoxProjectType = NewCombo("comboBoxProjectType", typeof(Sequence.SeqProjectType));
             this.textBoxProjectFile = new TextBox();
             this.textBoxProjectFile.Name = "textBoxProjectFile";
             this.textBoxProjectFile.Dock = DockStyle.Fill;
@@ -163,8 +163,7 @@ namespace ZenraVex.ViewClasses
             this.numericUpDownRate.Name = "numericUpDownRate";
             this.numericUpDownRate.Minimum = 1;
             this.numericUpDownRate.Maximum = 3600000;
-            this.comboBoxView = NewCombo("comboBoxView", "KEY_MENU_VIEW_GRAPH", "KEY_MENU_VIEW_SCOPE", "KEY_MENU_VIEW_NUMBER",
-                "KEY_MENU_VIEW_BAR_GRAPH", "KEY_MENU_VIEW_GAUGE");
+            this.comboBoxView = NewCombo("comboBoxView", typeof(Sequence.SeqViewingType));
             this.textBoxViewTemplate = new TextBox();
             this.textBoxViewTemplate.Name = "textBoxViewTemplate";
             this.textBoxViewTemplate.Dock = DockStyle.Fill;
@@ -173,7 +172,7 @@ namespace ZenraVex.ViewClasses
             this.textBoxAutoSaveFile.Dock = DockStyle.Fill;
             this.checkBoxAutoRepeat = NewCheckBox("checkBoxAutoRepeat", "KEY_DLG_SEQ_AUTO_REPEAT");
             this.checkBoxAutoPrint = NewCheckBox("checkBoxAutoPrint", "KEY_DLG_SEQ_AUTO_PRINT");
-            this.comboBoxIntervall = NewCombo("comboBoxIntervall", "KEY_DLG_SEQ_SINGLE_MEASURE", "KEY_DLG_SEQ_INTERVALL_MEASURE");
+            this.comboBoxIntervall = NewCombo("comboBoxIntervall", typeof(Sequence.SeqIntervallType));
             this.comboBoxIntervall.SelectedIndexChanged += new EventHandler(this.comboBoxIntervall_SelectedIndexChanged);
             // Monday first, as in the bits of SeqIntervallDaysType.
             string[] dayNames = CultureInfo.CurrentCulture.DateTimeFormat.AbbreviatedDayNames;
@@ -203,7 +202,7 @@ namespace ZenraVex.ViewClasses
             this.tableLayoutPanelMain.Padding = new Padding(10);
             this.tableLayoutPanelMain.RowCount = 0;
             this.AddRow("KEY_NAME", this.textBoxName, null);
-            this.AddRow("KEY_MENU_DEVICE", this.comboBoxDevice, null);
+            this.AddRow("KEY_DLG_SEQ_DEVICE", this.comboBoxDevice, null);
             this.AddRow("KEY_MEASURE_TYPE", this.comboBoxProjectType, null);
             this.AddRow("KEY_DLG_SEQ_PROJECT_FILE", this.textBoxProjectFile,
                 this.BrowseButton(this.textBoxProjectFile, "KEY_FILE_FILTER_SCPD", false));
@@ -250,7 +249,7 @@ namespace ZenraVex.ViewClasses
             base.ShowIcon = false;
             base.ShowInTaskbar = false;
             base.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "KEY_MENU_SEQ";
+            this.Text = "KEY_DLG_SEQ_TITEL";
             base.Load += new EventHandler(this.UserLoad);
             this.tableLayoutPanelMain.ResumeLayout(false);
             this.tableLayoutPanelMain.PerformLayout();
@@ -261,8 +260,8 @@ namespace ZenraVex.ViewClasses
         private void UserLoad(object sender, EventArgs e)
         {
             StringLoader loader = StringLoader.getInstance();
-            // The designer texts and combo items are resource keys that are replaced here by
-            // localized strings.
+            // The designer texts are resource keys and the combo items enum member names; both are
+            // replaced here by localized strings.
             this.Text = loader.LoadString(this.Text);
             foreach (Control control in this.tableLayoutPanelMain.Controls)
             {
@@ -273,7 +272,7 @@ namespace ZenraVex.ViewClasses
                 ComboBox combo = control as ComboBox;
                 for (int i = 0; combo != null && i < combo.Items.Count; i++)
                 {
-                    combo.Items[i] = loader.LoadString((string)combo.Items[i]);
+                    combo.Items[i] = loader.LoadEnumString((string)combo.Items[i]);
                 }
             }
             this.buttonOK.Text = loader.LoadString(this.buttonOK.Text);

@@ -78,7 +78,7 @@ namespace ZenraVex.ViewClasses
             base.ShowIcon = false;
             base.ShowInTaskbar = false;
             base.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "KEY_MENU_EDIT_CALC_UNIT";
+            this.Text = "KEY_DLG_UNIT_TITEL";
             base.Load += new EventHandler(this.UserLoad);
             this.tableLayoutPanelMain.ResumeLayout(false);
             base.ResumeLayout(false);

@@ -168,7 +168,7 @@ namespace ZenraVex.ViewClasses
             base.ShowIcon = false;
             base.ShowInTaskbar = false;
             base.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "KEY_MENU_EDIT_GRAPHVIEW_XAXIS";
+            this.Text = "KEY_DLG_XAXIS_TITEL";
             base.Load += new EventHandler(this.UserLoad);
             this.flowLayoutPanelButtons.ResumeLayout(false);
             this.tableLayoutPanelMain.ResumeLayout(false);

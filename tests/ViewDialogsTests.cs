@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+using ZenraVex.DataClasses;
+using ZenraVex.Utilities;
+using ZenraVex.ViewClasses;
+
+namespace ZenraVex.Tests
+{
+    /// <summary>
+    /// The view and sequence dialogs, shown modally as the program shows them (needs a display,
+    /// e.g. xvfb-run). The test's steps run once the dialog is shown, like a user's input.
+    /// </summary>
+    [Collection("WinForms")]
+    public class ViewDialogsTests
+    {
+        /// <summary>
+        /// Shows the dialog, runs the steps when it is shown and returns how it was closed. A
+        /// dialog left open by the steps is cancelled.
+        /// </summary>
+        private static DialogResult Run(Form dialog, Action<Form> steps)
+        {
+            Exception failure = null;
+            dialog.Shown += delegate
+            {
+                try
+                {
+                    steps(dialog);
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+                if (dialog.Visible)
+                {
+                    dialog.DialogResult = DialogResult.Cancel;
+                }
+            };
+            DialogResult result = dialog.ShowDialog();
+            if (failure != null)
+            {
+                throw new Exception("dialog steps failed", failure);
+            }
+            return result;
+        }
+
+        private static T Find<T>(Form dialog, string name) where T : Control
+        {
+            return (T)dialog.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>
+        /// Clicks OK and tells whether the dialog took it (closed with OK).
+        /// </summary>
+        private static bool ClickOK(Form dialog)
+        {
+            Find<Button>(dialog, "buttonOK").PerformClick();
+            return dialog.DialogResult == DialogResult.OK;
+        }
+
+        [Fact]
+        public void XAxisDialogWritesTheEditedRangeBackAndRefusesAnInvalidOne()
+        {
+            XAxisProperties original = new XAxisProperties();
+            original.autoSkal = false;
+            original.from = 0;
+            original.to = 10;
+            original.split = 1;
+
+            DlgXAxisProperties dialog = new DlgXAxisProperties();
+            dialog.axisProp = original;
+            dialog.isOnline = false;
+            bool refused = false;
+            DialogResult result = Run(dialog, d =>
+            {
+                // from above to is refused and leaves the dialog open
+                Find<TextBox>(d, "textBoxFrom").Text = "30";
+                refused = !ClickOK(d);
+                Find<TextBox>(d, "textBoxFrom").Text = "2";
+                Find<TextBox>(d, "textBoxTo").Text = "22";
+                Find<TextBox>(d, "textBoxSplit").Text = "5";
+                ClickOK(d);
+            });
+
+            Assert.True(refused);
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal(2.0, dialog.axisProp.from);
+            Assert.Equal(22.0, dialog.axisProp.to);
+            Assert.Equal(5.0, dialog.axisProp.split);
+            Assert.Equal(XAxisProperties.Mode.eFromTo, dialog.axisProp.mode);
+            // the caller's object is changed only by taking axisProp back
+            Assert.Equal(10.0, original.to);
+        }
+
+        [Fact]
+        public void YAxisDialogWritesTheSelectedAxisBackAndRefusesAnInvalidSplit()
+        {
+            List<YAxisProperties> axes = new List<YAxisProperties>();
+            foreach (string unit in new string[] { "bar", "°C" })
+            {
+                YAxisProperties axis = new YAxisProperties();
+                axis.unit = unit;
+                axis.autoSkal = false;
+                axis.from = 0;
+                axis.to = 100;
+                axis.split = 20;
+                axes.Add(axis);
+            }
+
+            DlgYAxisProperties dialog = new DlgYAxisProperties();
+            dialog.axisProp = axes;
+            dialog.indexSelAxis = 1;
+            bool refused = false;
+            DialogResult result = Run(dialog, d =>
+            {
+                Assert.Equal(1, Find<ComboBox>(d, "comboBoxAxis").SelectedIndex);
+                Find<TextBox>(d, "textBoxFrom").Text = "-20";
+                Find<TextBox>(d, "textBoxTo").Text = "80";
+                // a split larger than the range is refused
+                Find<TextBox>(d, "textBoxSplit").Text = "200";
+                refused = !ClickOK(d);
+                Find<TextBox>(d, "textBoxSplit").Text = "10";
+                ClickOK(d);
+            });
+
+            Assert.True(refused);
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal(2, dialog.axisProp.Count);
+            Assert.Equal(-20.0, dialog.axisProp[1].from);
+            Assert.Equal(80.0, dialog.axisProp[1].to);
+            Assert.Equal(10.0, dialog.axisProp[1].split);
+            Assert.Equal(0.0, dialog.axisProp[0].from);
+            Assert.Equal(100.0, dialog.axisProp[0].to);
+            Assert.Equal(100.0, axes[1].to);
+        }
+
+        [Fact]
+        public void BasicSettingsDialogSavesAChangedValue()
+        {
+            BasicSettings settings = BasicSettings.getInstance();
+            bool ignoreMaxTime = !settings.IgnoreMaxMeasureTime;
+
+            DialogResult result = Run(new DlgBasicSettings(), d =>
+            {
+                Find<CheckBox>(d, "checkBoxIgnoreMaxMeasureTime").Checked = ignoreMaxTime;
+                Find<ComboBox>(d, "comboBoxYCombineMode").SelectedIndex = (int)BasicSettings.YCombineMode.eSingle;
+                ClickOK(d);
+            });
+
+            Assert.Equal(DialogResult.OK, result);
+            BasicSettings saved = BasicSettings.LoadSettingsFile(BasicSettings.SettingsPath + "set.xml");
+            Assert.Equal(ignoreMaxTime, saved.IgnoreMaxMeasureTime);
+            Assert.Equal(BasicSettings.YCombineMode.eSingle, saved.yCombineMode);
+        }
+    }
+}
