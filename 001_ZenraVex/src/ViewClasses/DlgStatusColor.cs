@@ -170,8 +170,12 @@ namespace ZenraVex.ViewClasses
 
         private void comboBoxChannel_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (this.comboBoxChannel.SelectedIndex == m_shownChannel)
+            {
+                return;
+            }
             // The shown channel must hold valid edges before another one is shown.
-            if (m_shownChannel >= 0 && m_shownChannel != this.comboBoxChannel.SelectedIndex && !this.viewToData())
+            if (m_shownChannel >= 0 && !this.viewToData())
             {
                 this.comboBoxChannel.SelectedIndex = m_shownChannel;
                 return;

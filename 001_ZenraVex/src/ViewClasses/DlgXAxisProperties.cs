@@ -200,8 +200,10 @@ namespace ZenraVex.ViewClasses
             this.radioButtonWindow.Checked = m_isOnline && (m_axisProp.mode == XAxisProperties.Mode.eWindow);
             this.radioButtonFromTo.Checked = !this.radioButtonWindow.Checked;
             this.checkBoxAuto.Checked = m_axisProp.autoSkal;
-            this.textBoxFrom.Text = m_axisProp.from.ToString();
-            this.textBoxTo.Text = m_axisProp.to.ToString();
+            // A window is shown by its width, as the range 0..width.
+            bool window = this.radioButtonWindow.Checked;
+            this.textBoxFrom.Text = window ? "0" : m_axisProp.from.ToString();
+            this.textBoxTo.Text = window ? (m_axisProp.to - m_axisProp.from).ToString() : m_axisProp.to.ToString();
             this.textBoxSplit.Text = m_axisProp.split.ToString();
             this.checkBoxGrid.Checked = m_axisProp.grid;
             this.checkBoxTimeAbsolute.Checked = m_axisProp.TimeScalAbsolute;
