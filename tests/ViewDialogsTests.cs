@@ -13,7 +13,6 @@ namespace ZenraVex.Tests
     /// The view and sequence dialogs, shown modally as the program shows them (needs a display,
     /// e.g. xvfb-run). The test's steps run once the dialog is shown, like a user's input.
     /// </summary>
-    [Collection("WinForms")]
     public class ViewDialogsTests
     {
         /// <summary>
@@ -134,6 +133,32 @@ namespace ZenraVex.Tests
             Assert.Equal(0.0, dialog.axisProp[0].from);
             Assert.Equal(100.0, dialog.axisProp[0].to);
             Assert.Equal(100.0, axes[1].to);
+        }
+
+        [Fact]
+        public void UnitDialogChangesTheViewingUnitAndConvertsTheAxisRange()
+        {
+            MeasurementViewingOptions options = new MeasurementViewingOptions();
+            YAxisProperties axis = new YAxisProperties();
+            axis.unit = "bar";
+            axis.from = 0;
+            axis.to = 10;
+            axis.split = 2;
+            options.yAxisProperties.Add(axis);
+            string psi = UnitConverter.getPressureUnit(UnitConverter.UnitPressure.psi);
+
+            DlgUnitProperties dialog = new DlgUnitProperties();
+            dialog.viewingOptions = options;
+            DialogResult result = Run(dialog, d =>
+            {
+                Find<ComboBox>(d, "comboBoxUnit0").SelectedItem = psi;
+                ClickOK(d);
+            });
+
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal("psi", axis.unit);
+            Assert.Equal(UnitConverter.convertValue(10, "bar", "psi"), axis.to, 6);
+            Assert.Equal(UnitConverter.convertValue(2, "bar", "psi"), axis.split, 6);
         }
 
         [Fact]
