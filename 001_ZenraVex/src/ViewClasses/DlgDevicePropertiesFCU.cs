@@ -77,7 +77,7 @@ namespace ZenraVex.ViewClasses
 				}
 			case 1:
 				{
-					DeviceInfo deviceInfo = this.MDIParent.DetermineSelectedDevice (DeviceInfo.DeviceType.FCU, DeviceInfo.DeviceType.unkown);
+					DeviceInfo deviceInfo = MDIParent.DetermineSelectedDevice (DeviceInfo.DeviceType.FCU, DeviceInfo.DeviceType.unkown);
 					if (deviceInfo != null) {
 						FCUConnection digitIndicatorCommands = new FCUConnection ();
 						if (digitIndicatorCommands.Open (deviceInfo) != ConnectionStatus.OK) {
@@ -142,7 +142,7 @@ namespace ZenraVex.ViewClasses
 				}
 			case 1:
 				{
-					DeviceInfo deviceInfo = this.MDIParent.DetermineSelectedDevice (DeviceInfo.DeviceType.FCU, DeviceInfo.DeviceType.unkown);
+					DeviceInfo deviceInfo = MDIParent.DetermineSelectedDevice (DeviceInfo.DeviceType.FCU, DeviceInfo.DeviceType.unkown);
 					if (deviceInfo != null) {
 						FCUConnection digitIndicatorCommands = new FCUConnection ();
 						if (digitIndicatorCommands.Open (deviceInfo) != ConnectionStatus.OK) {

@@ -209,7 +209,7 @@ namespace ZenraVex.ViewClasses
                 case 1: // from device
                     {
                         // With no selected device nothing happens and no message appears.
-                        DeviceInfo deviceInfo = this.MDIParent.DetermineSelectedDevice(DeviceInfo.DeviceType.SMM, DeviceInfo.DeviceType.unkown);
+                        DeviceInfo deviceInfo = MDIParent.DetermineSelectedDevice(DeviceInfo.DeviceType.SMM, DeviceInfo.DeviceType.unkown);
                         if (deviceInfo != null)
                         {
                             SMConnection smConnection = new ZenraVex.Communication.SMConnection();
@@ -304,7 +304,7 @@ namespace ZenraVex.ViewClasses
                     break;
                 case 1: // to devices
                     {
-                        DeviceInfo deviceInfo = this.MDIParent.DetermineSelectedDevice(DeviceInfo.DeviceType.SMM, DeviceInfo.DeviceType.unkown);
+                        DeviceInfo deviceInfo = MDIParent.DetermineSelectedDevice(DeviceInfo.DeviceType.SMM, DeviceInfo.DeviceType.unkown);
                         if (deviceInfo != null)
                         {
                             SMConnection smConnection = new ZenraVex.Communication.SMConnection();
