@@ -118,7 +118,7 @@ namespace ZenraVex
             Communication.SMConnection connection = new Communication.SMConnection();
             bool bStatus;
 
-            if (connection.Open(selectedDevice) != Communication.ErrorCode.eNO_ERROR)
+            if (connection.Open(selectedDevice) != Communication.ConnectionStatus.OK)
             {
                 MessageBox.Show(StringLoader.getInstance().LoadString("KEY_ERROR_OPEN_CONNECTION"), StringLoader.getInstance().LoadString("KEY_APPLICATION_TITLE"));
                 return;
@@ -127,7 +127,7 @@ namespace ZenraVex
             string[] rawNames;
             string[] descriptions;
 
-            if (connection.ReceiveFileList(out rawNames, out descriptions) != Communication.ErrorCode.eNO_ERROR)
+            if (connection.ReceiveFileList(out rawNames, out descriptions) != Communication.ConnectionStatus.OK)
             {
                 connection.Close();
                 MessageBox.Show(StringLoader.getInstance().LoadString("KEY_ERROR_READ_DIRECTORY"), StringLoader.getInstance().LoadString("KEY_APPLICATION_TITLE"));
@@ -165,7 +165,7 @@ namespace ZenraVex
                 bStatus = false;
                 DataClasses.MeasurementList measurementList = null;
 
-                if (connection.ReceiveFile(souceNamesCollection[selectedIndex], out string serializedFile) == Communication.ErrorCode.eNO_ERROR)
+                if (connection.ReceiveFile(souceNamesCollection[selectedIndex], out string serializedFile) == Communication.ConnectionStatus.OK)
                 {
                     try
                     {
@@ -230,7 +230,7 @@ namespace ZenraVex
         {
             Communication.SMPConnection connection = new Communication.SMPConnection();
 
-            if (connection.Open(selectedDevice, 0) != Communication.ErrorCode.eNO_ERROR)
+            if (connection.Open(selectedDevice, 0) != Communication.ConnectionStatus.OK)
             {
                 MessageBox.Show(StringLoader.getInstance().LoadString("KEY_ERROR_OPEN_CONNECTION"),
                                 StringLoader.getInstance().LoadString("KEY_APPLICATION_TITLE"));
@@ -246,7 +246,7 @@ namespace ZenraVex
             {
                 rawNames = null;
 
-                if (connection.ReceiveFileList(directory, out rawNames) != Communication.ErrorCode.eNO_ERROR)
+                if (connection.ReceiveFileList(directory, out rawNames) != Communication.ConnectionStatus.OK)
                 {
                     string lastError;
                     string error;
@@ -303,7 +303,7 @@ namespace ZenraVex
                 bool readSuccess = false;
                 DataClasses.MeasurementList measurementList = null;
 
-                if (connection.ReceiveFile(filenameList[selectedIndex], out string serializedFile) == Communication.ErrorCode.eNO_ERROR)
+                if (connection.ReceiveFile(filenameList[selectedIndex], out string serializedFile) == Communication.ConnectionStatus.OK)
                 {
                     try
                     {
@@ -374,7 +374,7 @@ namespace ZenraVex
         {
             Communication.SMEConnection connection = new Communication.SMEConnection();
 
-            if (connection.Open(selectedDevice) != Communication.ErrorCode.eNO_ERROR)
+            if (connection.Open(selectedDevice) != Communication.ConnectionStatus.OK)
             {
                 MessageBox.Show(StringLoader.getInstance().LoadString("KEY_ERROR_OPEN_CONNECTION"),
                     StringLoader.getInstance().LoadString("KEY_APPLICATION_TITLE"));
@@ -386,7 +386,7 @@ namespace ZenraVex
             // measurement.
             Communication.CommandGetPages getPages = new Communication.CommandGetPages(7, 7);
 
-            if (connection.Send(getPages) != Communication.ErrorCode.eNO_ERROR)
+            if (connection.Send(getPages) != Communication.ConnectionStatus.OK)
             {
                 connection.Close();
                 MessageBox.Show(StringLoader.getInstance().LoadString("KEY_ERROR_READ_DIRECTORY"),
@@ -421,7 +421,7 @@ namespace ZenraVex
             {
                 getPages = new Communication.CommandGetPages(range.firstPageIndex, range.firstPageIndex);
 
-                if (connection.Send(getPages) == Communication.ErrorCode.eNO_ERROR)
+                if (connection.Send(getPages) == Communication.ConnectionStatus.OK)
                 {
                     DataClasses.ProjectProperties ppParameters;
 
@@ -512,7 +512,7 @@ namespace ZenraVex
                 {
                     getPages = new Communication.CommandGetPages(rangeList[activatedMeasurementIndex].firstPageIndex, rangeList[activatedMeasurementIndex].lastPageIndex);
 
-                    if (connection.Send(getPages) == Communication.ErrorCode.eNO_ERROR)
+                    if (connection.Send(getPages) == Communication.ConnectionStatus.OK)
                     {
                         dataValid = true;
                     }

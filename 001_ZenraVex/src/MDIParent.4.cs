@@ -472,7 +472,7 @@ namespace ZenraVex
                                                    , smpProjectProperties, this);
 
 
-                if (connectionStatus == Communication.ConnectionStatus.CONNECTED)
+                if (connectionStatus == Communication.ConnectionStatus.OK)
                 {
                     updateActionItems();
                 }
@@ -543,7 +543,7 @@ namespace ZenraVex
                                             ,Sequence.SeqViewingType.eGraphView
                                             ,null, this);
 
-                    if (connectionStatus == Communication.ConnectionStatus.CONNECTED)
+                    if (connectionStatus == Communication.ConnectionStatus.OK)
                     {
                         updateActionItems();
                     }

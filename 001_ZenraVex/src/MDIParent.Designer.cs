@@ -1560,6 +1560,7 @@ namespace ZenraVex
             this.toolStripMenuItem22.Name = "toolStripMenuItem22";
             this.toolStripMenuItem22.Size = new System.Drawing.Size(322, 22);
             this.toolStripMenuItem22.Text = "KEY_MENU_DEVICE_START_ONLINE_POINTS";
+            this.toolStripMenuItem22.Click += new System.EventHandler(this.start_onlinePointToolStripMenuItem_Click);
             // 
             // toolStripMenuItem21
             // 
@@ -1567,6 +1568,7 @@ namespace ZenraVex
             this.toolStripMenuItem21.Name = "toolStripMenuItem21";
             this.toolStripMenuItem21.Size = new System.Drawing.Size(322, 22);
             this.toolStripMenuItem21.Text = "KEY_MENU_DEVICE_START_ONLINE_PROJECT";
+            this.toolStripMenuItem21.Click += new System.EventHandler(this.start_onlinePrjToolStripMenuItem_Click);
             // 
             // StopToolStripContextMenuItem
             // 
@@ -1624,6 +1626,7 @@ namespace ZenraVex
             this.toolStripMenuItem20.Size = new System.Drawing.Size(322, 22);
             this.toolStripMenuItem20.Text = "KEY_MENU_VIEW_SCOPE";
             this.toolStripMenuItem20.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.toolStripMenuItem20.Click += new System.EventHandler(this.graphScopeToolStripMenuItem_Click);
             // 
             // numberToolStripContextMenuItem
             // 
@@ -1643,6 +1646,7 @@ namespace ZenraVex
             this.toolStripMenuItem53.Size = new System.Drawing.Size(322, 22);
             this.toolStripMenuItem53.Text = "KEY_MENU_VIEW_GAUGE";
             this.toolStripMenuItem53.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.toolStripMenuItem53.Click += new System.EventHandler(this.gaugeToolStripMenuItem_Click);
             // 
             // barGraphToolStripContextMenuItem
             // 
@@ -2220,7 +2224,211 @@ namespace ZenraVex
 
         #endregion
 
-
-
+        private System.Windows.Forms.MenuStrip menuStrip;
+        private System.Windows.Forms.ToolStripMenuItem fileMenu;
+        private System.Windows.Forms.ToolStripMenuItem openToolStripMenuItem;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
+        private System.Windows.Forms.ToolStripMenuItem saveToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem saveAllToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem saveAsToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem exportToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem exgraphToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem extableToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem closeToolStripMenuItem;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator4;
+        private System.Windows.Forms.ToolStripMenuItem printToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem printPreviewToolStripMenuItem;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator5;
+        private System.Windows.Forms.ToolStripMenuItem exitToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem deviceToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem devicepropToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem devicepropSMMToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem devicepropSMEToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem devicepropSMPToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem devicepropFCUToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem readoutToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem start_onlineToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem start_onlinePointsToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem start_onlineProjectToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem stop_onlineToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem pause_onlineToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem changelangToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem autoSeqToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem SeqNewMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem SeqEditMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem SeqAssignMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem SeqDeleteMenuItem;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator12;
+        private System.Windows.Forms.ToolStripMenuItem SeqStartMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem SeqStopMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem editMenu;
+        private System.Windows.Forms.ToolStripMenuItem graphviewToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem xAxisToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem yAxisToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem mouseBlickToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem insertCursorToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem visibleTitelToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem insertToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem channelsFromFileToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem channelsFromFileAppendToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem insertChannelTabletoolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem calcChannelToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem textToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem lineToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem calcUnitToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem channelToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem channelAxistoolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem statusColortoolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem loadViewtoolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem scaleXtoolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem viewMenu;
+        private System.Windows.Forms.ToolStripMenuItem graphToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem graphScopeToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem numberToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem gaugeToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem barGraphToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem tableToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem legendToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem zoomToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem zoomBackToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem normalToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem toolBarToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem statusBarToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem toolMenuBarToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem kEYMENUSETTINGSToolStripMenuItem1;
+        private System.Windows.Forms.ToolStripMenuItem kEYBASICSETTINGSToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem kEYMENUCOMSETTINGSToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem docMenu;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem24;
+        private System.Windows.Forms.ToolStripMenuItem windowsMenu;
+        private System.Windows.Forms.ToolStripMenuItem cascadeToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem tileVerticalToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem tileHorizontalToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem closeAllToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem toolsMenu;
+        private System.Windows.Forms.ToolStripMenuItem helpMenu;
+        private System.Windows.Forms.ToolStripMenuItem indexToolStripMenuItem;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator8;
+        private System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem kEYMENUHELPCATALOGToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem updateToolStripMenuItem;
+        private System.Windows.Forms.ToolStrip toolStrip;
+        private System.Windows.Forms.ToolStripButton openToolStripButton;
+        private System.Windows.Forms.ToolStripButton saveToolStripButton;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator1;
+        private System.Windows.Forms.ToolStripButton printToolStripButton;
+        private System.Windows.Forms.ToolStripButton printPreviewToolStripButton;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator2;
+        private System.Windows.Forms.ToolStripDropDownButton toolStripDeviceProp;
+        private System.Windows.Forms.ToolStripMenuItem devicepropSMMToolStrip;
+        private System.Windows.Forms.ToolStripMenuItem devicepropSMEToolStrip;
+        private System.Windows.Forms.ToolStripMenuItem devicepropSMPToolStrip;
+        private System.Windows.Forms.ToolStripMenuItem devicepropFCUToolStrip;
+        private System.Windows.Forms.ToolStripButton toolStripReadOut;
+        private System.Windows.Forms.ToolStripButton toolStripStartOnline;
+        private System.Windows.Forms.ToolStripButton toolStripStartOnlinProject;
+        private System.Windows.Forms.ToolStripButton toolStripStartOnlinePoint;
+        private System.Windows.Forms.ToolStripButton toolStripStopOnline;
+        private System.Windows.Forms.ToolStripButton toolStripPauseOnline;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator6;
+        private System.Windows.Forms.ToolStripButton toolStripViewGraph;
+        private System.Windows.Forms.ToolStripButton toolStripViewScope;
+        private System.Windows.Forms.ToolStripButton toolStripViewNumber;
+        private System.Windows.Forms.ToolStripButton toolStripViewGauge;
+        private System.Windows.Forms.ToolStripButton toolStripViewBarGraph;
+        private System.Windows.Forms.ToolStripButton toolStripViewTable;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator7;
+        private System.Windows.Forms.ToolStripButton toolStripLoadView;
+        private System.Windows.Forms.ToolStripButton toolStripXAxis;
+        private System.Windows.Forms.ToolStripButton toolStripYAxis;
+        private System.Windows.Forms.ToolStripButton toolStripChannelsAxis;
+        private System.Windows.Forms.ToolStripButton toolStripChannel;
+        private System.Windows.Forms.ToolStripButton toolStripInsertCalcChannel;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator11;
+        private System.Windows.Forms.ToolStripButton toolStripExpert;
+        private System.Windows.Forms.ToolStripButton toolStripMouseView;
+        private System.Windows.Forms.ToolStripButton toolStripInsertCursor;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator10;
+        private System.Windows.Forms.ToolStripButton toolStripZoom;
+        private System.Windows.Forms.ToolStripButton toolStripZoomBack;
+        private System.Windows.Forms.ToolStripButton toolStripNormal;
+        private System.Windows.Forms.ToolStripSeparator toolStripSeparator9;
+        private System.Windows.Forms.ToolStripButton helpToolStripButton;
+        private System.Windows.Forms.ToolStripButton toolStripButtonSeq1;
+        private System.Windows.Forms.ToolStripButton toolStripButtonSeq2;
+        private System.Windows.Forms.ToolStripButton toolStripButtonSeq3;
+        private System.Windows.Forms.StatusStrip statusStrip;
+        private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabel;
+        private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabelLeft;
+        private System.Windows.Forms.ToolTip toolTip;
+        private System.Windows.Forms.HelpProvider helpProvider;
+        private System.Windows.Forms.PrintPreviewDialog printPreviewDialog;
+        private System.Windows.Forms.PrintDialog printDialog;
+        private System.Windows.Forms.ContextMenuStrip contextMenuStrip;
+        private System.Windows.Forms.ToolStripMenuItem startToolStripContextMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem22;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem21;
+        private System.Windows.Forms.ToolStripMenuItem StopToolStripContextMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem pauseToolStripContextMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem saveToolStripContextMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem1;
+        private System.Windows.Forms.ToolStripMenuItem graphToolStripContextMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem20;
+        private System.Windows.Forms.ToolStripMenuItem numberToolStripContextMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem53;
+        private System.Windows.Forms.ToolStripMenuItem barGraphToolStripContextMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem18;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem3;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem4;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem6;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem2;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem8;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem56;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem7;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem10;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem11;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem9;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem12;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem17;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem13;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem15;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem16;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem14;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem19;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem5;
+        private System.Windows.Forms.Timer timerReadOutData;
+        private System.Windows.Forms.MenuStrip toolMenuStrip;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem23;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem25;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem26;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem27;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem28;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem29;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem30;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem32;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem41;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem33;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem42;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem34;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem43;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem35;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem36;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem37;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem38;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem39;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem55;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem40;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem31;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem54;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem44;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem45;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem46;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem47;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem50;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem48;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem49;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem51;
+        private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem52;
+        private System.Windows.Forms.Timer timerAutoSequence;
     }
 }

@@ -105,9 +105,9 @@ namespace ZenraVex
         {
             
             //Delete old entries in file menu
-            while (fileMenu.DropDownItems.Count > 11)
+            while (fileMenu.DropDownItems.Count > 12)
             {
-                fileMenu.DropDownItems.RemoveAt(9);
+                fileMenu.DropDownItems.RemoveAt(10);
             }
             ToolStripItem endItem = fileMenu.DropDownItems[fileMenu.DropDownItems.Count - 1];
             fileMenu.DropDownItems.Remove(endItem);
