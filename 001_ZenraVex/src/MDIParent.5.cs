@@ -147,8 +147,12 @@ namespace ZenraVex
                     }
                     if (fileName.Length > 0)
                     {
+                        // a read-out window has the bare name of the device file
                         dlg.FileName = Path.GetFileNameWithoutExtension(fileName);
-                        dlg.InitialDirectory = Path.GetDirectoryName(Path.GetFullPath(fileName));
+                        if (Path.GetDirectoryName(fileName).Length > 0)
+                        {
+                            dlg.InitialDirectory = Path.GetDirectoryName(fileName);
+                        }
                     }
                     else if (list.measurements.Count > 0)
                     {
