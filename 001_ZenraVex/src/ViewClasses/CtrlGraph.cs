@@ -13,7 +13,8 @@ namespace ZenraVex.ViewClasses
     /// y axis of its viewing options (x in seconds since the start, as Channel's maths uses it, or
     /// the values of the measurement's x base channel), the texts and lines of the viewing options,
     /// and the two cursors A and B of the shared Analyse object. In UIMode.eZoom a drag with the
-    /// left button zooms; otherwise it moves the nearer cursor.
+    /// left button zooms (drawn here: ZedGraph's own zoom frame calls gdi32, which Mono lacks);
+    /// otherwise it moves the nearer cursor.
     /// </summary>
     public class CtrlGraph : UserControl
     {
@@ -37,6 +38,9 @@ namespace ZenraVex.ViewClasses
         // y of each cursor as chart fraction, used when the y direction is free
         private double[] m_cursorYFree = new double[] { 0.5, 0.5 };
         private TextItem m_dragText;
+        // zoom frame while dragging in UIMode.eZoom
+        private BoxObj m_zoomBox;
+        private PointF m_zoomStart;
         private ToolTip m_mouseViewTip = new ToolTip();
         private bool m_mouseViewActive;
 
@@ -117,7 +121,6 @@ namespace ZenraVex.ViewClasses
             set
             {
                 m_mode = value;
-                m_graph.IsEnableHZoom = m_graph.IsEnableVZoom = (value == UIMode.eZoom);
                 m_graph.Cursor = (value == UIMode.eZoom) ? Cursors.Cross : Cursors.Default;
             }
         }
@@ -552,6 +555,18 @@ namespace ZenraVex.ViewClasses
         private void BuildObjects(GraphPane pane)
         {
             pane.GraphObjList.Clear();
+            BasicSettings bs = BasicSettings.getInstance();
+            bool cursors = bs.cursorVisible && m_analyseObj != null;
+            // the cursors are placed first: texts may show the analysis between them
+            if (cursors && !m_cursorsPlaced)
+            {
+                double a, b;
+                DefaultCursorPositions(out a, out b);
+                Channel ch = CursorChannel();
+                m_analyseObj.cursorA = (ch != null) ? ch.GetNearestX(a) : a;
+                m_analyseObj.cursorB = (ch != null) ? ch.GetNearestX(b) : b;
+                m_cursorsPlaced = true;
+            }
             foreach (TextItem item in m_viewingOptions.textItems)
                 AddText(pane, item);
             foreach (DataClasses.LineItem item in m_viewingOptions.lineItems)
@@ -562,18 +577,8 @@ namespace ZenraVex.ViewClasses
                 line.Tag = item;
                 pane.GraphObjList.Add(line);
             }
-            BasicSettings bs = BasicSettings.getInstance();
-            if (bs.cursorVisible && m_analyseObj != null)
+            if (cursors)
             {
-                if (!m_cursorsPlaced)
-                {
-                    double a, b;
-                    DefaultCursorPositions(out a, out b);
-                    Channel ch = CursorChannel();
-                    m_analyseObj.cursorA = (ch != null) ? ch.GetNearestX(a) : a;
-                    m_analyseObj.cursorB = (ch != null) ? ch.GetNearestX(b) : b;
-                    m_cursorsPlaced = true;
-                }
                 AddCursor(pane, 0, m_analyseObj.cursorA, bs);
                 AddCursor(pane, 1, m_analyseObj.cursorB, bs);
             }
@@ -739,8 +744,21 @@ namespace ZenraVex.ViewClasses
 
         private bool Graph_MouseDownEvent(ZedGraphControl sender, MouseEventArgs e)
         {
-            if (m_mode == UIMode.eZoom || m_viewingOptions == null)
+            if (m_viewingOptions == null)
                 return false;
+            if (m_mode == UIMode.eZoom)
+            {
+                if (e.Button != MouseButtons.Left || !m_graph.GraphPane.Chart.Rect.Contains(e.Location))
+                    return false;
+                m_zoomStart = e.Location;
+                m_zoomBox = new BoxObj(0, 0, 0, 0, Color.Black, Color.Empty);
+                m_zoomBox.Location.CoordinateFrame = CoordType.ChartFraction;
+                m_zoomBox.Fill.IsVisible = false;
+                m_zoomBox.Border.Style = System.Drawing.Drawing2D.DashStyle.Dash;
+                m_zoomBox.ZOrder = ZOrder.A_InFront;
+                m_graph.GraphPane.GraphObjList.Add(m_zoomBox);
+                return true;
+            }
             if (e.Button == MouseButtons.Right)
             {
                 if (m_mdiChild != null && m_mdiChild.ContextMenuStrip != null)
@@ -765,6 +783,16 @@ namespace ZenraVex.ViewClasses
 
         private bool Graph_MouseMoveEvent(ZedGraphControl sender, MouseEventArgs e)
         {
+            if (m_zoomBox != null)
+            {
+                RectangleF rect = m_graph.GraphPane.Chart.Rect;
+                m_zoomBox.Location.X = (Math.Min(m_zoomStart.X, e.X) - rect.Left) / rect.Width;
+                m_zoomBox.Location.Y = (Math.Min(m_zoomStart.Y, e.Y) - rect.Top) / rect.Height;
+                m_zoomBox.Location.Width = Math.Abs(e.X - m_zoomStart.X) / rect.Width;
+                m_zoomBox.Location.Height = Math.Abs(e.Y - m_zoomStart.Y) / rect.Height;
+                m_graph.Invalidate();
+                return true;
+            }
             if (m_dragCursor >= 0)
             {
                 MoveCursor(m_dragCursor, e.Location);
@@ -785,6 +813,13 @@ namespace ZenraVex.ViewClasses
 
         private bool Graph_MouseUpEvent(ZedGraphControl sender, MouseEventArgs e)
         {
+            if (m_zoomBox != null)
+            {
+                m_graph.GraphPane.GraphObjList.Remove(m_zoomBox);
+                m_zoomBox = null;
+                ZoomTo(m_zoomStart, e.Location);
+                return true;
+            }
             bool handled = m_dragCursor >= 0 || m_dragText != null;
             m_dragCursor = -1;
             m_dragText = null;
@@ -826,6 +861,31 @@ namespace ZenraVex.ViewClasses
                 return false;
             updateView();
             return true;
+        }
+
+        /// <summary>
+        /// Zooms all axes to the frame between the two points (pixels); the previous scales go
+        /// onto the zoom stack for zoomBack.
+        /// </summary>
+        private void ZoomTo(PointF p1, PointF p2)
+        {
+            if (Math.Abs(p1.X - p2.X) < 4 || Math.Abs(p1.Y - p2.Y) < 4)
+            {
+                m_graph.Invalidate();
+                return;
+            }
+            GraphPane pane = m_graph.GraphPane;
+            double x1, x2, x21, x22;
+            double[] y1, y2, y21, y22;
+            pane.ReverseTransform(p1, out x1, out x21, out y1, out y21);
+            pane.ReverseTransform(p2, out x2, out x22, out y2, out y22);
+            pane.ZoomStack.Push(pane, ZoomState.StateType.Zoom);
+            RestoreScale(pane.XAxis.Scale, new double[] { Math.Min(x1, x2), Math.Max(x1, x2) });
+            for (int i = 0; i < pane.YAxisList.Count; i++)
+                RestoreScale(pane.YAxisList[i].Scale, new double[] { Math.Min(y1[i], y2[i]), Math.Max(y1[i], y2[i]) });
+            m_graph.AxisChange();
+            BuildObjects(pane);
+            m_graph.Invalidate();
         }
 
         private void Graph_ZoomEvent(ZedGraphControl sender, ZoomState oldState, ZoomState newState)

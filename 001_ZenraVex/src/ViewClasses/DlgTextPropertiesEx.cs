@@ -215,8 +215,9 @@ namespace ZenraVex.ViewClasses
             m_textItem.font = m_font;
             m_textItem.color = m_color;
             m_textItem.transparent = this.checkBoxTransparent.Checked;
-            m_textItem.Anchor = (TextItem.AnchorType)Math.Max(0, this.comboBoxAnchor.SelectedIndex);
+            // the channel first: its setter upgrades the anchor of old items
             m_textItem.channel = (this.comboBoxChannel.SelectedItem != null) ? ShortName((string)this.comboBoxChannel.SelectedItem) : "";
+            m_textItem.Anchor = (TextItem.AnchorType)Math.Max(0, this.comboBoxAnchor.SelectedIndex);
             m_textItem.assignedToChannel = m_textItem.Anchor == TextItem.AnchorType.eChannel;
             m_textItem.showMeasureData = this.checkBoxMeasureData.Checked;
             m_textItem.showTime = this.checkBoxTime.Checked;
