@@ -18,7 +18,7 @@ namespace ZenraVex.ViewClasses
     {
         /// <summary>Rows before the evaluation rows: header, cursor A, cursor B, B - A.</summary>
         private const int FixedRows = 4;
-        private const int NameColumnWidth = 110;
+        private const int NameColumnWidth = 150;
         private const int ValueColumnWidth = 100;
 
         private Analyse m_analyseObj;
@@ -120,8 +120,11 @@ namespace ZenraVex.ViewClasses
             {
                 case Analyse.Type.eF1:
                     return ValFormat.StdFormat(analyse.Evaluate(type, ch)) + " Hz";
-                case Analyse.Type.eDelayTime:
                 case Analyse.Type.eThreshold:
+                    // negative: the curve does not cross the threshold between the cursors
+                    double crossing = analyse.Evaluate(type, ch);
+                    return (crossing < 0) ? "-" : ValFormat.StdFormat(crossing) + " " + sec;
+                case Analyse.Type.eDelayTime:
                 case Analyse.Type.eAbove:
                 case Analyse.Type.eBelow:
                     return ValFormat.StdFormat(analyse.Evaluate(type, ch)) + " " + sec;
