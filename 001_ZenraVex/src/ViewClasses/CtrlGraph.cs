@@ -249,6 +249,7 @@ namespace ZenraVex.ViewClasses
                 axis.Scale.FontSpec.FontColor = color;
                 axis.Title.FontSpec.FontColor = color;
                 axis.MajorGrid.PenWidth = m_viewingOptions.gridWidth;
+                axis.MajorGrid.IsZeroLine = false;
                 axis.MajorTic.IsOpposite = false;
                 axis.MinorTic.IsOpposite = false;
                 if (i >= props.Count)
