@@ -576,13 +576,12 @@ namespace ZenraVex
 
                     childform.measurementList = readOutMeasurements[0];
                     childform.MdiParent = this;
-                    childform.filename = childform.measurementList.originalFilename;
-
+                    // The bare name of the device file is no path: it names the window only.
                     string title = "";
 
-                    if (!String.IsNullOrEmpty(childform.filename))
+                    if (!String.IsNullOrEmpty(childform.measurementList.originalFilename))
                     {
-                        title = childform.filename;
+                        title = childform.measurementList.originalFilename;
                     }
 
                     // A measurement name takes precedence over the filename for the window title.
@@ -591,8 +590,6 @@ namespace ZenraVex
                         title = childform.measurementList.measurements[0].name;
                     }
 
-                    // Title is prefixed with a 1-based running count, e.g. "1 name", "2 name".
-                    childform.Text = (readOutCount + 1).ToString() + " " + title;
                     // Marks the window as not yet saved and takes the baseline copy for change
                     // detection.
                     childform.originalFileNotSaved = true;
@@ -604,6 +601,9 @@ namespace ZenraVex
                     }
 
                     childform.Show();
+                    // Title is prefixed with a 1-based running count, e.g. "1 name", "2 name"; set
+                    // after Show, whose Load would put the file name in its place.
+                    childform.Text = (readOutCount + 1).ToString() + " " + title;
 
                     readOutMeasurements.RemoveAt(0);
                     updateActionItems();

@@ -239,6 +239,8 @@ namespace ZenraVex.Communication
         return ConnectionStatus.UNKNOWN_ERROR;
       }
 
+      // a failed start must not report on the converter of an earlier measurement
+      m_onlineMeasurementConverter = null;
       statusReturn = m_connection.Open(selectedDevice, (uint)transmissionRate);
 
       if (statusReturn != ConnectionStatus.OK)
@@ -1022,7 +1024,7 @@ namespace ZenraVex.Communication
 
       // With no error from the device, "no sensor" is reported only when every channel has
       // detected a lost sensor. An empty channel list also counts as no data.
-      if (errStr.Length == 0)
+      if (errStr.Length == 0 && m_onlineMeasurementConverter != null)
       {
         bool bDataAvailable = false;
         for (int i=0; i<m_onlineMeasurementConverter.measurement.channels.Count; i++)
