@@ -41,10 +41,10 @@ namespace ZenraVex.ViewClasses
         protected void ClearRows(string titleKey, int columns)
         {
             groupBox.Text = StringLoader.getInstance().LoadString(titleKey);
+            // Clear takes every mark away; a SetError per control would add Mono's error
+            // windows to table.Controls while they are enumerated, without end.
             m_errorProvider.Clear();
             table.SuspendLayout();
-            foreach (Control c in table.Controls)
-                m_errorProvider.SetError(c, "");
             table.Controls.Clear();
             table.ColumnStyles.Clear();
             table.RowStyles.Clear();
