@@ -1,0 +1,291 @@
+using System;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+using ZenraVex.DataClasses;
+using ZenraVex.Utilities;
+
+namespace ZenraVex.Tests
+{
+    /// <summary>
+    /// The main window as Program.Main starts it (needs a display, e.g. xvfb-run): start, open,
+    /// recent files, save, CSV export, print pages, bars and window commands.
+    /// </summary>
+    [Collection("WinForms")]
+    public class AppMainTests : IDisposable
+    {
+        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+        private readonly string m_dir;
+        private MDIParent m_main;
+
+        public AppMainTests()
+        {
+            m_dir = Path.Combine(Path.GetTempPath(), "AppMainTests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(m_dir);
+            // no recovery question at the start
+            TemporaryFileHelper.DeleteAllTemporaryFiles();
+        }
+
+        public void Dispose()
+        {
+            if (m_main != null)
+            {
+                foreach (Form child in m_main.MdiChildren)
+                {
+                    ((MDIChild)child).CloseWithoutSave();
+                }
+                m_main.Close();
+                m_main.Dispose();
+            }
+            try
+            {
+                Directory.Delete(m_dir, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        /// <summary>
+        /// An SMP measurement with one pressure channel of five values, saved as an edited file.
+        /// </summary>
+        private string WriteMeasurement(string name)
+        {
+            MeasurementList list = new MeasurementList();
+            Measurement measurement = new Measurement();
+            measurement.SMType = Measurement.ServiceMasterType.SMP;
+            measurement.name = "Test";
+            measurement.short_name = "A";
+            measurement.interval = 100;
+            Channel channel = new Channel();
+            channel.name = "Pressure";
+            channel.short_name = "A1";
+            channel.unit = "bar";
+            channel.interval = 100;
+            foreach (double value in new double[] { 1.25, 2.5, 3.75, 5.0, 6.25 })
+            {
+                channel.actValues.Add(value);
+            }
+            measurement.channels.Add(channel);
+            list.measurements.Add(measurement);
+            list.viewingOptions.createYAxis(measurement);
+            string path = Path.Combine(m_dir, name);
+            SerializationHelper.SerializeObject(list, path, true, false);
+            return path;
+        }
+
+        /// <summary>
+        /// Starts the main window with a command line. Show runs Load and Shown (files, splash).
+        /// </summary>
+        private MDIParent Start(params string[] args)
+        {
+            m_main = new MDIParent(args);
+            m_main.Show();
+            Pump(() => m_main.MdiChildren.Length >= args.Length);
+            return m_main;
+        }
+
+        private static void Pump(Func<bool> until)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            do
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            while (!until() && DateTime.Now < end);
+        }
+
+        private ToolStripMenuItem Menu(string name)
+        {
+            return (ToolStripMenuItem)m_main.MainMenuStrip.Items[name];
+        }
+
+        private static ToolStripMenuItem Item(ToolStripMenuItem menu, string name)
+        {
+            return (ToolStripMenuItem)menu.DropDownItems[name];
+        }
+
+        [Fact]
+        public void StartsWithLocalizedMenusAndOpensTheCommandLineFileIntoAGraphWindow()
+        {
+            string file = WriteMeasurement("start.scpm");
+            Start(file);
+
+            Assert.Equal("ZenraVex", m_main.Text);
+            Assert.Equal("&File", Menu("fileMenu").Text);
+            Assert.DoesNotContain("KEY_", Item(Menu("fileMenu"), "saveToolStripMenuItem").Text);
+            MDIChild child = Assert.IsType<MDIChild>(Assert.Single(m_main.MdiChildren));
+            Assert.Equal(file, child.filename);
+            Assert.Equal(MDIChild.ViewType.eGraph, child.GetCurrentViewType());
+            Assert.NotEmpty(child.graph.Graph.GraphPane.CurveList);
+            // the commands follow the open window
+            Assert.True(Item(Menu("fileMenu"), "saveToolStripMenuItem").Enabled);
+            Assert.True(Item(Menu("fileMenu"), "printPreviewToolStripMenuItem").Enabled);
+        }
+
+        [Fact]
+        public void ClosedFileIsOfferedInTheRecentListAndReopensFromIt()
+        {
+            string file = WriteMeasurement("recent.scpm");
+            Start(file);
+            ((MDIChild)m_main.MdiChildren[0]).CloseWithoutSave();
+            Pump(() => m_main.MdiChildren.Length == 0);
+            Assert.False(Item(Menu("fileMenu"), "saveToolStripMenuItem").Enabled);
+
+            ToolStripItem recent = null;
+            foreach (ToolStripItem item in Menu("fileMenu").DropDownItems)
+            {
+                if (item.Text == "&1 " + file)
+                {
+                    recent = item;
+                }
+            }
+            Assert.NotNull(recent);
+            // the list is rebuilt without taking the fixed entries
+            Assert.NotNull(Menu("fileMenu").DropDownItems["printPreviewToolStripMenuItem"]);
+            Assert.NotNull(Menu("fileMenu").DropDownItems["exitToolStripMenuItem"]);
+
+            recent.PerformClick();
+            Pump(() => m_main.MdiChildren.Length == 1);
+            Assert.Equal(file, ((MDIChild)Assert.Single(m_main.MdiChildren)).filename);
+        }
+
+        [Fact]
+        public void ChangedWindowIsSavedAndLoadsBackEqual()
+        {
+            string file = WriteMeasurement("save.scpm");
+            Start(file);
+            MDIChild child = (MDIChild)m_main.MdiChildren[0];
+            child.measurementList.comment = "changed";
+            child.measurementList.measurements[0].channels[0].actValues[2] = 9.5;
+            Assert.True(child.HasChanges());
+
+            Item(Menu("fileMenu"), "saveToolStripMenuItem").PerformClick();
+
+            Assert.False(child.HasChanges());
+            MeasurementList loaded;
+            using (FileStream stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            {
+                loaded = (MeasurementList)new System.Xml.Serialization.XmlSerializer(typeof(MeasurementList)).Deserialize(stream);
+            }
+            Assert.Equal("changed", loaded.comment);
+            Assert.Equal(child.measurementList.measurements[0].channels[0].actValues, loaded.measurements[0].channels[0].actValues);
+            Assert.False(loaded.original);
+        }
+
+        [Fact]
+        public void CsvExportWritesTheChannelValues()
+        {
+            string file = WriteMeasurement("export.scpm");
+            Start(file);
+            MemoryStream memory = new MemoryStream();
+            using (StreamWriter writer = new StreamWriter(memory))
+            {
+                typeof(MDIParent).GetMethod("WriteCSVData", Private).Invoke(m_main, new object[] { writer, m_main.MdiChildren[0] });
+            }
+            string[] lines = Encoding.UTF8.GetString(memory.ToArray()).Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+
+            Assert.EndsWith("export.scpm", lines[0]);
+            // a header line, seven property lines, then one line per value
+            Assert.Equal(1 + 7 + 5, lines.Length);
+            string separator = CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+            Assert.EndsWith(separator + 1.25.ToString("f3"), lines[8]);
+            Assert.EndsWith(separator + 6.25.ToString("f3"), lines[12]);
+        }
+
+        [Fact]
+        public void PrintGivesGraphLegendAndCommentPagesWithHeader()
+        {
+            string file = WriteMeasurement("print.scpm");
+            Start(file);
+            MDIChild child = (MDIChild)m_main.MdiChildren[0];
+            StringBuilder comment = new StringBuilder(@"{\rtf1\ansi ");
+            for (int i = 0; i < 3000; i++)
+            {
+                comment.Append("word ");
+            }
+            child.measurementList.comment = comment.Append(@"\par}").ToString();
+            child.measurementList.header = @"{\rtf1\ansi Header\par}";
+
+            PrintDocument doc = new PrintDocument();
+            doc.PrinterSettings.PrintRange = PrintRange.AllPages;
+            typeof(MDIParent).GetMethod("document_BeginPrint", Private).Invoke(m_main, new object[] { doc, new PrintEventArgs() });
+            int pages = 0;
+            bool more = true;
+            Bitmap lastPage = null;
+            while (more && pages < 20)
+            {
+                lastPage = new Bitmap(827, 1169);
+                Graphics g = Graphics.FromImage(lastPage);
+                g.Clear(Color.White);
+                PrintPageEventArgs e = new PrintPageEventArgs(g, new Rectangle(50, 50, 727, 1069), new Rectangle(0, 0, 827, 1169), null);
+                typeof(MDIParent).GetMethod("document_PrintPage", Private).Invoke(m_main, new object[] { doc, e });
+                more = e.HasMorePages;
+                pages++;
+            }
+
+            // graph, at least one legend page and the comment on more than one page
+            Assert.True(pages >= 4, "pages: " + pages);
+            Assert.True(pages < 20);
+            // the header is drawn at the top of the page, the comment below it
+            Assert.True(HasInk(lastPage, new Rectangle(50, 50, 200, 20)));
+            Assert.True(HasInk(lastPage, new Rectangle(50, 100, 700, 200)));
+        }
+
+        private static bool HasInk(Bitmap bitmap, Rectangle area)
+        {
+            for (int x = area.Left; x < area.Right; x++)
+            {
+                for (int y = area.Top; y < area.Bottom; y++)
+                {
+                    if (bitmap.GetPixel(x, y).GetBrightness() < 0.5f)
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        [Fact]
+        public void BarsAndWindowCommands()
+        {
+            bool symbolBar = BasicSettings.getInstance().SymbolBarVisible;
+            Start(WriteMeasurement("one.scpm"), WriteMeasurement("two.scpm"));
+            ToolStripMenuItem view = Menu("viewMenu");
+            ToolStrip toolStrip = null;
+            foreach (Control control in m_main.Controls)
+            {
+                if (control.GetType() == typeof(ToolStrip))
+                {
+                    toolStrip = (ToolStrip)control;
+                }
+            }
+
+            Item(view, "toolBarToolStripMenuItem").PerformClick();
+            Assert.Equal(!symbolBar, toolStrip.Visible);
+            Assert.Equal(!symbolBar, BasicSettings.getInstance().SymbolBarVisible);
+            Item(view, "toolBarToolStripMenuItem").PerformClick();
+            Assert.Equal(symbolBar, toolStrip.Visible);
+
+            ToolStripMenuItem windows = Menu("windowsMenu");
+            Item(windows, "tileVerticalToolStripMenuItem").PerformClick();
+            Form first = m_main.MdiChildren[0];
+            Form second = m_main.MdiChildren[1];
+            Assert.Equal(first.Top, second.Top);
+            Assert.NotEqual(first.Left, second.Left);
+
+            // unchanged windows close without a question
+            Item(windows, "closeAllToolStripMenuItem").PerformClick();
+            Pump(() => m_main.MdiChildren.Length == 0);
+            Assert.Empty(m_main.MdiChildren);
+        }
+    }
+}
