@@ -136,6 +136,50 @@ namespace ZenraVex.Tests
         }
 
         [Fact]
+        public void SequenceEditedAndSavedLoadsBackEqual()
+        {
+            DlgSequence dialog = new DlgSequence();
+            bool refused = false;
+            DialogResult result = Run(dialog, d =>
+            {
+                // a sequence without a name is refused
+                Find<TextBox>(d, "textBoxAutoSaveFile").Text = Path.Combine(Path.GetTempPath(), "night.scmo");
+                refused = !ClickOK(d);
+                Find<TextBox>(d, "textBoxName").Text = "Night run";
+                Find<ComboBox>(d, "comboBoxDevice").SelectedIndex = (int)Sequence.SeqDeviceType.eSM;
+                Find<ComboBox>(d, "comboBoxView").SelectedIndex = (int)Sequence.SeqViewingType.eValueView;
+                Find<ComboBox>(d, "comboBoxIntervall").SelectedIndex = (int)Sequence.SeqIntervallType.eIntervallMeasure;
+                Find<CheckBox>(d, "checkBoxDay4").Checked = true;
+                Find<NumericUpDown>(d, "numericUpDownStopTime").Value = 90;
+                Find<CheckBox>(d, "checkBoxAutoRepeat").Checked = true;
+                ClickOK(d);
+            });
+
+            Assert.True(refused);
+            Assert.Equal(DialogResult.OK, result);
+            Sequence sequence = dialog.Sequence;
+            Assert.Equal("Night run", sequence.Name);
+            Assert.Equal(Sequence.SeqDeviceType.eSM, sequence.DeviceType);
+            Assert.Equal(Sequence.SeqViewingType.eValueView, sequence.ViewingType);
+            Assert.Equal(Sequence.SeqIntervallType.eIntervallMeasure, sequence.IntervallType);
+            Assert.Equal(Sequence.SeqIntervallDaysType.eFriday, sequence.IntervallDays);
+            Assert.Equal(90, sequence.StopTime);
+
+            // saved and loaded as the sequence menu does it
+            string file = Path.GetTempFileName();
+            SerializationHelper.SerializeObject(sequence, file, true, false);
+            Sequence loaded = (Sequence)SerializationHelper.DeserializeObject(typeof(Sequence), file, false, false, false);
+            File.Delete(file);
+            Assert.Equal(SerializationHelper.SerializeObject(sequence), SerializationHelper.SerializeObject(loaded));
+
+            // opening the loaded sequence and taking it unchanged changes nothing
+            DlgSequence edit = new DlgSequence();
+            edit.Sequence = loaded;
+            Assert.Equal(DialogResult.OK, Run(edit, d => ClickOK(d)));
+            Assert.False(edit.HasChanges());
+        }
+
+        [Fact]
         public void UnitDialogChangesTheViewingUnitAndConvertsTheAxisRange()
         {
             MeasurementViewingOptions options = new MeasurementViewingOptions();
@@ -166,18 +210,28 @@ namespace ZenraVex.Tests
         {
             BasicSettings settings = BasicSettings.getInstance();
             bool ignoreMaxTime = !settings.IgnoreMaxMeasureTime;
-
-            DialogResult result = Run(new DlgBasicSettings(), d =>
+            BasicSettings.YCombineMode combineMode = settings.yCombineMode;
+            try
             {
-                Find<CheckBox>(d, "checkBoxIgnoreMaxMeasureTime").Checked = ignoreMaxTime;
-                Find<ComboBox>(d, "comboBoxYCombineMode").SelectedIndex = (int)BasicSettings.YCombineMode.eSingle;
-                ClickOK(d);
-            });
+                DialogResult result = Run(new DlgBasicSettings(), d =>
+                {
+                    Find<CheckBox>(d, "checkBoxIgnoreMaxMeasureTime").Checked = ignoreMaxTime;
+                    Find<ComboBox>(d, "comboBoxYCombineMode").SelectedIndex = (int)BasicSettings.YCombineMode.eSingle;
+                    ClickOK(d);
+                });
 
-            Assert.Equal(DialogResult.OK, result);
-            BasicSettings saved = BasicSettings.LoadSettingsFile(BasicSettings.SettingsPath + "set.xml");
-            Assert.Equal(ignoreMaxTime, saved.IgnoreMaxMeasureTime);
-            Assert.Equal(BasicSettings.YCombineMode.eSingle, saved.yCombineMode);
+                Assert.Equal(DialogResult.OK, result);
+                BasicSettings saved = BasicSettings.LoadSettingsFile(BasicSettings.SettingsPath + "set.xml");
+                Assert.Equal(ignoreMaxTime, saved.IgnoreMaxMeasureTime);
+                Assert.Equal(BasicSettings.YCombineMode.eSingle, saved.yCombineMode);
+            }
+            finally
+            {
+                // other tests rely on the settings as they were
+                settings.IgnoreMaxMeasureTime = !ignoreMaxTime;
+                settings.yCombineMode = combineMode;
+                BasicSettings.SerializeObject(settings);
+            }
         }
     }
 }
