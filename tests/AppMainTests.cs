@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.Globalization;
@@ -8,6 +9,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using ZenraVex.Communication;
 using ZenraVex.DataClasses;
 using ZenraVex.Utilities;
 
@@ -286,6 +288,76 @@ namespace ZenraVex.Tests
             Item(windows, "closeAllToolStripMenuItem").PerformClick();
             Pump(() => m_main.MdiChildren.Length == 0);
             Assert.Empty(m_main.MdiChildren);
+        }
+    }
+
+    /// <summary>
+    /// An online measurement of the main window from the SMM device of the device stand-in: the
+    /// responses reach the window on the UI thread and Stop ends it.
+    /// </summary>
+    [Collection("DeviceStandIn")]
+    public class AppMainOnlineTests : IDisposable
+    {
+        private MDIParent m_main;
+
+        public void Dispose()
+        {
+            if (m_main != null)
+            {
+                foreach (Form child in m_main.MdiChildren)
+                {
+                    ((MDIChild)child).CloseWithoutSave();
+                }
+                m_main.Close();
+                m_main.Dispose();
+            }
+        }
+
+        private static void Pump(Func<bool> until)
+        {
+            DateTime end = DateTime.Now.AddSeconds(15);
+            do
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            while (!until() && DateTime.Now < end);
+        }
+
+        [Fact]
+        public void OnlineMeasurementFillsItsWindowAndStopsFromTheMenu()
+        {
+            List<DeviceInfo> devices;
+            BasicSettings.getInstance().USBActive = true;
+            BasicSettings.getInstance().EthernetAskAdr = false;
+            Assert.True(Devices.Enumerate(out devices, DeviceInfo.DeviceType.SMM, DeviceInfo.DeviceType.unkown));
+            TemporaryFileHelper.DeleteAllTemporaryFiles();
+            m_main = new MDIParent(new string[0]);
+            m_main.Show();
+            ToolStripMenuItem device = (ToolStripMenuItem)m_main.MainMenuStrip.Items["deviceToolStripMenuItem"];
+            OnlineMeasurementHandler handler = (OnlineMeasurementHandler)typeof(MDIParent)
+                .GetField("m_onlineMeasurementHandler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_main);
+
+            // what the start command does after its dialog
+            Assert.Equal(ConnectionStatus.OK, handler.Start(devices[0], 100, null, false, "", false,
+                MDIChild.OnlineModeType.eOnlineMeasure, Sequence.SeqViewingType.eGraphView, null, m_main));
+            m_main.updateActionItems();
+            MDIChild child = (MDIChild)Assert.Single(m_main.MdiChildren);
+            Assert.True(child.isOnlineMode);
+            Assert.True(device.DropDownItems["stop_onlineToolStripMenuItem"].Enabled);
+            Assert.False(device.DropDownItems["start_onlineToolStripMenuItem"].Enabled);
+
+            Pump(() => child.measurementList.measurements[0].channels[0].actValues.Count >= 3);
+            Assert.True(child.measurementList.measurements[0].channels[0].actValues.Count >= 3);
+
+            device.DropDownItems["stop_onlineToolStripMenuItem"].PerformClick();
+            Pump(() => handler.onlineState == OnlineMeasurementHandler.OnlineState.STOPPED);
+            Assert.Equal(OnlineMeasurementHandler.OnlineState.STOPPED, handler.onlineState);
+            Assert.False(child.isOnlineMode);
+            // the finished window can be saved, a new measurement started
+            Assert.True(device.DropDownItems["start_onlineToolStripMenuItem"].Enabled);
+            Assert.False(device.DropDownItems["stop_onlineToolStripMenuItem"].Enabled);
+            Assert.True(((ToolStripMenuItem)m_main.MainMenuStrip.Items["fileMenu"]).DropDownItems["saveToolStripMenuItem"].Enabled);
         }
     }
 }
