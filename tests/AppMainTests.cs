@@ -36,15 +36,7 @@ namespace ZenraVex.Tests
 
         public void Dispose()
         {
-            if (m_main != null)
-            {
-                foreach (Form child in m_main.MdiChildren)
-                {
-                    ((MDIChild)child).CloseWithoutSave();
-                }
-                m_main.Close();
-                m_main.Dispose();
-            }
+            Close(m_main);
             try
             {
                 Directory.Delete(m_dir, true);
@@ -52,6 +44,37 @@ namespace ZenraVex.Tests
             catch (IOException)
             {
             }
+        }
+
+        /// <summary>
+        /// Closes a main window and its windows without questions. The window's status line leaves
+        /// the static status event of the connections, which the program ends with its process.
+        /// </summary>
+        internal static void Close(MDIParent main)
+        {
+            if (main == null)
+            {
+                return;
+            }
+            foreach (Form child in main.MdiChildren)
+            {
+                ((MDIChild)child).CloseWithoutSave();
+            }
+            main.Close();
+            FieldInfo field = typeof(Connection).GetField("OnOnlineStatusMessage", BindingFlags.NonPublic | BindingFlags.Static);
+            Delegate handlers = (Delegate)field.GetValue(null);
+            if (handlers != null)
+            {
+                foreach (Delegate handler in handlers.GetInvocationList())
+                {
+                    if (handler.Target == main)
+                    {
+                        handlers = Delegate.Remove(handlers, handler);
+                    }
+                }
+                field.SetValue(null, handlers);
+            }
+            main.Dispose();
         }
 
         /// <summary>
@@ -302,15 +325,7 @@ namespace ZenraVex.Tests
 
         public void Dispose()
         {
-            if (m_main != null)
-            {
-                foreach (Form child in m_main.MdiChildren)
-                {
-                    ((MDIChild)child).CloseWithoutSave();
-                }
-                m_main.Close();
-                m_main.Dispose();
-            }
+            AppMainTests.Close(m_main);
         }
 
         private static void Pump(Func<bool> until)
@@ -353,6 +368,9 @@ namespace ZenraVex.Tests
             device.DropDownItems["stop_onlineToolStripMenuItem"].PerformClick();
             Pump(() => handler.onlineState == OnlineMeasurementHandler.OnlineState.STOPPED);
             Assert.Equal(OnlineMeasurementHandler.OnlineState.STOPPED, handler.onlineState);
+            // responses still on their way are handled before the window goes
+            DateTime settled = DateTime.Now.AddSeconds(1);
+            Pump(() => DateTime.Now > settled);
             Assert.False(child.isOnlineMode);
             // the finished window can be saved, a new measurement started
             Assert.True(device.DropDownItems["start_onlineToolStripMenuItem"].Enabled);
