@@ -82,6 +82,10 @@ namespace ZenraVex.Tests
                 Assert.False(page.viewToData(project));
                 Assert.Equal(20500, project.Duration);
                 Assert.Equal(2000, project.PreTrigger);
+
+                // A page change rebuilds the page from the project.
+                page.dataToView(project);
+                Assert.Equal(Number(20.5), Editor<TextBox>(page, "KEY_DLG_DEVICE_PROP_DURATION_S").Text);
             }
         }
 

@@ -18,14 +18,13 @@ namespace ZenraVex.ViewClasses
 
         protected readonly GroupBox groupBox;
         protected readonly TableLayoutPanel table;
-        private readonly ErrorProvider m_errorProvider;
+        private readonly ToolTip m_toolTip;
 
         protected CtrlDevicePropPage()
         {
             groupBox = new GroupBox();
             table = new TableLayoutPanel();
-            m_errorProvider = new ErrorProvider();
-            m_errorProvider.BlinkStyle = ErrorBlinkStyle.NeverBlink;
+            m_toolTip = new ToolTip();
             groupBox.Dock = DockStyle.Fill;
             table.Dock = DockStyle.Fill;
             table.AutoScroll = true;
@@ -41,10 +40,7 @@ namespace ZenraVex.ViewClasses
         protected void ClearRows(string titleKey, int columns)
         {
             groupBox.Text = StringLoader.getInstance().LoadString(titleKey);
-            m_errorProvider.Clear();
             table.SuspendLayout();
-            foreach (Control c in table.Controls)
-                m_errorProvider.SetError(c, "");
             table.Controls.Clear();
             table.ColumnStyles.Clear();
             table.RowStyles.Clear();
@@ -148,18 +144,20 @@ namespace ZenraVex.ViewClasses
             if (double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out value)
                 && value >= min && value <= max)
             {
-                m_errorProvider.SetError(textBox, "");
+                textBox.BackColor = SystemColors.Window;
                 return true;
             }
             return Refuse(textBox, string.Format(StringLoader.getInstance().LoadString("KEY_DLG_DEVICE_PROP_INVALID_NUMBER"), min, max));
         }
 
         /// <summary>
-        /// Marks a control whose entry is refused; always returns false.
+        /// Marks a control whose entry is refused (red, the reason as its tool tip); always
+        /// returns false.
         /// </summary>
         protected bool Refuse(Control control, string message)
         {
-            m_errorProvider.SetError(control, message);
+            control.BackColor = Color.MistyRose;
+            m_toolTip.SetToolTip(control, message);
             return false;
         }
 

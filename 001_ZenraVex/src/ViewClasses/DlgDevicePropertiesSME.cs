@@ -21,6 +21,10 @@ namespace ZenraVex.ViewClasses
         private ProjectProperties m_projectProperties = new ProjectProperties();
         private CtrlDevicePropSMEProject m_CtrlDevicePropSMEProject = new CtrlDevicePropSMEProject();
         private string m_changeDetectionCopy;
+        /// <summary>
+        /// A slot is sent as one ASCII digit, so there are at most ten.
+        /// </summary>
+        private const int m_slotCount = 10;
 
         public DlgDevicePropertiesSME()
         {
@@ -31,11 +35,19 @@ namespace ZenraVex.ViewClasses
             helpProvider.SetHelpKeyword(this, "MESSGERAET_GERAETEEINSTELLUNGEN_VERWALTEN_HM2.htm");
             StringLoader loader = StringLoader.getInstance();
             string device = loader.LoadString("KEY_SME");
+            // Entry 0 is a file, entry n + 1 the device's project slot n (slot 0: the project the
+            // device records with).
             AddSrcComboEntry(string.Format(loader.LoadString("KEY_DLG_DEVICE_PROP_FILE_PROP"), device));
-            AddSrcComboEntry(string.Format(loader.LoadString("KEY_DLG_DEVICE_PROP_DEVICE_CURRENT"), device));
-            SelectSrcComboEntry(1);
             AddDestComboEntry(string.Format(loader.LoadString("KEY_DLG_DEVICE_PROP_FILE_PROP"), device));
-            AddDestComboEntry(string.Format(loader.LoadString("KEY_DLG_DEVICE_PROP_DEVICE_CURRENT"), device));
+            for (int slot = 0; slot < m_slotCount; slot++)
+            {
+                string entry = slot == ProjectPropertyType.eReceiveProject
+                    ? string.Format(loader.LoadString("KEY_DLG_DEVICE_PROP_DEVICE_CURRENT"), device)
+                    : string.Format(loader.LoadString("KEY_DLG_DEVICE_PROP_SME_SLOT"), device, slot);
+                AddSrcComboEntry(entry);
+                AddDestComboEntry(entry);
+            }
+            SelectSrcComboEntry(1);
             SelectDestComboEntry(1);
             TabPage tab = new TabPage(loader.LoadString("KEY_DLG_DEVICE_PROP_PROJECT"));
             tab.Controls.Add(m_CtrlDevicePropSMEProject);
@@ -73,12 +85,12 @@ namespace ZenraVex.ViewClasses
                         }
                     }
                     break;
-                case 1:
+                default:
                     {
                         SMEConnection connection = OpenConnection();
                         if (connection == null)
                             return;
-                        CommandGetProjectProperties command = new CommandGetProjectProperties(ProjectPropertyType.eReceiveProject);
+                        CommandGetProjectProperties command = new CommandGetProjectProperties(index - 1);
                         ConnectionStatus status = connection.Send(command);
                         int majorVersion = connection.majorVersion;
                         int minorVersion = connection.minorVersion;
@@ -120,12 +132,12 @@ namespace ZenraVex.ViewClasses
                         }
                     }
                     break;
-                case 1:
+                default:
                     {
                         SMEConnection connection = OpenConnection();
                         if (connection == null)
                             return;
-                        ConnectionStatus status = connection.Send(new CommandSetProjectProperties(ProjectPropertyType.eReceiveProject, m_projectProperties));
+                        ConnectionStatus status = connection.Send(new CommandSetProjectProperties(index - 1, m_projectProperties));
                         connection.Close();
                         if (status == ConnectionStatus.OK)
                             CreateChangeDetectionCopy();
