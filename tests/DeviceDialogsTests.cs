@@ -23,10 +23,20 @@ namespace ZenraVex.Tests
         /// </summary>
         private static T Editor<T>(Control page, string key, int column = 1) where T : Control
         {
-            TableLayoutPanel table = (TableLayoutPanel)page.Controls[0].Controls[0];
+            TableLayoutPanel table = (TableLayoutPanel)AllControls(page).OfType<TableLayoutPanel>().First();
             string caption = StringLoader.getInstance().LoadString(key);
             Label label = table.Controls.OfType<Label>().First(l => l.Text == caption);
             return (T)table.GetControlFromPosition(column, table.GetRow(label));
+        }
+
+        private static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control inner in AllControls(c))
+                    yield return inner;
+            }
         }
 
         private static string Number(double value)

@@ -26,10 +26,17 @@ namespace ZenraVex.ViewClasses
             table = new TableLayoutPanel();
             m_toolTip = new ToolTip();
             groupBox.Dock = DockStyle.Fill;
-            table.Dock = DockStyle.Fill;
-            table.AutoScroll = true;
+            // The table is only as high as its rows (a filled table would stretch its last row);
+            // the panel around it scrolls.
+            Panel panel = new Panel();
+            panel.Dock = DockStyle.Fill;
+            panel.AutoScroll = true;
+            table.Dock = DockStyle.Top;
+            table.AutoSize = true;
+            table.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             table.Padding = new Padding(20, 5, 20, 5);
-            groupBox.Controls.Add(table);
+            panel.Controls.Add(table);
+            groupBox.Controls.Add(panel);
             Controls.Add(groupBox);
             Size = new Size(768, 454);
         }
@@ -68,7 +75,7 @@ namespace ZenraVex.ViewClasses
             {
                 if (editors[i] == null)
                     continue;
-                editors[i].Dock = DockStyle.Fill;
+                editors[i].Anchor = (editors[i] is CheckBox) ? AnchorStyles.Left : AnchorStyles.Left | AnchorStyles.Right;
                 table.Controls.Add(editors[i], i + 1, row);
             }
         }
@@ -100,6 +107,7 @@ namespace ZenraVex.ViewClasses
         protected static CheckBox NewCheck(bool value)
         {
             CheckBox checkBox = new CheckBox();
+            checkBox.AutoSize = true;
             checkBox.Checked = value;
             return checkBox;
         }

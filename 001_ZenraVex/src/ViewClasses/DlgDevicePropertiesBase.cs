@@ -64,8 +64,8 @@ namespace ZenraVex.ViewClasses
             Control[] row1 = { m_destLabel, m_destCombo, m_sendButton, m_destText };
             for (int i = 0; i < 4; i++)
             {
-                row0[i].Dock = DockStyle.Fill;
-                row1[i].Dock = DockStyle.Fill;
+                // Labels and buttons keep their size; combos and texts fill their column.
+                row0[i].Anchor = row1[i].Anchor = (i % 2 == 0) ? AnchorStyles.Left : AnchorStyles.Left | AnchorStyles.Right;
                 top.Controls.Add(row0[i], i, 0);
                 top.Controls.Add(row1[i], i, 1);
             }
@@ -127,7 +127,10 @@ namespace ZenraVex.ViewClasses
             if (!m_initialized)
             {
                 InitView();
-                // The first page is shown, not the preview page. Page changes count from here on.
+                // The first page is shown, not the preview page (selected through another page:
+                // Mono keeps showing the page that was at index 0 before the inserts otherwise).
+                // Page changes count from here on.
+                m_tabControl.SelectedIndex = m_tabControl.TabCount - 1;
                 m_tabControl.SelectedIndex = 0;
                 m_initialized = true;
             }

@@ -116,7 +116,9 @@ namespace ZenraVex.ViewClasses
             table.RowStyles.Add(new RowStyle(SizeType.AutoSize));
             if (label != null)
                 table.Controls.Add(label, 0, row);
-            editor.Dock = DockStyle.Fill;
+            editor.Anchor = (editor is CheckBox) ? AnchorStyles.Left : AnchorStyles.Left | AnchorStyles.Right;
+            if (editor is CheckBox)
+                ((CheckBox)editor).AutoSize = true;
             table.Controls.Add(editor, 1, row);
             if (button != null)
                 table.Controls.Add(button, 2, row);
