@@ -166,9 +166,12 @@ namespace ZenraVex
                     DateTime fd = new DateTime();
                     string dir = GetScopeFilePath();
                     List<string> filesArray = new List<string>();
-                    // try to load scope data with new Filename
-                    filesArray.AddRange(Directory.GetFiles(dir, "*.sceo"));
-                    filesArray.AddRange(Directory.GetFiles(dir, "*.scpo"));
+                    // try to load scope data with new Filename; a folder that is gone gives no files
+                    if (Directory.Exists(dir))
+                    {
+                        filesArray.AddRange(Directory.GetFiles(dir, "*.sceo"));
+                        filesArray.AddRange(Directory.GetFiles(dir, "*.scpo"));
+                    }
                     for (int i = 0; i < filesArray.Count; ++i)
                     {
                         try

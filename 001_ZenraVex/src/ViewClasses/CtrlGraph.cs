@@ -909,7 +909,7 @@ namespace ZenraVex.ViewClasses
             double x, y;
             pane.ReverseTransform(pt, out x, out y);
             string text = (m_viewingOptions.xAxisProperties.baseMode == XAxisProperties.BaseMode.eTime)
-                ? ValFormat.StdTimeFormat(x * 1000) : ValFormat.StdFormat(x);
+                ? ValFormat.StdTimeFormat(Math.Round(x * 1000)) : ValFormat.StdFormat(x);
             foreach (Channel ch in m_channels)
             {
                 if (!ch.viewingOptions.visible || ch.onXAxis)

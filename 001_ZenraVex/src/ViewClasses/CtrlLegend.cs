@@ -532,12 +532,15 @@ namespace ZenraVex.ViewClasses
             String path = m_mdiChild.GetScopeFilePath();
             List<string> measurementArray = new List<string>();
 
-            // Directory.GetFiles throws if the scope folder does not exist. Only file names, not
-            // full paths, are kept for display and comparison.
-            measurementArray.AddRange(Directory.GetFiles(path, "*.scem"));
-            measurementArray.AddRange(Directory.GetFiles(path, "*.sceo"));
-            measurementArray.AddRange(Directory.GetFiles(path, "*.scpm"));
-            measurementArray.AddRange(Directory.GetFiles(path, "*.scpo"));
+            // A scope folder that does not exist gives no files. Only file names, not full paths,
+            // are kept for display and comparison.
+            if (Directory.Exists(path))
+            {
+                measurementArray.AddRange(Directory.GetFiles(path, "*.scem"));
+                measurementArray.AddRange(Directory.GetFiles(path, "*.sceo"));
+                measurementArray.AddRange(Directory.GetFiles(path, "*.scpm"));
+                measurementArray.AddRange(Directory.GetFiles(path, "*.scpo"));
+            }
 
             for (int i = 0; i < measurementArray.Count; i++)
             {
