@@ -20,9 +20,6 @@ namespace ZenraVex.ViewClasses
     {
         public enum UIMode { eNone, eZoom }
 
-        /// <summary>Distance in pixels within which a click picks a text item.</summary>
-        private const int PickDistance = 6;
-
         private ZedGraphControl m_graph;
         private Analyse m_analyseObj;
         private MDIChild m_mdiChild;
@@ -773,7 +770,6 @@ namespace ZenraVex.ViewClasses
                 return true;
             if (!BasicSettings.getInstance().cursorVisible || m_analyseObj == null)
                 return false;
-            Scale xs = m_graph.GraphPane.XAxis.Scale;
             RectangleF rect = m_graph.GraphPane.Chart.Rect;
             float pxA = rect.Left + (float)(XFraction(m_analyseObj.cursorA) * rect.Width);
             float pxB = rect.Left + (float)(XFraction(m_analyseObj.cursorB) * rect.Width);
