@@ -98,6 +98,27 @@ namespace ZenraVex.Tests
         }
 
         [Fact]
+        public void ProductionModeHoldsTheDeviceUntilItIsLeft()
+        {
+            ISeldelioDevice device = Ethernet();
+            device.open();
+            try
+            {
+                Assert.IsAssignableFrom<IProductionMode>(device.enterMode(DeviceMode.ProductionMode));
+                Assert.Throws<InvalidOperationException>(() => device.enterMode(DeviceMode.ParameterMode));
+                device.exitMode();
+                // Leaving waited for its ack, so the next mode's replies are in step.
+                IParameterMode parameters = (IParameterMode)device.enterMode(DeviceMode.ParameterMode);
+                Assert.Contains("name=\"M0001.scpm\"", parameters.readDirectory("Measurements/SD").getFileListAsXML());
+                device.exitMode();
+            }
+            finally
+            {
+                device.close();
+            }
+        }
+
+        [Fact]
         public void AWrittenFileIsReadBack()
         {
             // More than 10000 bytes, so the USB channel also polls clear-to-send.

@@ -4,6 +4,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Seldelio.Comm;
+using Seldelio.Comm.Exception;
 using Seldelio.Comm.intern.Http;
 using Seldelio.Comm.intern.Http.Element;
 
@@ -17,11 +19,39 @@ namespace SeldelioCommExample
         public static int Main(string[] args)
         {
             bool ok = HttpExchange();
-
-            // L2, production mode of an SMP device and FileListProvider's XML of a device folder,
-            // comes here once the SMP device stand-in exists.
-
+            SmpDeviceModes();
             return ok ? 0 : 1;
+        }
+
+        /// <summary>
+        /// L2: the SMP device (the device stand-in, Ethernet on 127.0.0.1) enters and leaves production
+        /// mode, then lists its SD measurements folder in parameter mode as FileListProvider's XML.
+        /// </summary>
+        private static void SmpDeviceModes()
+        {
+            string portBase = Environment.GetEnvironmentVariable("STANDIN_PORT_BASE");
+            DeviceManager.EthernetCommandPort = string.IsNullOrEmpty(portBase) ? 12345 : int.Parse(portBase);
+            foreach (ISeldelioDevice device in DeviceManager.getConnectedDevices(CommunicationType.ethernet, "127.0.0.1"))
+            {
+                try
+                {
+                    device.open();
+                }
+                catch (DeviceDisconnectedException)
+                {
+                    Console.WriteLine("no SMP device on 127.0.0.1:{0}; start the device stand-in first (README)", DeviceManager.EthernetCommandPort);
+                    return;
+                }
+                Console.WriteLine("SMP device {0}", device.getDeviceType());
+                device.enterMode(DeviceMode.ProductionMode);
+                Console.WriteLine("production mode entered");
+                device.exitMode();
+                Console.WriteLine("production mode left");
+                IParameterMode parameterMode = (IParameterMode)device.enterMode(DeviceMode.ParameterMode);
+                Console.WriteLine(parameterMode.readDirectory("Measurements/SD").getFileListAsXML());
+                device.exitMode();
+                device.close();
+            }
         }
 
         /// <summary>
