@@ -18,19 +18,25 @@ namespace ZenraVex.ViewClasses
 
         protected readonly GroupBox groupBox;
         protected readonly TableLayoutPanel table;
-        private readonly ErrorProvider m_errorProvider;
+        private readonly ToolTip m_toolTip;
 
         protected CtrlDevicePropPage()
         {
             groupBox = new GroupBox();
             table = new TableLayoutPanel();
-            m_errorProvider = new ErrorProvider();
-            m_errorProvider.BlinkStyle = ErrorBlinkStyle.NeverBlink;
+            m_toolTip = new ToolTip();
             groupBox.Dock = DockStyle.Fill;
-            table.Dock = DockStyle.Fill;
-            table.AutoScroll = true;
+            // The table is only as high as its rows (a filled table would stretch its last row);
+            // the panel around it scrolls.
+            Panel panel = new Panel();
+            panel.Dock = DockStyle.Fill;
+            panel.AutoScroll = true;
+            table.Dock = DockStyle.Top;
+            table.AutoSize = true;
+            table.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             table.Padding = new Padding(20, 5, 20, 5);
-            groupBox.Controls.Add(table);
+            panel.Controls.Add(table);
+            groupBox.Controls.Add(panel);
             Controls.Add(groupBox);
             Size = new Size(768, 454);
         }
@@ -41,10 +47,7 @@ namespace ZenraVex.ViewClasses
         protected void ClearRows(string titleKey, int columns)
         {
             groupBox.Text = StringLoader.getInstance().LoadString(titleKey);
-            m_errorProvider.Clear();
             table.SuspendLayout();
-            foreach (Control c in table.Controls)
-                m_errorProvider.SetError(c, "");
             table.Controls.Clear();
             table.ColumnStyles.Clear();
             table.RowStyles.Clear();
@@ -72,7 +75,7 @@ namespace ZenraVex.ViewClasses
             {
                 if (editors[i] == null)
                     continue;
-                editors[i].Dock = DockStyle.Fill;
+                editors[i].Anchor = (editors[i] is CheckBox) ? AnchorStyles.Left : AnchorStyles.Left | AnchorStyles.Right;
                 table.Controls.Add(editors[i], i + 1, row);
             }
         }
@@ -104,6 +107,7 @@ namespace ZenraVex.ViewClasses
         protected static CheckBox NewCheck(bool value)
         {
             CheckBox checkBox = new CheckBox();
+            checkBox.AutoSize = true;
             checkBox.Checked = value;
             return checkBox;
         }
@@ -148,18 +152,20 @@ namespace ZenraVex.ViewClasses
             if (double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.CurrentCulture, out value)
                 && value >= min && value <= max)
             {
-                m_errorProvider.SetError(textBox, "");
+                textBox.BackColor = SystemColors.Window;
                 return true;
             }
             return Refuse(textBox, string.Format(StringLoader.getInstance().LoadString("KEY_DLG_DEVICE_PROP_INVALID_NUMBER"), min, max));
         }
 
         /// <summary>
-        /// Marks a control whose entry is refused; always returns false.
+        /// Marks a control whose entry is refused (red, the reason as its tool tip); always
+        /// returns false.
         /// </summary>
         protected bool Refuse(Control control, string message)
         {
-            m_errorProvider.SetError(control, message);
+            control.BackColor = Color.MistyRose;
+            m_toolTip.SetToolTip(control, message);
             return false;
         }
 
