@@ -141,3 +141,80 @@ namespace ZenraVex.Tests
         }
     }
 }
+
+namespace ZenraVex.Tests
+{
+    /// <summary>
+    /// Online point measurement from the SMM device of the device stand-in: the record panel of
+    /// the window takes the points, Stop leaves the window with them as its curve.
+    /// </summary>
+    [Collection("DeviceStandIn")]
+    public class PointMeasurementTests : IDisposable
+    {
+        private MDIParent m_main;
+
+        public void Dispose()
+        {
+            if (m_main != null)
+            {
+                foreach (Form child in m_main.MdiChildren)
+                    ((MDIChild)child).CloseWithoutSave();
+                m_main.Close();
+                m_main.Dispose();
+            }
+        }
+
+        private static void Pump(Func<bool> until)
+        {
+            DateTime end = DateTime.Now.AddSeconds(15);
+            do
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+            while (!until() && DateTime.Now < end);
+        }
+
+        private static object Field(object obj, string name)
+        {
+            return obj.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(obj);
+        }
+
+        [Fact]
+        public void RecordPanelTakesPointsUntilStop()
+        {
+            System.Collections.Generic.List<Communication.DeviceInfo> devices;
+            BasicSettings.getInstance().USBActive = true;
+            BasicSettings.getInstance().EthernetAskAdr = false;
+            Assert.True(Communication.Devices.Enumerate(out devices, Communication.DeviceInfo.DeviceType.SMM, Communication.DeviceInfo.DeviceType.unkown));
+            TemporaryFileHelper.DeleteAllTemporaryFiles();
+            m_main = new MDIParent(new string[0]);
+            m_main.Show();
+            Communication.OnlineMeasurementHandler handler = (Communication.OnlineMeasurementHandler)Field(m_main, "m_onlineMeasurementHandler");
+
+            // what the point measurement command does after its dialog
+            Assert.Equal(Communication.ConnectionStatus.OK, handler.Start(devices[0], 100, null, false, "", false,
+                MDIChild.OnlineModeType.eOnlinePointMeasure, Sequence.SeqViewingType.eGraphView, null, m_main));
+            m_main.updateActionItems();
+            MDIChild child = (MDIChild)Assert.Single(m_main.MdiChildren);
+            CtrlRec rec = (CtrlRec)Field(child, "ctrlRec");
+            Assert.True(rec.Visible);
+            Button record = (Button)Field(rec, "buttonRec");
+            Measurement measurement = child.measurementList.measurements[0];
+            Pump(() => measurement.channels[0].actValues.Count >= 3);
+            for (int i = 0; i < 3; i++)
+            {
+                record.PerformClick();
+                Pump(() => record.Enabled);
+            }
+            Assert.Equal(3, measurement.point_channels[0].actValues.Count);
+
+            ToolStripMenuItem device = (ToolStripMenuItem)m_main.MainMenuStrip.Items["deviceToolStripMenuItem"];
+            device.DropDownItems["stop_onlineToolStripMenuItem"].PerformClick();
+            Pump(() => handler.onlineState == Communication.OnlineMeasurementHandler.OnlineState.STOPPED);
+            Assert.False(child.isOnlineMode);
+            Assert.Equal(3, measurement.channels[0].actValues.Count);
+            Assert.Equal(3, child.graph.Graph.GraphPane.CurveList[0].Points.Count);
+        }
+    }
+}
