@@ -58,7 +58,15 @@ namespace ZenraVex.Communication
                 {
                     m_secondSeqLen = 0;
                     hasStopped = true;
-                    m_responseHandler.BeginInvoke(OnlineMeasurementResponse.OMR_COMPLETE, null, null);
+                    // OMR_COMPLETE comes after the last OMR_UPDATE has been handled, off the receive thread.
+                    IAsyncResult lastUpdate = m_lastUpdateCall;
+                    OnlineMeasurementResponseHandler handler = m_responseHandler;
+                    System.Threading.ThreadPool.QueueUserWorkItem(delegate
+                    {
+                        if (lastUpdate != null)
+                            lastUpdate.AsyncWaitHandle.WaitOne();
+                        handler(OnlineMeasurementResponse.OMR_COMPLETE);
+                    });
                 }
                 return ConnectionStatus.OK;
             }
