@@ -1,0 +1,363 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+using ZenraVex.Communication;
+using ZenraVex.DataClasses;
+using ZenraVex.Utilities;
+using ZenraVex.ViewClasses;
+
+namespace ZenraVex.Tests
+{
+    /// <summary>
+    /// The device jobs (JOBS.md J6-J17) through the main window's handlers against the device
+    /// stand-in (needs a display, e.g. xvfb-run). The dialogs that the handlers show are answered
+    /// by a timer, as a user would answer them; message boxes are noted and closed.
+    /// </summary>
+    [Collection("DeviceStandIn")]
+    public class DeviceJobsTests : IDisposable
+    {
+        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+        private readonly MDIParent m_main;
+        private readonly Dictionary<Type, Action<Form>> m_answers = new Dictionary<Type, Action<Form>>();
+        private readonly List<string> m_messages = new List<string>();
+        private readonly HashSet<Form> m_answered = new HashSet<Form>();
+        private readonly System.Windows.Forms.Timer m_timer = new System.Windows.Forms.Timer();
+
+        public DeviceJobsTests(DeviceStandInFixture standIn)
+        {
+            ForgetClosedMainWindows();
+            BasicSettings settings = BasicSettings.getInstance();
+            settings.USBActive = true;
+            settings.EthernetActive = false;
+            settings.EthernetAskAdr = false;
+            TemporaryFileHelper.DeleteAllTemporaryFiles();
+            m_timer.Interval = 50;
+            m_timer.Tick += AnswerDialogs;
+            m_timer.Start();
+            Answer<WndSplash>(splash => Close(splash, DialogResult.OK));
+            m_main = new MDIParent(new string[0]);
+            m_main.Show();
+            Pump(() => false, 300);
+        }
+
+        public void Dispose()
+        {
+            Invoke("stop_onlineToolStripMenuItem_Click");
+            foreach (Form child in m_main.MdiChildren)
+            {
+                ((MDIChild)child).CloseWithoutSave();
+            }
+            m_main.Close();
+            m_main.Dispose();
+            m_timer.Stop();
+            ForgetClosedMainWindows();
+        }
+
+        /// <summary>
+        /// A main window subscribes to the static status line event for the life of the program;
+        /// the windows of earlier tests are taken out, their BeginInvoke would throw on the
+        /// device's receive thread.
+        /// </summary>
+        private static void ForgetClosedMainWindows()
+        {
+            typeof(Connection).GetField("OnOnlineStatusMessage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        /// <summary>
+        /// Answers the open dialogs whose type has an answer; notes the text of any other form
+        /// (message boxes) and closes it.
+        /// </summary>
+        private void AnswerDialogs(object sender, EventArgs e)
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+            {
+                if (form == m_main || form is MDIChild || !form.Visible || !form.Modal || m_answered.Contains(form))
+                {
+                    continue;
+                }
+                m_answered.Add(form);
+                Action<Form> answer;
+                if (m_answers.TryGetValue(form.GetType(), out answer))
+                {
+                    // out of the tick, so the dialogs that the answer opens are answered too
+                    form.BeginInvoke((Action)(() =>
+                    {
+                        try
+                        {
+                            answer(form);
+                        }
+                        catch (Exception error)
+                        {
+                            m_messages.Add(form.GetType().Name + " answer failed: " + error);
+                            Close(form, DialogResult.Cancel);
+                        }
+                    }));
+                }
+                else
+                {
+                    m_messages.Add(form.GetType().Name + ": " + string.Join(" ", AllTexts(form)));
+                    form.DialogResult = DialogResult.OK;
+                    form.Close();
+                }
+            }
+        }
+
+        private static IEnumerable<string> AllTexts(Control control)
+        {
+            yield return control.Text;
+            // a message box draws its text itself and keeps it in a field
+            foreach (FieldInfo field in control.GetType().GetFields(Private).Where(f => f.FieldType == typeof(string)))
+            {
+                yield return (string)field.GetValue(control);
+            }
+            foreach (Control child in control.Controls)
+            {
+                foreach (string text in AllTexts(child))
+                {
+                    yield return text;
+                }
+            }
+        }
+
+        private void Answer<T>(Action<T> answer) where T : Form
+        {
+            m_answers[typeof(T)] = form => answer((T)form);
+        }
+
+        /// <summary>
+        /// The device selection picks the first device of the given family.
+        /// </summary>
+        private void ChooseDevice(DeviceInfo.DeviceType type)
+        {
+            Answer<DlgDeviceSelection>(dlg =>
+            {
+                List<DeviceInfo> devices = Field<List<DeviceInfo>>(dlg, "m_devices");
+                Field<ComboBox>(dlg, "comboBox1").SelectedIndex = devices.FindIndex(d => d.Device == type);
+                Close(dlg, DialogResult.OK);
+            });
+        }
+
+        private static void Close(Form dlg, DialogResult result)
+        {
+            dlg.DialogResult = result;
+            dlg.Close();
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            Type type = owner.GetType();
+            FieldInfo field = null;
+            while (field == null && type != null)
+            {
+                field = type.GetField(name, Private);
+                type = type.BaseType;
+            }
+            return (T)field.GetValue(owner);
+        }
+
+        private void Invoke(string handler)
+        {
+            typeof(MDIParent).GetMethod(handler, Private).Invoke(m_main, new object[] { m_main, EventArgs.Empty });
+        }
+
+        private static void Pump(Func<bool> until, int timeoutMs = 15000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
+            do
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            while (!until() && DateTime.Now < end);
+        }
+
+        private MDIChild[] Children
+        {
+            get { return m_main.MdiChildren.Cast<MDIChild>().ToArray(); }
+        }
+
+        [Theory]
+        [InlineData(DeviceInfo.DeviceType.SMP)]
+        [InlineData(DeviceInfo.DeviceType.SME)]
+        [InlineData(DeviceInfo.DeviceType.SMM)]
+        public void ReadOutOpensAWindowPerChosenMeasurement(DeviceInfo.DeviceType type)
+        {
+            ChooseDevice(type);
+            Answer<DlgDeviceReadOut>(dlg =>
+            {
+                ListView list = Field<ListView>(dlg, "listView");
+                list.Items[0].Selected = true;
+                Close(dlg, DialogResult.OK);
+            });
+            Invoke("readoutToolStripMenuItem_Click");
+            Pump(() => Children.Length > 0);
+
+            Assert.True(m_messages.Count == 0, string.Join(Environment.NewLine, m_messages));
+            MDIChild child = Assert.Single(Children);
+            Measurement measurement = child.measurementList.measurements[0];
+            Assert.NotEmpty(measurement.channels[0].actValues);
+            Assert.StartsWith("1 ", child.Text);
+        }
+
+        /// <summary>
+        /// The start dialog starts at 100 ms without auto save, as a user sets it.
+        /// </summary>
+        private void AnswerStartOnline(string projectFile = "")
+        {
+            Answer<DlgDeviceStartOnline>(dlg =>
+            {
+                Field<NumericUpDown>(dlg, "numericUpDownRate").Value = 100;
+                Field<CheckBox>(dlg, "checkBoxAutoSave").Checked = false;
+                Field<CheckBox>(dlg, "checkBoxAutoRepeat").Checked = false;
+                Field<TextBox>(dlg, "textBoxProject").Text = projectFile;
+                Field<Button>(dlg, "buttonOK").PerformClick();
+            });
+        }
+
+        private OnlineMeasurementHandler Handler
+        {
+            get { return Field<OnlineMeasurementHandler>(m_main, "m_onlineMeasurementHandler"); }
+        }
+
+        private static int ValueCount(MDIChild child)
+        {
+            return child.measurementList.measurements[0].channels[0].actValues.Count;
+        }
+
+        [Theory]
+        [InlineData(DeviceInfo.DeviceType.SMP)]
+        [InlineData(DeviceInfo.DeviceType.SME)]
+        [InlineData(DeviceInfo.DeviceType.SMM)]
+        public void OnlineMeasurementRecordsPausesAndStops(DeviceInfo.DeviceType type)
+        {
+            ChooseDevice(type);
+            AnswerStartOnline();
+            Invoke("start_onlineToolStripMenuItem_Click");
+            Assert.True(m_messages.Count == 0, string.Join(Environment.NewLine, m_messages));
+            Assert.Equal(OnlineMeasurementHandler.OnlineState.RUNNING, Handler.onlineState);
+            MDIChild child = Assert.Single(Children);
+            Assert.True(child.isOnlineMode);
+            Pump(() => ValueCount(child) >= 5);
+            Assert.True(ValueCount(child) >= 5);
+
+            Invoke("pause_onlineToolStripMenuItem_Click");
+            Assert.Equal(OnlineMeasurementHandler.OnlineState.PAUSED, Handler.onlineState);
+            Invoke("start_onlineToolStripMenuItem_Click");
+            Assert.Equal(OnlineMeasurementHandler.OnlineState.RUNNING, Handler.onlineState);
+
+            Invoke("stop_onlineToolStripMenuItem_Click");
+            Pump(() => Handler.onlineState == OnlineMeasurementHandler.OnlineState.STOPPED);
+            Assert.Equal(OnlineMeasurementHandler.OnlineState.STOPPED, Handler.onlineState);
+            Assert.False(child.isOnlineMode);
+            Assert.True(m_messages.Count == 0, string.Join(Environment.NewLine, m_messages));
+        }
+
+        [Fact]
+        public void SequenceOnAToolbarButtonStartsAndEndsByTime()
+        {
+            Sequence sequence = new Sequence();
+            sequence.Name = "Two seconds";
+            sequence.DeviceType = Sequence.SeqDeviceType.eSMP;
+            sequence.ProjectType = Sequence.SeqProjectType.eOnlineMeasure;
+            sequence.IntervallType = Sequence.SeqIntervallType.eSingleMeasure;
+            sequence.AutoStart = true;
+            sequence.StopTime = 2;
+            sequence.TransmissionRate = 100;
+            string file = Path.Combine(Path.GetTempPath(), "DeviceJobsTests_" + Guid.NewGuid().ToString("N") + ".scsq");
+            SerializationHelper.SerializeObject(sequence, file, true, false);
+            BasicSettings.getInstance().connectedSequences = new List<string> { file };
+            ChooseDevice(DeviceInfo.DeviceType.SMP);
+            try
+            {
+                typeof(MDIParent).GetMethod("UpdateSeqButtons", Private).Invoke(m_main, null);
+                ToolStripButton button = Field<ToolStripButton>(m_main, "toolStripButtonSeq1");
+                Assert.Equal("Two seconds", button.Text);
+                button.PerformClick();
+                Pump(() => Children.Length > 0);
+                Assert.Equal(OnlineMeasurementHandler.OnlineState.RUNNING, Handler.onlineState);
+                Pump(() => Field<Sequence>(m_main, "m_ActiveSequence") == null
+                    && Handler.onlineState == OnlineMeasurementHandler.OnlineState.STOPPED);
+
+                Assert.Null(Field<Sequence>(m_main, "m_ActiveSequence"));
+                Assert.Equal(OnlineMeasurementHandler.OnlineState.STOPPED, Handler.onlineState);
+                MDIChild child = Assert.Single(Children);
+                Assert.False(child.isOnlineMode);
+                Assert.InRange(ValueCount(child), 15, 40);
+                Assert.True(m_messages.Count == 0, string.Join(Environment.NewLine, m_messages));
+            }
+            finally
+            {
+                BasicSettings.getInstance().connectedSequences = new List<string>();
+                File.Delete(file);
+            }
+        }
+
+        [Theory]
+        [InlineData(DeviceInfo.DeviceType.SMP, "LangResource_de.xml")]
+        [InlineData(DeviceInfo.DeviceType.SMM, "LanguageResourceSM_de.xml")]
+        public void LanguageFileNextToTheProgramGoesToTheDevice(DeviceInfo.DeviceType type, string name)
+        {
+            // the device language files are looked for next to the program
+            string file = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), name);
+            File.WriteAllText(file, "<language name=\"Deutsch\" locale=\"de\"><string id=\"KEY_START\">Start</string></language>");
+            ChooseDevice(type);
+            string chosen = null;
+            Answer<DlgDeviceLanguage>(dlg =>
+            {
+                chosen = Field<ComboBox>(dlg, "comboBox").Text;
+                Close(dlg, DialogResult.OK);
+            });
+            try
+            {
+                Invoke("changelangToolStripMenuItem_Click");
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+            Assert.Equal(name + " (Deutsch)", chosen);
+            string message = Assert.Single(m_messages);
+            Assert.True(message.Contains(StringLoader.getInstance().LoadString("KEY_LANGUAGE_FILE_TRANSFERRED")), message);
+        }
+
+        /// <summary>
+        /// The editor in the given column of the page row whose caption is the text of key.
+        /// </summary>
+        private static TextBox Editor(Control page, string caption, int column)
+        {
+            TableLayoutPanel table = Field<TableLayoutPanel>(page, "table");
+            Label label = table.Controls.OfType<Label>().First(l => l.Text == caption);
+            return (TextBox)table.GetControlFromPosition(column, table.GetRow(label));
+        }
+
+        [Fact]
+        public void SmmDevicePropertiesAreReadEditedWrittenAndReadBack()
+        {
+            string upperRead = null;
+            string upperReadBack = null;
+            Answer<DlgDevicePropertiesSMM>(dlg =>
+            {
+                // source and destination are the device by default
+                Field<Button>(dlg, "m_loadButton").PerformClick();
+                TextBox upper = Editor(Field<Control>(dlg, "m_CtrlDevicePropSMMAuxSensor"), "IN2", 2);
+                upperRead = upper.Text;
+                upper.Text = "75";
+                Field<Button>(dlg, "m_sendButton").PerformClick();
+                // a load builds the rows anew
+                Field<Button>(dlg, "m_loadButton").PerformClick();
+                upperReadBack = Editor(Field<Control>(dlg, "m_CtrlDevicePropSMMAuxSensor"), "IN2", 2).Text;
+                Field<Button>(dlg, "m_closeButton").PerformClick();
+            });
+            Invoke("devicepropSMMToolStrip_Click");
+
+            Assert.True(m_messages.Count == 0, string.Join(Environment.NewLine, m_messages));
+            Assert.Equal("60", upperRead);
+            Assert.Equal("75", upperReadBack);
+        }
+    }
+}
