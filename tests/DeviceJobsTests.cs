@@ -300,11 +300,26 @@ namespace ZenraVex.Tests
         [Theory]
         [InlineData(DeviceInfo.DeviceType.SMP, "LangResource_de.xml")]
         [InlineData(DeviceInfo.DeviceType.SMM, "LanguageResourceSM_de.xml")]
+        [InlineData(DeviceInfo.DeviceType.SME, "de.s19")]
         public void LanguageFileNextToTheProgramGoesToTheDevice(DeviceInfo.DeviceType type, string name)
         {
             // the device language files are looked for next to the program
             string file = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), name);
             File.WriteAllText(file, "<language name=\"Deutsch\" locale=\"de\"><string id=\"KEY_START\">Start</string></language>");
+            if (type == DeviceInfo.DeviceType.SME)
+            {
+                // an S19 image for the SME's bootloader: 16 data bytes a record from 0x1080
+                List<string> lines = new List<string> { "S00600004844521B" };
+                for (int address = 0x1080; address < 0x1080 + 1920; address += 16)
+                {
+                    List<byte> record = new List<byte> { 19, (byte)(address >> 8), (byte)address };
+                    record.AddRange(Enumerable.Range(0, 16).Select(i => (byte)(address + 7 * i)));
+                    record.Add((byte)~record.Aggregate(0, (sum, b) => sum + b));
+                    lines.Add("S1" + string.Concat(record.Select(b => b.ToString("X2"))));
+                }
+                lines.Add("S9030000FC");
+                File.WriteAllLines(file, lines);
+            }
             ChooseDevice(type);
             string chosen = null;
             Answer<DlgDeviceLanguage>(dlg =>
@@ -320,7 +335,7 @@ namespace ZenraVex.Tests
             {
                 File.Delete(file);
             }
-            Assert.Equal(name + " (Deutsch)", chosen);
+            Assert.Equal(type == DeviceInfo.DeviceType.SME ? name : name + " (Deutsch)", chosen);
             string message = Assert.Single(m_messages);
             Assert.True(message.Contains(StringLoader.getInstance().LoadString("KEY_LANGUAGE_FILE_TRANSFERRED")), message);
         }

@@ -119,7 +119,7 @@ namespace ZenraVex.DataClasses
         public void ManageLink(string FileName)
         {
             string DesktopPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory);
-            string[] links = Directory.GetFiles(DesktopPath, "*.lnk");
+            string[] links = Directory.Exists(DesktopPath) ? Directory.GetFiles(DesktopPath, "*.lnk") : new string[0];
 
             bool linkFound = false;
             foreach (string link in links)
