@@ -201,7 +201,10 @@ namespace ZenraVex.Tests
             MDIChild child = Assert.Single(Children);
             Measurement measurement = child.measurementList.measurements[0];
             Assert.NotEmpty(measurement.channels[0].actValues);
-            Assert.StartsWith("1 ", child.Text);
+            // numbered, the measurement's name before the device's file name; no file path yet
+            string title = string.IsNullOrEmpty(measurement.name) ? child.measurementList.originalFilename : measurement.name;
+            Assert.Equal("1 " + title, child.Text);
+            Assert.Equal("", child.filename);
         }
 
         /// <summary>

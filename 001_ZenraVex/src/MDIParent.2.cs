@@ -316,9 +316,7 @@ namespace ZenraVex
                     }
                     catch (Exception ex)
                     {
-                        // The connection is closed here but the loop continues, so later
-                        // ReceiveFile calls run on a closed connection.
-                        connection.Close();
+                        // The connection stays open for the next entries; it is closed after the loop.
                         MessageBox.Show(ex.Message, StringLoader.getInstance().LoadString("KEY_APPLICATION_TITLE"));
                     }
                 }
