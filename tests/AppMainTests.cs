@@ -24,6 +24,7 @@ namespace ZenraVex.Tests
     {
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
         private readonly string m_dir;
+        private readonly byte[] m_settings = ReadSettings();
         private MDIParent m_main;
 
         public AppMainTests()
@@ -37,12 +38,36 @@ namespace ZenraVex.Tests
         public void Dispose()
         {
             Close(m_main);
+            RestoreSettings(m_settings);
             try
             {
                 Directory.Delete(m_dir, true);
             }
             catch (IOException)
             {
+            }
+        }
+
+        /// <summary>
+        /// The machine's set.xml (the main window saves its settings, e.g. the folder of a saved
+        /// file and the recent files); put back after the test.
+        /// </summary>
+        internal static byte[] ReadSettings()
+        {
+            string file = BasicSettings.SettingsPath + "set.xml";
+            return File.Exists(file) ? File.ReadAllBytes(file) : null;
+        }
+
+        internal static void RestoreSettings(byte[] settings)
+        {
+            string file = BasicSettings.SettingsPath + "set.xml";
+            if (settings != null)
+            {
+                File.WriteAllBytes(file, settings);
+            }
+            else
+            {
+                File.Delete(file);
             }
         }
 
@@ -321,11 +346,13 @@ namespace ZenraVex.Tests
     [Collection("DeviceStandIn")]
     public class AppMainOnlineTests : IDisposable
     {
+        private readonly byte[] m_settings = AppMainTests.ReadSettings();
         private MDIParent m_main;
 
         public void Dispose()
         {
             AppMainTests.Close(m_main);
+            AppMainTests.RestoreSettings(m_settings);
         }
 
         private static void Pump(Func<bool> until)
