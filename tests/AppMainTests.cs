@@ -72,8 +72,7 @@ namespace ZenraVex.Tests
         }
 
         /// <summary>
-        /// Closes a main window and its windows without questions. The window's status line leaves
-        /// the static status event of the connections, which the program ends with its process.
+        /// Closes a main window and its windows without questions.
         /// </summary>
         internal static void Close(MDIParent main)
         {
@@ -86,19 +85,6 @@ namespace ZenraVex.Tests
                 ((MDIChild)child).CloseWithoutSave();
             }
             main.Close();
-            FieldInfo field = typeof(Connection).GetField("OnOnlineStatusMessage", BindingFlags.NonPublic | BindingFlags.Static);
-            Delegate handlers = (Delegate)field.GetValue(null);
-            if (handlers != null)
-            {
-                foreach (Delegate handler in handlers.GetInvocationList())
-                {
-                    if (handler.Target == main)
-                    {
-                        handlers = Delegate.Remove(handlers, handler);
-                    }
-                }
-                field.SetValue(null, handlers);
-            }
             main.Dispose();
         }
 

@@ -48,6 +48,16 @@ namespace ZenraVex
             m_args = args;
         }
 
+        /// <summary>
+        /// The status line leaves the connections' static status event with the window (Load
+        /// subscribes it); a status message must not reach a closed window.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            base.OnFormClosed(e);
+            Connection.OnOnlineStatusMessage -= new Connection.OnOnlineStatusMessageHandler(Connection_OnOnlineStatusMessage);
+        }
+
         #region file handling
 
         private void OpenFile(object sender, EventArgs e)
