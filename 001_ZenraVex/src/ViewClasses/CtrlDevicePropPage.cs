@@ -184,10 +184,5 @@ namespace ZenraVex.ViewClasses
         {
             return StringLoader.getInstance().LoadString(value ? "KEY_YES" : "KEY_NO");
         }
-
-        protected static string EnumText(Enum value)
-        {
-            return StringLoader.getInstance().LoadEnumString(value.ToString());
-        }
     }
 }
