@@ -3,18 +3,13 @@ using System;
 namespace Seldelio.Comm.intern.ServiceMasterPlus
 {
     /// <summary>
-    /// Service Master Plus implementation of the <code>IProductionMode</code> interface. Like
-    /// SMPParameterModeImpl it keeps the channel it is given and does not open or close it.
+    /// Service Master Plus implementation of the <code>IProductionMode</code> interface. The mode
+    /// has no commands of its own; the channel it is given is neither kept, opened nor closed.
     /// </summary>
     public class SMPProductionModeImpl : MarshalByRefObject, IProductionMode
     {
-        private CommandChannel m_CommandChannel;
-
-        private bool m_disposed = false;
-
         public SMPProductionModeImpl(CommandChannel channel)
         {
-            m_CommandChannel = channel;
         }
 
         /// <summary>
@@ -22,7 +17,6 @@ namespace Seldelio.Comm.intern.ServiceMasterPlus
         /// </summary>
         public void Dispose()
         {
-            m_disposed = true;
         }
     }
 }
