@@ -1464,8 +1464,8 @@ namespace ZenraVex.ViewClasses
 				case 's' :
 					// The name is read here only at the start of an expression. After an operator,
 					// the else branch starts a nested evaluation at the function name, and its
-					// result becomes the right operand. That nested call runs to the next
-					// unmatched ')' or the end of the formula.
+					// result becomes the right operand. That nested call runs to the next '+'
+					// or '-' outside brackets, the next unmatched ')' or the end of the formula.
 					if(oper == DlgCalcChannelProperties.CalcOperator.NUMBER){
 						// parse sin or sqrt
 						++strIndex;
