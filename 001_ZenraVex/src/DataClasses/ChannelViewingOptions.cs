@@ -4,7 +4,10 @@ using System;
 using System.Drawing;
 using System.Xml.Serialization;
 using System.Windows.Forms;
+using ZenraVex.ViewClasses;
+using ZenraVex.ViewClasses.ExtendedControls;
 using ZedGraph;
+using ZenraVex.Communication;
 using ZenraVex.Utilities;
 
 #endregion

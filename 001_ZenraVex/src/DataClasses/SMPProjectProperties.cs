@@ -6,6 +6,7 @@ using System.Data.OleDb ;
 using System.ComponentModel ;
 using System.Globalization;
 using ZenraVex.Utilities;
+using ZenraVex.Communication;
 
 #endregion
 
