@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Net.Sockets;
+using WinUsbNet;
 using System.IO;
 
 namespace Seldelio.Comm.intern.ServiceMasterPlus
