@@ -183,7 +183,7 @@ namespace ZenraVex
 			// notify Sequence
 			if (m_ActiveSequence != null)
 			{
-				// A save-interval sequence ends on every stop. A measure-interval sequence ends
+				// A single-measure sequence ends on every stop. A measure-interval sequence ends
 				// only once all its intervals have started, so stops between intervals keep it
 				// running.
 				if (Sequence.SeqIntervallType.eSingleMeasure == m_ActiveSequence.IntervallType || 

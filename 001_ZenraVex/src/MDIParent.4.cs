@@ -106,7 +106,7 @@ namespace ZenraVex
                         typeof(Sequence), filename);
                 }
 
-                // Maps the sequence device type to the device to select: eSE gives SME, eSM gives
+                // Maps the sequence device type to the device to select: eSME gives SME, eSM gives
                 // SMM, and any other value gives SMP.
                 Communication.DeviceInfo.DeviceType desiredDevice 
                     = Communication.DeviceInfo.DeviceType.SMP;
