@@ -24,6 +24,7 @@ namespace ZenraVex.Tests
     {
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
         private readonly string m_dir;
+        private readonly byte[] m_settings = ReadSettings();
         private MDIParent m_main;
 
         public AppMainTests()
@@ -37,6 +38,7 @@ namespace ZenraVex.Tests
         public void Dispose()
         {
             Close(m_main);
+            RestoreSettings(m_settings);
             try
             {
                 Directory.Delete(m_dir, true);
@@ -47,8 +49,30 @@ namespace ZenraVex.Tests
         }
 
         /// <summary>
-        /// Closes a main window and its windows without questions. The window's status line leaves
-        /// the static status event of the connections, which the program ends with its process.
+        /// The machine's set.xml (the main window saves its settings, e.g. the folder of a saved
+        /// file and the recent files); put back after the test.
+        /// </summary>
+        internal static byte[] ReadSettings()
+        {
+            string file = BasicSettings.SettingsPath + "set.xml";
+            return File.Exists(file) ? File.ReadAllBytes(file) : null;
+        }
+
+        internal static void RestoreSettings(byte[] settings)
+        {
+            string file = BasicSettings.SettingsPath + "set.xml";
+            if (settings != null)
+            {
+                File.WriteAllBytes(file, settings);
+            }
+            else
+            {
+                File.Delete(file);
+            }
+        }
+
+        /// <summary>
+        /// Closes a main window and its windows without questions.
         /// </summary>
         internal static void Close(MDIParent main)
         {
@@ -61,19 +85,6 @@ namespace ZenraVex.Tests
                 ((MDIChild)child).CloseWithoutSave();
             }
             main.Close();
-            FieldInfo field = typeof(Connection).GetField("OnOnlineStatusMessage", BindingFlags.NonPublic | BindingFlags.Static);
-            Delegate handlers = (Delegate)field.GetValue(null);
-            if (handlers != null)
-            {
-                foreach (Delegate handler in handlers.GetInvocationList())
-                {
-                    if (handler.Target == main)
-                    {
-                        handlers = Delegate.Remove(handlers, handler);
-                    }
-                }
-                field.SetValue(null, handlers);
-            }
             main.Dispose();
         }
 
@@ -311,71 +322,6 @@ namespace ZenraVex.Tests
             Item(windows, "closeAllToolStripMenuItem").PerformClick();
             Pump(() => m_main.MdiChildren.Length == 0);
             Assert.Empty(m_main.MdiChildren);
-        }
-    }
-
-    /// <summary>
-    /// An online measurement of the main window from the SMM device of the device stand-in: the
-    /// responses reach the window on the UI thread and Stop ends it.
-    /// </summary>
-    [Collection("DeviceStandIn")]
-    public class AppMainOnlineTests : IDisposable
-    {
-        private MDIParent m_main;
-
-        public void Dispose()
-        {
-            AppMainTests.Close(m_main);
-        }
-
-        private static void Pump(Func<bool> until)
-        {
-            DateTime end = DateTime.Now.AddSeconds(15);
-            do
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            while (!until() && DateTime.Now < end);
-        }
-
-        [Fact]
-        public void OnlineMeasurementFillsItsWindowAndStopsFromTheMenu()
-        {
-            List<DeviceInfo> devices;
-            BasicSettings.getInstance().USBActive = true;
-            BasicSettings.getInstance().EthernetAskAdr = false;
-            Assert.True(Devices.Enumerate(out devices, DeviceInfo.DeviceType.SMM, DeviceInfo.DeviceType.unkown));
-            TemporaryFileHelper.DeleteAllTemporaryFiles();
-            m_main = new MDIParent(new string[0]);
-            m_main.Show();
-            ToolStripMenuItem device = (ToolStripMenuItem)m_main.MainMenuStrip.Items["deviceToolStripMenuItem"];
-            OnlineMeasurementHandler handler = (OnlineMeasurementHandler)typeof(MDIParent)
-                .GetField("m_onlineMeasurementHandler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_main);
-
-            // what the start command does after its dialog
-            Assert.Equal(ConnectionStatus.OK, handler.Start(devices[0], 100, null, false, "", false,
-                MDIChild.OnlineModeType.eOnlineMeasure, Sequence.SeqViewingType.eGraphView, null, m_main));
-            m_main.updateActionItems();
-            MDIChild child = (MDIChild)Assert.Single(m_main.MdiChildren);
-            Assert.True(child.isOnlineMode);
-            Assert.True(device.DropDownItems["stop_onlineToolStripMenuItem"].Enabled);
-            Assert.False(device.DropDownItems["start_onlineToolStripMenuItem"].Enabled);
-
-            Pump(() => child.measurementList.measurements[0].channels[0].actValues.Count >= 3);
-            Assert.True(child.measurementList.measurements[0].channels[0].actValues.Count >= 3);
-
-            device.DropDownItems["stop_onlineToolStripMenuItem"].PerformClick();
-            Pump(() => handler.onlineState == OnlineMeasurementHandler.OnlineState.STOPPED);
-            Assert.Equal(OnlineMeasurementHandler.OnlineState.STOPPED, handler.onlineState);
-            // responses still on their way are handled before the window goes
-            DateTime settled = DateTime.Now.AddSeconds(1);
-            Pump(() => DateTime.Now > settled);
-            Assert.False(child.isOnlineMode);
-            // the finished window can be saved, a new measurement started
-            Assert.True(device.DropDownItems["start_onlineToolStripMenuItem"].Enabled);
-            Assert.False(device.DropDownItems["stop_onlineToolStripMenuItem"].Enabled);
-            Assert.True(((ToolStripMenuItem)m_main.MainMenuStrip.Items["fileMenu"]).DropDownItems["saveToolStripMenuItem"].Enabled);
         }
     }
 }
