@@ -27,6 +27,7 @@ namespace ZenraVex.Tests
         private readonly List<string> m_messages = new List<string>();
         private readonly HashSet<Form> m_answered = new HashSet<Form>();
         private readonly System.Windows.Forms.Timer m_timer = new System.Windows.Forms.Timer();
+        private readonly byte[] m_settings = AppMainTests.ReadSettings();
 
         public DeviceJobsTests(DeviceStandInFixture standIn)
         {
@@ -56,6 +57,7 @@ namespace ZenraVex.Tests
             m_main.Dispose();
             m_timer.Stop();
             ForgetClosedMainWindows();
+            AppMainTests.RestoreSettings(m_settings);
         }
 
         /// <summary>
