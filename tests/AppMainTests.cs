@@ -291,6 +291,15 @@ namespace ZenraVex.Tests
         }
 
         [Fact]
+        public void GraphExportPutsAnImageOnTheClipboard()
+        {
+            Start(WriteMeasurement("one.scpm"));
+            Clipboard.SetText("before");
+            typeof(MDIParent).GetMethod("exgraphToolStripMenuItem_Click", Private).Invoke(m_main, new object[] { null, EventArgs.Empty });
+            Assert.True(Clipboard.ContainsImage());
+        }
+
+        [Fact]
         public void BarsAndWindowCommands()
         {
             bool symbolBar = BasicSettings.getInstance().SymbolBarVisible;

@@ -380,7 +380,8 @@ namespace ZenraVex
 
         public void CopyGraphToClipboard()
         {
-            graphView.Graph.Copy(false);
+            // ZedGraph's Copy sets the clipboard from a second thread, which Mono ignores
+            Clipboard.SetImage(graphView.Graph.GetImage());
         }
 
 
