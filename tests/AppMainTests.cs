@@ -127,7 +127,7 @@ namespace ZenraVex.Tests
             return m_main;
         }
 
-        private static void Pump(Func<bool> until)
+        internal static void Pump(Func<bool> until)
         {
             DateTime end = DateTime.Now.AddSeconds(10);
             do
@@ -326,6 +326,13 @@ namespace ZenraVex.Tests
             Form second = m_main.MdiChildren[1];
             Assert.Equal(first.Top, second.Top);
             Assert.NotEqual(first.Left, second.Left);
+
+            // the window that stays keeps its commands when the other one closes
+            second.Close();
+            Pump(() => Item(Menu("fileMenu"), "saveToolStripMenuItem").Enabled);
+            Assert.Same(first, Assert.Single(m_main.MdiChildren));
+            Assert.True(Item(Menu("fileMenu"), "saveToolStripMenuItem").Enabled);
+            Assert.True(Item(windows, "closeAllToolStripMenuItem").Enabled);
 
             // unchanged windows close without a question
             Item(windows, "closeAllToolStripMenuItem").PerformClick();

@@ -65,9 +65,101 @@ namespace ZenraVex.Tests
             grid.Controls.OfType<DevAge.Windows.Forms.DevAgeTextBox>().Single().Text = text;
         }
 
-        [Fact]
-        public void CalculatedChannelFollowsOperatorOrder()
+        /// <summary>
+        /// Opens the list as a file in the main window, as a command line does, runs the steps and
+        /// closes the main window again.
+        /// </summary>
+        private static void WithMainWindow(MeasurementList list, Action<MDIParent, MDIChild> steps)
         {
+            byte[] settings = AppMainTests.ReadSettings();
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ViewsTests_" + Guid.NewGuid().ToString("N") + ".scpm");
+            list.viewingOptions.createYAxis(list.measurements[0]);
+            SerializationHelper.SerializeObject(list, file, true, false);
+            TemporaryFileHelper.DeleteAllTemporaryFiles();
+            MDIParent main = new MDIParent(new string[] { file });
+            try
+            {
+                main.Show();
+                AppMainTests.Pump(() => main.MdiChildren.Length == 1);
+                steps(main, (MDIChild)main.MdiChildren[0]);
+            }
+            finally
+            {
+                AppMainTests.Close(main);
+                AppMainTests.RestoreSettings(settings);
+                System.IO.File.Delete(file);
+            }
+        }
+
+        /// <summary>
+        /// Clicks the main window's Edit > Insert command; the modal dialogs that it opens are
+        /// answered, once shown, by the answers in the order they open.
+        /// </summary>
+        private static void RunInsertCommand(MDIParent main, string item, params Action<Form>[] answers)
+        {
+            Queue<Action<Form>> queue = new Queue<Action<Form>>(answers);
+            HashSet<Form> answered = new HashSet<Form>();
+            Exception failure = null;
+            using (Timer timer = new Timer())
+            {
+                timer.Interval = 50;
+                timer.Tick += delegate
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                    {
+                        if (form.Modal && form.Visible && answered.Add(form))
+                        {
+                            Action<Form> answer = queue.Count > 0 ? queue.Dequeue() : f => f.Close();
+                            // out of the tick, so that the dialogs the answer opens are answered too
+                            form.BeginInvoke((Action)delegate
+                            {
+                                try
+                                {
+                                    answer(form);
+                                }
+                                catch (Exception e)
+                                {
+                                    failure = failure ?? e;
+                                    form.Close();
+                                }
+                            });
+                        }
+                    }
+                };
+                timer.Start();
+                ToolStripMenuItem insert = (ToolStripMenuItem)((ToolStripMenuItem)main.MainMenuStrip.Items["editMenu"]).DropDownItems["insertToolStripMenuItem"];
+                insert.DropDownItems[item].PerformClick();
+            }
+            if (failure != null)
+                throw new Exception("dialog answer failed", failure);
+            Assert.Empty(queue);
+        }
+
+        private static void ClickOK(Form dialog)
+        {
+            ((Button)dialog.Controls.Find("buttonOK", true)[0]).PerformClick();
+        }
+
+        [Fact]
+        public void CalculatedChannelIsAddedThroughOKAndFollowsOperatorOrder()
+        {
+            WithMainWindow(NewList(NewChannel("A1", "p1", "bar", 10, 20), NewChannel("A2", "p2", "bar", 4, 6),
+                NewChannel("A3", "p3", "bar", 1, 2)), (main, child) =>
+            {
+                RunInsertCommand(main, "calcChannelToolStripMenuItem", dlg =>
+                {
+                    dlg.Controls.Find("textBoxName", true)[0].Text = "Mix";
+                    dlg.Controls.Find("textBoxFormula", true)[0].Text = "(A1-A3)/2+A2*4";
+                    dlg.Controls.Find("comboBoxUnit", true)[0].Text = "bar";
+                    ClickOK(dlg);
+                }, channelProperties => channelProperties.Close());
+                Channel added = child.measurementList.measurements[0].channels.Last();
+                Assert.Equal("A4", added.short_name);
+                Assert.Equal("Mix", added.name);
+                Assert.Equal(new double[] { 20.5, 33 }, added.actValues.ToArray());
+            });
+
+            // The formula rules: + and - take the following term, *, / and ^ the next operand.
             MeasurementList list = NewList(NewChannel("A1", "p1", "bar", 10, 20), NewChannel("A2", "p2", "bar", 4, 6),
                 NewChannel("A3", "p3", "bar", 1, 2));
             Measurement m = list.measurements[0];
@@ -113,42 +205,48 @@ namespace ZenraVex.Tests
         }
 
         [Fact]
-        public void TableViewShowsSamplesAndBuildsNewChannelByInterpolation()
+        public void TableChannelIsAddedThroughOKByInterpolationAndGapsAreRefused()
         {
-            MeasurementList list = NewList(NewChannel("A1", "p1", "bar", 1, 2, 3, 4, 5), NewChannel("A2", "p2", "bar", 5, 4, 3, 2, 1));
-            DlgTableView dlg = new DlgTableView();
-            dlg.measurementList = list;
-            dlg.editingNewChannel = true;
-            dlg.readOnly = false;
-            dlg.Show();
-            SourceGrid.Grid grid = FindGrid(dlg);
-
-            // Column 0 time, 1 the new channel, 2 and 3 the samples of A1 and A2 from row 3.
-            Assert.Equal("A3 " + StringLoader.getInstance().LoadString("KEY_NEW_CHANNEL"), grid[0, 1].DisplayText);
-            Assert.Equal("A1 p1", grid[0, 2].DisplayText);
-            for (int i = 0; i < 5; i++)
+            WithMainWindow(NewList(NewChannel("A1", "p1", "bar", 1, 2, 3, 4, 5), NewChannel("A2", "p2", "bar", 5, 4, 3, 2, 1)), (main, child) =>
             {
-                Assert.Equal(i + 1.0, double.Parse(grid[3 + i, 2].DisplayText));
-                Assert.Equal(5.0 - i, double.Parse(grid[3 + i, 3].DisplayText));
-                Assert.Equal("", grid[3 + i, 1].DisplayText);
-            }
+                bool refused = false;
+                RunInsertCommand(main, "insertChannelTabletoolStripMenuItem", dlg =>
+                {
+                    SourceGrid.Grid grid = FindGrid(dlg);
+                    // Column 0 time, 1 the new channel, 2 and 3 the samples of A1 and A2 from row 3.
+                    Assert.Equal("A3 " + StringLoader.getInstance().LoadString("KEY_NEW_CHANNEL"), grid[0, 1].DisplayText);
+                    Assert.Equal("A1 p1", grid[0, 2].DisplayText);
+                    for (int i = 0; i < 5; i++)
+                    {
+                        Assert.Equal(i + 1.0, double.Parse(grid[3 + i, 2].DisplayText));
+                        Assert.Equal(5.0 - i, double.Parse(grid[3 + i, 3].DisplayText));
+                        Assert.Equal("", grid[3 + i, 1].DisplayText);
+                    }
 
-            // The user types the first and the last sample of the new channel, then interpolates.
-            Click(grid, 3, 1);
-            Type(grid, 10.ToString());
-            Click(grid, 7, 1);
-            Type(grid, 30.ToString());
-            Click(grid, 3, 0);
-            ((Button)dlg.Controls.Find("buttonInterpol", true)[0]).PerformClick();
-            Assert.Equal(20.0, double.Parse(FindGrid(dlg)[5, 1].DisplayText));
-
-            ((Button)dlg.Controls.Find("buttonOK", true)[0]).PerformClick();
-            if (!dlg.IsDisposed)
-                dlg.Close();
-            Channel added = dlg.measurementList.measurements[0].channels.Last();
-            Assert.Equal("A3", added.short_name);
-            Assert.Equal("TABLE", added.inputType);
-            Assert.Equal(new double[] { 10, 15, 20, 25, 30 }, added.actValues.ToArray());
+                    // The user types the first and the last sample of the new channel; OK is refused
+                    // while samples are missing, then taken after the interpolation.
+                    Click(grid, 3, 1);
+                    Type(grid, 10.ToString());
+                    Click(grid, 7, 1);
+                    Type(grid, 30.ToString());
+                    Click(grid, 3, 0);
+                    ClickOK(dlg);
+                    Assert.True(refused);
+                    Assert.True(dlg.Visible);
+                    ((Button)dlg.Controls.Find("buttonInterpol", true)[0]).PerformClick();
+                    Assert.Equal(20.0, double.Parse(FindGrid(dlg)[5, 1].DisplayText));
+                    ClickOK(dlg);
+                }, message =>
+                {
+                    refused = message.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Any(f =>
+                        f.FieldType == typeof(string) && (string)f.GetValue(message) == StringLoader.getInstance().LoadString("KEY_DLG_TABLE_VIEW_ERROR_VALUES"));
+                    message.Close();
+                }, channelProperties => channelProperties.Close());
+                Channel added = child.measurementList.measurements[0].channels.Last();
+                Assert.Equal("A3", added.short_name);
+                Assert.Equal("TABLE", added.inputType);
+                Assert.Equal(new double[] { 10, 15, 20, 25, 30 }, added.actValues.ToArray());
+            });
         }
 
         private static T Find<T>(Control parent, string name) where T : Control

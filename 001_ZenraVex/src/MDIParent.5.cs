@@ -355,22 +355,26 @@ namespace ZenraVex
 
         /// <summary>
         /// Enables, disables and checks every command in all its places (menu, toolbar, context
-        /// menu, tool menu). childClosing: called from a window's FormClosed, while it is still
-        /// one of the MdiChildren.
+        /// menu, tool menu). childClosing: called from a window's FormClosed, when .NET still lists
+        /// that window among the MdiChildren and Mono no longer does; the update then waits until
+        /// it is gone, so that only the windows that stay count.
         /// </summary>
         public void updateActionItems(bool childClosing)
         {
+            if (childClosing)
+            {
+                BeginInvoke((MethodInvoker)delegate
+                {
+                    if (!IsDisposed)
+                    {
+                        updateActionItems(false);
+                    }
+                });
+                return;
+            }
             BasicSettings settings = BasicSettings.getInstance();
             MDIChild child = ActiveMdiChild as MDIChild;
             int childCount = MdiChildren.Length;
-            if (childClosing)
-            {
-                childCount--;
-                if (childCount <= 0)
-                {
-                    child = null;
-                }
-            }
             bool hasChild = child != null;
             bool childOnline = hasChild && child.isOnlineMode;
             bool childOffline = hasChild && !child.isOnlineMode;
@@ -533,6 +537,7 @@ namespace ZenraVex
             {
                 childForm.Close();
             }
+            updateActionItems();
         }
 
         #endregion

@@ -148,7 +148,6 @@ namespace ZenraVex.ViewClasses
             // 
             this.buttonOK.Anchor = System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left;
             this.buttonOK.AutoSize = true;
-            this.buttonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.buttonOK.Location = new System.Drawing.Point(3, 8);
             this.buttonOK.Name = "buttonOK";
             this.buttonOK.Size = new System.Drawing.Size(80, 27);
@@ -597,8 +596,9 @@ namespace ZenraVex.ViewClasses
         /// </summary>
         private int m_calcChannelIndex;											// channel index for parsing
         /// <summary>
-        /// Set in the OK click handler, which runs before FormClosing. Closing by Cancel or the
-        /// window frame therefore skips the calculation.
+        /// Set in the OK click handler, which then closes the dialog (the button has no DialogResult
+        /// of its own, as Mono raises FormClosing before Click for such a button). Closing by Cancel
+        /// or the window frame therefore skips the calculation.
         /// </summary>
         private bool m_isClosingWithOK;											// OK click
 
@@ -798,6 +798,7 @@ namespace ZenraVex.ViewClasses
 		private void buttonOK_Click(object sender, EventArgs e)
 		{
 			m_isClosingWithOK = true;
+			DialogResult = DialogResult.OK;
 		}
 
         /// <summary>

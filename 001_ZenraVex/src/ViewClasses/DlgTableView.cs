@@ -564,8 +564,10 @@ namespace ZenraVex.ViewClasses
 
         private void buttonOK_Click(object sender, EventArgs e)
         {
-            // FormClosing commits and checks only when this flag is set.
+            // FormClosing commits and checks only when this flag is set. The button has no
+            // DialogResult of its own, as Mono raises FormClosing before Click for such a button.
             this.m_isClosingWithOK = true;
+            this.DialogResult = DialogResult.OK;
         }
 
         private void checkedListBoxChannel_SelectedIndexChanged(object sender, EventArgs e)
