@@ -368,7 +368,8 @@ namespace ZenraVex
                 }
                 foreach (PaperSize size in doc.PrinterSettings.PaperSizes)
                 {
-                    if (size.RawKind == settings.PrintPaperSizeRawKind)
+                    // RawKind 0 is any custom size (under CUPS also A4, and a 0x0 size comes first): the printer's default stays
+                    if (size.RawKind == settings.PrintPaperSizeRawKind && size.RawKind != 0)
                     {
                         doc.DefaultPageSettings.PaperSize = size;
                         break;
@@ -505,7 +506,8 @@ namespace ZenraVex
                 }
                 foreach (PaperSize size in doc.PrinterSettings.PaperSizes)
                 {
-                    if (size.RawKind == settings.PrintPaperSizeRawKind)
+                    // RawKind 0 is any custom size (under CUPS also A4, and a 0x0 size comes first): the printer's default stays
+                    if (size.RawKind == settings.PrintPaperSizeRawKind && size.RawKind != 0)
                     {
                         doc.DefaultPageSettings.PaperSize = size;
                         break;
