@@ -730,9 +730,16 @@ namespace ZenraVex
                 }
                 sum += pageStructure[i, 1];
             }
-            PrintPageEventArgs pageHeader = new PrintPageEventArgs(e.Graphics, this.header_margin, e.PageBounds, e.PageSettings);
-            PrintPageEventArgs pageFooter = new PrintPageEventArgs(e.Graphics, this.footer_margin, e.PageBounds, e.PageSettings);
-            PrintPageEventArgs pageMain = new PrintPageEventArgs(e.Graphics, this.main_margin, e.PageBounds, e.PageSettings);
+            // Mono's printer surface takes text coordinates as points, not 1/100 inch: text comes out too large and
+            // off its place, text laid into a rectangle is clipped away. So the page is drawn on a bitmap (300 dpi),
+            // as the preview draws it, and printed as an image; a square one, as Mono's PageBounds stay portrait in landscape.
+            int side = Math.Max(e.PageBounds.Width, e.PageBounds.Height);
+            Bitmap pageImage = new Bitmap(side * 3, side * 3);
+            Graphics pageGraphics = Graphics.FromImage(pageImage);
+            pageGraphics.ScaleTransform(3, 3);
+            PrintPageEventArgs pageHeader = new PrintPageEventArgs(pageGraphics, this.header_margin, e.PageBounds, e.PageSettings);
+            PrintPageEventArgs pageFooter = new PrintPageEventArgs(pageGraphics, this.footer_margin, e.PageBounds, e.PageSettings);
+            PrintPageEventArgs pageMain = new PrintPageEventArgs(pageGraphics, this.main_margin, e.PageBounds, e.PageSettings);
             // print header
             RichTextBoxPrint printHeader = new RichTextBoxPrint();
             printHeader.Rtf = child.measurementList.header;
@@ -786,6 +793,9 @@ namespace ZenraVex
                 e.Cancel = true;
                 currentPage = lastPage;
             }
+            e.Graphics.DrawImage(pageImage, 0, 0, side, side);
+            pageGraphics.Dispose();
+            pageImage.Dispose();
 
 
             if (currentPage < lastPage)
