@@ -232,6 +232,8 @@ namespace ZenraVex.Tests
             // a header line, seven property lines, then one line per value
             Assert.Equal(1 + 7 + 5, lines.Length);
             string separator = CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+            // the channel row names each channel (three columns per channel)
+            Assert.Equal("Channel no." + separator + "Channel A1" + separator + separator, lines[6]);
             Assert.EndsWith(separator + 1.25.ToString("f3"), lines[8]);
             Assert.EndsWith(separator + 6.25.ToString("f3"), lines[12]);
         }
