@@ -28,9 +28,11 @@ namespace ZenraVex.Tests
         private readonly HashSet<Form> m_answered = new HashSet<Form>();
         private readonly System.Windows.Forms.Timer m_timer = new System.Windows.Forms.Timer();
         private readonly byte[] m_settings = AppMainTests.ReadSettings();
+        private readonly DeviceStandInFixture m_standIn;
 
         public DeviceJobsTests(DeviceStandInFixture standIn)
         {
+            m_standIn = standIn;
             ForgetClosedMainWindows();
             BasicSettings settings = BasicSettings.getInstance();
             settings.USBActive = true;
@@ -207,6 +209,19 @@ namespace ZenraVex.Tests
             string title = string.IsNullOrEmpty(measurement.name) ? child.measurementList.originalFilename : measurement.name;
             Assert.Equal("1 " + title, child.Text);
             Assert.Equal("", child.filename);
+        }
+
+        [Fact]
+        public void ReadOutOverEthernetUsesThePortsOfTheSettings()
+        {
+            // as set in Settings > Communication
+            BasicSettings settings = BasicSettings.getInstance();
+            settings.USBActive = false;
+            settings.EthernetActive = true;
+            settings.EthernetIPAdr = "127.0.0.1";
+            settings.EthernetPort1 = (ushort)m_standIn.PortBase;
+            settings.EthernetPort2 = (ushort)(m_standIn.PortBase + 1);
+            ReadOutOpensAWindowPerChosenMeasurement(DeviceInfo.DeviceType.SMP);
         }
 
         /// <summary>

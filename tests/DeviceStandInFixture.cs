@@ -10,7 +10,7 @@ namespace ZenraVex.Tests
     /// Starts the device stand-in (stubs/DeviceStandIn) with mono once for all tests of the
     /// collection "DeviceStandIn", on the port base from env STANDIN_PORT_BASE (default 12345), and
     /// ends it afterwards. The port base is also set in this process, so the stand-ins loaded here
-    /// (WinUsbNet, ...) and Seldelio.Comm's DeviceManager reach the same ports.
+    /// (WinUsbNet, ...) reach the same ports; the program takes its Ethernet ports from BasicSettings.
     /// </summary>
     public class DeviceStandInFixture : IDisposable
     {
@@ -23,8 +23,6 @@ namespace ZenraVex.Tests
             string env = Environment.GetEnvironmentVariable("STANDIN_PORT_BASE");
             PortBase = string.IsNullOrEmpty(env) ? 12345 : int.Parse(env);
             Environment.SetEnvironmentVariable("STANDIN_PORT_BASE", PortBase.ToString());
-            Seldelio.Comm.DeviceManager.EthernetCommandPort = PortBase;
-            Seldelio.Comm.DeviceManager.EthernetDiscoveryPort = PortBase + 1;
 
             // tests/bin/<Configuration>/net48 -> stubs/DeviceStandIn/bin/<Configuration>/net48
             DirectoryInfo output = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));

@@ -18,6 +18,12 @@ namespace ZenraVex.Tests
     [Collection("DeviceStandIn")]
     public class SmpDeviceTests
     {
+        public SmpDeviceTests(DeviceStandInFixture standIn)
+        {
+            DeviceManager.EthernetCommandPort = standIn.PortBase;
+            DeviceManager.EthernetDiscoveryPort = standIn.PortBase + 1;
+        }
+
         private static ISeldelioDevice Ethernet()
         {
             return DeviceManager.getConnectedDevices(CommunicationType.ethernet, "127.0.0.1").Single();

@@ -22,6 +22,8 @@ namespace ZenraVex.Communication
 		{
 			try
 			{
+				DeviceManager.EthernetCommandPort = BasicSettings.getInstance().EthernetPort1;
+				DeviceManager.EthernetDiscoveryPort = BasicSettings.getInstance().EthernetPort2;
 				DeviceManager.enableBackgroundScan();
 			}
 			catch (Exception ex)
@@ -64,6 +66,8 @@ namespace ZenraVex.Communication
 			}
 
 			devices = new List<DeviceInfo>();
+			DeviceManager.EthernetCommandPort = basic.EthernetPort1;
+			DeviceManager.EthernetDiscoveryPort = basic.EthernetPort2;
 
 			Connection.OnlineStatusMessage(StringLoader.getInstance().LoadString("KEY_DEVICE_SCAN"));
 			if (basic.USBActive)
