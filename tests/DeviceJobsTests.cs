@@ -375,17 +375,25 @@ namespace ZenraVex.Tests
         {
             string upperRead = null;
             string upperReadBack = null;
+            string upperSetBack = null;
             Answer<DlgDevicePropertiesSMM>(dlg =>
             {
+                // a load or send builds the rows anew
+                Func<TextBox> upper = () => Editor(Field<Control>(dlg, "m_CtrlDevicePropSMMAuxSensor"), "IN2", 2);
                 // source and destination are the device by default
                 Field<Button>(dlg, "m_loadButton").PerformClick();
-                TextBox upper = Editor(Field<Control>(dlg, "m_CtrlDevicePropSMMAuxSensor"), "IN2", 2);
-                upperRead = upper.Text;
-                upper.Text = "75";
+                upperRead = upper().Text;
+                upper().Text = "75";
                 Field<Button>(dlg, "m_sendButton").PerformClick();
-                // a load builds the rows anew
                 Field<Button>(dlg, "m_loadButton").PerformClick();
-                upperReadBack = Editor(Field<Control>(dlg, "m_CtrlDevicePropSMMAuxSensor"), "IN2", 2).Text;
+                upperReadBack = upper().Text;
+                // sent once more, then set back to the loaded value and sent again
+                upper().Text = "80";
+                Field<Button>(dlg, "m_sendButton").PerformClick();
+                upper().Text = "75";
+                Field<Button>(dlg, "m_sendButton").PerformClick();
+                Field<Button>(dlg, "m_loadButton").PerformClick();
+                upperSetBack = upper().Text;
                 Field<Button>(dlg, "m_closeButton").PerformClick();
             });
             Invoke("devicepropSMMToolStrip_Click");
@@ -393,6 +401,7 @@ namespace ZenraVex.Tests
             Assert.True(m_messages.Count == 0, string.Join(Environment.NewLine, m_messages));
             Assert.Equal("60", upperRead);
             Assert.Equal("75", upperReadBack);
+            Assert.Equal("75", upperSetBack);
         }
     }
 }

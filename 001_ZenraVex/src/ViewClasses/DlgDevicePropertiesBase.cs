@@ -157,6 +157,10 @@ namespace ZenraVex.ViewClasses
                 return false;
             }
             SendDestComboEntry(m_destCombo.SelectedIndex);
+            // After a successful send or save the pages show anew what was sent, so a value set
+            // back to the one shown before counts as an entry.
+            if (!HasChanges())
+                dataToView();
             return true;
         }
 
