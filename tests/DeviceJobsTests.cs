@@ -370,6 +370,41 @@ namespace ZenraVex.Tests
             return (TextBox)table.GetControlFromPosition(column, table.GetRow(label));
         }
 
+        /// <summary>
+        /// The file dialog (Mono's form of it) takes the file as typed into its name box, then Open.
+        /// </summary>
+        private void AnswerFileDialog(string file)
+        {
+            m_answers[typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic)] = form =>
+            {
+                FileDialog dialog = Field<FileDialog>(form, "owner");
+                Field<ComboBox>(dialog, "fileNameComboBox").Text = file;
+                Field<Button>(dialog, "openSaveButton").PerformClick();
+            };
+        }
+
+        [Fact]
+        public void SmmDevicePropertiesAreLoadedFromAMeasurementFile()
+        {
+            // tests/bin/<Configuration>/net48 -> stubs/DeviceStandIn/data
+            string file = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+                "../../../../stubs/DeviceStandIn/data/smm/measurements/M0001.scmm"));
+            AnswerFileDialog(file);
+            string[] range = null;
+            Answer<DlgDevicePropertiesSMM>(dlg =>
+            {
+                Field<ComboBox>(dlg, "m_srcCombo").SelectedIndex = 0;
+                Field<Button>(dlg, "m_loadButton").PerformClick();
+                Control page = Field<Control>(dlg, "m_CtrlDevicePropSMMAuxSensor");
+                range = new[] { Editor(page, "IN2", 1).Text, Editor(page, "IN1", 2).Text, Field<TextBox>(dlg, "m_srcText").Text };
+                Field<Button>(dlg, "m_closeButton").PerformClick();
+            });
+            Invoke("devicepropSMMToolStrip_Click");
+
+            Assert.True(m_messages.Count == 0, string.Join(Environment.NewLine, m_messages));
+            Assert.Equal(new[] { "-1", "400", file }, range);
+        }
+
         [Fact]
         public void SmmDevicePropertiesAreReadEditedWrittenAndReadBack()
         {

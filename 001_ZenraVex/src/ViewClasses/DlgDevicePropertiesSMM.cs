@@ -183,12 +183,14 @@ namespace ZenraVex.ViewClasses
                             else
                             {
                                 MeasurementList josTemp = (MeasurementList)(SerializationHelper.DeserializeObject(typeof(MeasurementList), openFileDialog.FileName, false, true, true));
-                                // With no measurements, or none on the first one, nothing is
-                                // shown. SrcText, the view and the baseline stay as they were.
-                                if (josTemp.measurements.Count < 1 || josTemp.measurements[0].projectProperties == null)
+                                // The first measurement's SMM project properties are shown. With no
+                                // measurements, or none on the first one, nothing is shown.
+                                // SrcText, the view and the baseline stay as they were.
+                                if (josTemp.measurements.Count < 1 || josTemp.measurements[0].SMProjectProperties == null)
                                 {
                                     return;
                                 }
+                                m_projectProperties = josTemp.measurements[0].SMProjectProperties;
                             }
                             // SrcText is set before dataToView so that the summary shows the new
                             // file name and its write date.
