@@ -130,10 +130,10 @@ namespace ZenraVex.DataClasses
                 {
                     shell = new IWshRuntimeLibrary.WshShellClass();
                     shortcut = (IWshShortcut)shell.CreateShortcut(link);
-                    // A shortcut matches only when both its target and its arguments equal this
-                    // executable and FileName, compared without regard to case.
+                    // A shortcut matches only when its target is this executable and its arguments
+                    // are FileName in quotes (as written below), compared without regard to case.
                     if (shortcut.TargetPath.ToLower() == Application.ExecutablePath.ToLower() &&
-                        shortcut.Arguments.ToLower() == FileName.ToLower())
+                        shortcut.Arguments.ToLower() == ("\"" + FileName + "\"").ToLower())
                     {
                         linkFound = true;
                         if (!m_DesktopLink)
