@@ -317,6 +317,53 @@ namespace ZenraVex.Tests
             }
         }
 
+        [Fact]
+        public void SequenceSavedWithTheDesktopLinkThenWithoutLeavesNoLink()
+        {
+            string desktop = Path.Combine(Path.GetTempPath(), "DeviceJobsTests_" + Guid.NewGuid().ToString("N"));
+            string file = desktop + ".scsq";
+            Directory.CreateDirectory(desktop);
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
+            try
+            {
+                AnswerFileDialog(file);
+                Answer<DlgSequence>(dlg =>
+                {
+                    Field<TextBox>(dlg, "textBoxName").Text = "Night";
+                    Field<TextBox>(dlg, "textBoxAutoSaveFile").Text = Path.Combine(desktop, "night.scpo");
+                    Field<CheckBox>(dlg, "checkBoxDesktopLink").Checked = true;
+                    // the stop time typed into the number box, then a click elsewhere
+                    TextBox stopTime = Field<TextBox>(Field<NumericUpDown>(dlg, "numericUpDownStopTime"), "txtView");
+                    stopTime.Focus();
+                    stopTime.Text = "5";
+                    Field<TextBox>(dlg, "textBoxName").Focus();
+                    Field<Button>(dlg, "buttonOK").PerformClick();
+                });
+                Invoke("SeqNewMenuItem_Click");
+                Sequence saved = (Sequence)SerializationHelper.DeserializeObject(typeof(Sequence), file, false, false, false);
+                Assert.Equal(5, saved.StopTime);
+                Assert.Single(Directory.GetFiles(desktop, "*.lnk"));
+
+                Answer<DlgSequence>(dlg =>
+                {
+                    Field<CheckBox>(dlg, "checkBoxDesktopLink").Checked = false;
+                    Field<Button>(dlg, "buttonOK").PerformClick();
+                });
+                Invoke("SeqEditMenuItem_Click");
+                saved = (Sequence)SerializationHelper.DeserializeObject(typeof(Sequence), file, false, false, false);
+                Assert.False(saved.DesktopLink);
+                Assert.Empty(Directory.GetFiles(desktop, "*.lnk"));
+                // the save dialog asks before it overwrites the file, answered OK
+                Assert.Contains(file, Assert.Single(m_messages));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", null);
+                Directory.Delete(desktop, true);
+                File.Delete(file);
+            }
+        }
+
         [Theory]
         [InlineData(DeviceInfo.DeviceType.SMP, "LangResource_de.xml")]
         [InlineData(DeviceInfo.DeviceType.SMM, "LanguageResourceSM_de.xml")]
@@ -371,15 +418,21 @@ namespace ZenraVex.Tests
         }
 
         /// <summary>
-        /// The file dialog (Mono's form of it) takes the file as typed into its name box, then Open.
+        /// The file dialog (Mono's form of it) takes the file as typed into its name box, then
+        /// Open or Save; it opens in the folder of the settings, here an existing one.
         /// </summary>
         private void AnswerFileDialog(string file)
         {
+            BasicSettings.getInstance().measureDir = Path.GetTempPath();
             m_answers[typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic)] = form =>
             {
                 FileDialog dialog = Field<FileDialog>(form, "owner");
                 Field<ComboBox>(dialog, "fileNameComboBox").Text = file;
                 Field<Button>(dialog, "openSaveButton").PerformClick();
+                if (form.DialogResult != DialogResult.OK)
+                {
+                    Close(form, DialogResult.Cancel);
+                }
             };
         }
 

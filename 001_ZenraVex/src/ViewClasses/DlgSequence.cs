@@ -301,6 +301,9 @@ namespace ZenraVex.ViewClasses
             this.dateTimePickerTime.Value = DateTime.Today + m_sequence.IntervallTime.TimeOfDay;
             this.checkBoxContinueWeek.Checked = m_sequence.ContinueWeekIntervall;
             this.checkBoxAutoStart.Checked = m_sequence.AutoStart;
+            // Mono's number box takes the first change of the 0 it starts with as its own, not as
+            // typed (a stop time typed in one go was lost); a value set before ends that.
+            this.numericUpDownStopTime.Value = 1;
             this.numericUpDownStopTime.Value = Math.Max(0, m_sequence.StopTime);
             this.checkBoxDesktopLink.Checked = m_sequence.DesktopLink;
         }
