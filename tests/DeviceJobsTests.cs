@@ -28,9 +28,11 @@ namespace ZenraVex.Tests
         private readonly HashSet<Form> m_answered = new HashSet<Form>();
         private readonly System.Windows.Forms.Timer m_timer = new System.Windows.Forms.Timer();
         private readonly byte[] m_settings = AppMainTests.ReadSettings();
+        private readonly DeviceStandInFixture m_standIn;
 
         public DeviceJobsTests(DeviceStandInFixture standIn)
         {
+            m_standIn = standIn;
             ForgetClosedMainWindows();
             BasicSettings settings = BasicSettings.getInstance();
             settings.USBActive = true;
@@ -209,6 +211,19 @@ namespace ZenraVex.Tests
             Assert.Equal("", child.filename);
         }
 
+        [Fact]
+        public void ReadOutOverEthernetUsesThePortsOfTheSettings()
+        {
+            // as set in Settings > Communication
+            BasicSettings settings = BasicSettings.getInstance();
+            settings.USBActive = false;
+            settings.EthernetActive = true;
+            settings.EthernetIPAdr = "127.0.0.1";
+            settings.EthernetPort1 = (ushort)m_standIn.PortBase;
+            settings.EthernetPort2 = (ushort)(m_standIn.PortBase + 1);
+            ReadOutOpensAWindowPerChosenMeasurement(DeviceInfo.DeviceType.SMP);
+        }
+
         /// <summary>
         /// The start dialog starts at 100 ms without auto save, as a user sets it.
         /// </summary>
@@ -302,6 +317,53 @@ namespace ZenraVex.Tests
             }
         }
 
+        [Fact]
+        public void SequenceSavedWithTheDesktopLinkThenWithoutLeavesNoLink()
+        {
+            string desktop = Path.Combine(Path.GetTempPath(), "DeviceJobsTests_" + Guid.NewGuid().ToString("N"));
+            string file = desktop + ".scsq";
+            Directory.CreateDirectory(desktop);
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", desktop);
+            try
+            {
+                AnswerFileDialog(file);
+                Answer<DlgSequence>(dlg =>
+                {
+                    Field<TextBox>(dlg, "textBoxName").Text = "Night";
+                    Field<TextBox>(dlg, "textBoxAutoSaveFile").Text = Path.Combine(desktop, "night.scpo");
+                    Field<CheckBox>(dlg, "checkBoxDesktopLink").Checked = true;
+                    // the stop time typed into the number box, then a click elsewhere
+                    TextBox stopTime = Field<TextBox>(Field<NumericUpDown>(dlg, "numericUpDownStopTime"), "txtView");
+                    stopTime.Focus();
+                    stopTime.Text = "5";
+                    Field<TextBox>(dlg, "textBoxName").Focus();
+                    Field<Button>(dlg, "buttonOK").PerformClick();
+                });
+                Invoke("SeqNewMenuItem_Click");
+                Sequence saved = (Sequence)SerializationHelper.DeserializeObject(typeof(Sequence), file, false, false, false);
+                Assert.Equal(5, saved.StopTime);
+                Assert.Single(Directory.GetFiles(desktop, "*.lnk"));
+
+                Answer<DlgSequence>(dlg =>
+                {
+                    Field<CheckBox>(dlg, "checkBoxDesktopLink").Checked = false;
+                    Field<Button>(dlg, "buttonOK").PerformClick();
+                });
+                Invoke("SeqEditMenuItem_Click");
+                saved = (Sequence)SerializationHelper.DeserializeObject(typeof(Sequence), file, false, false, false);
+                Assert.False(saved.DesktopLink);
+                Assert.Empty(Directory.GetFiles(desktop, "*.lnk"));
+                // the save dialog asks before it overwrites the file, answered OK
+                Assert.Contains(file, Assert.Single(m_messages));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", null);
+                Directory.Delete(desktop, true);
+                File.Delete(file);
+            }
+        }
+
         [Theory]
         [InlineData(DeviceInfo.DeviceType.SMP, "LangResource_de.xml")]
         [InlineData(DeviceInfo.DeviceType.SMM, "LanguageResourceSM_de.xml")]
@@ -355,22 +417,71 @@ namespace ZenraVex.Tests
             return (TextBox)table.GetControlFromPosition(column, table.GetRow(label));
         }
 
+        /// <summary>
+        /// The file dialog (Mono's form of it) takes the file as typed into its name box, then
+        /// Open or Save; it opens in the folder of the settings, here an existing one.
+        /// </summary>
+        private void AnswerFileDialog(string file)
+        {
+            BasicSettings.getInstance().measureDir = Path.GetTempPath();
+            m_answers[typeof(CommonDialog).GetNestedType("DialogForm", BindingFlags.NonPublic)] = form =>
+            {
+                FileDialog dialog = Field<FileDialog>(form, "owner");
+                Field<ComboBox>(dialog, "fileNameComboBox").Text = file;
+                Field<Button>(dialog, "openSaveButton").PerformClick();
+                if (form.DialogResult != DialogResult.OK)
+                {
+                    Close(form, DialogResult.Cancel);
+                }
+            };
+        }
+
+        [Fact]
+        public void SmmDevicePropertiesAreLoadedFromAMeasurementFile()
+        {
+            // tests/bin/<Configuration>/net48 -> stubs/DeviceStandIn/data
+            string file = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+                "../../../../stubs/DeviceStandIn/data/smm/measurements/M0001.scmm"));
+            AnswerFileDialog(file);
+            string[] range = null;
+            Answer<DlgDevicePropertiesSMM>(dlg =>
+            {
+                Field<ComboBox>(dlg, "m_srcCombo").SelectedIndex = 0;
+                Field<Button>(dlg, "m_loadButton").PerformClick();
+                Control page = Field<Control>(dlg, "m_CtrlDevicePropSMMAuxSensor");
+                range = new[] { Editor(page, "IN2", 1).Text, Editor(page, "IN1", 2).Text, Field<TextBox>(dlg, "m_srcText").Text };
+                Field<Button>(dlg, "m_closeButton").PerformClick();
+            });
+            Invoke("devicepropSMMToolStrip_Click");
+
+            Assert.True(m_messages.Count == 0, string.Join(Environment.NewLine, m_messages));
+            Assert.Equal(new[] { "-1", "400", file }, range);
+        }
+
         [Fact]
         public void SmmDevicePropertiesAreReadEditedWrittenAndReadBack()
         {
             string upperRead = null;
             string upperReadBack = null;
+            string upperSetBack = null;
             Answer<DlgDevicePropertiesSMM>(dlg =>
             {
+                // a load or send builds the rows anew
+                Func<TextBox> upper = () => Editor(Field<Control>(dlg, "m_CtrlDevicePropSMMAuxSensor"), "IN2", 2);
                 // source and destination are the device by default
                 Field<Button>(dlg, "m_loadButton").PerformClick();
-                TextBox upper = Editor(Field<Control>(dlg, "m_CtrlDevicePropSMMAuxSensor"), "IN2", 2);
-                upperRead = upper.Text;
-                upper.Text = "75";
+                upperRead = upper().Text;
+                upper().Text = "75";
                 Field<Button>(dlg, "m_sendButton").PerformClick();
-                // a load builds the rows anew
                 Field<Button>(dlg, "m_loadButton").PerformClick();
-                upperReadBack = Editor(Field<Control>(dlg, "m_CtrlDevicePropSMMAuxSensor"), "IN2", 2).Text;
+                upperReadBack = upper().Text;
+                // sent once more, then set back to the loaded value and sent again
+                upper().Text = "80";
+                Field<Button>(dlg, "m_sendButton").PerformClick();
+                upper().Text = "75";
+                Field<Button>(dlg, "m_sendButton").PerformClick();
+                Field<Button>(dlg, "m_loadButton").PerformClick();
+                upperSetBack = upper().Text;
                 Field<Button>(dlg, "m_closeButton").PerformClick();
             });
             Invoke("devicepropSMMToolStrip_Click");
@@ -378,6 +489,7 @@ namespace ZenraVex.Tests
             Assert.True(m_messages.Count == 0, string.Join(Environment.NewLine, m_messages));
             Assert.Equal("60", upperRead);
             Assert.Equal("75", upperReadBack);
+            Assert.Equal("75", upperSetBack);
         }
     }
 }
