@@ -221,6 +221,9 @@ namespace ZenraVex.Tests
             settings.EthernetIPAdr = "127.0.0.1";
             settings.EthernetPort1 = (ushort)m_standIn.PortBase;
             settings.EthernetPort2 = (ushort)(m_standIn.PortBase + 1);
+            // the library's own default ports, whatever an earlier test set
+            Seldelio.Comm.DeviceManager.EthernetCommandPort = 12345;
+            Seldelio.Comm.DeviceManager.EthernetDiscoveryPort = 12346;
             ReadOutOpensAWindowPerChosenMeasurement(DeviceInfo.DeviceType.SMP);
         }
 

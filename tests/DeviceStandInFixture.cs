@@ -8,7 +8,7 @@ namespace ZenraVex.Tests
 {
     /// <summary>
     /// Starts the device stand-in (stubs/DeviceStandIn) with mono once for all tests of the
-    /// collection "DeviceStandIn", on the port base from env STANDIN_PORT_BASE (default 12345), and
+    /// collection "DeviceStandIn", on the port base from env STANDIN_PORT_BASE (default 22345), and
     /// ends it afterwards. The port base is also set in this process, so the stand-ins loaded here
     /// (WinUsbNet, ...) reach the same ports; the program takes its Ethernet ports from BasicSettings.
     /// </summary>
@@ -21,7 +21,8 @@ namespace ZenraVex.Tests
         public DeviceStandInFixture()
         {
             string env = Environment.GetEnvironmentVariable("STANDIN_PORT_BASE");
-            PortBase = string.IsNullOrEmpty(env) ? 12345 : int.Parse(env);
+            // not the program's default ports, so that only the settings bring the program to it
+            PortBase = string.IsNullOrEmpty(env) ? 22345 : int.Parse(env);
             Environment.SetEnvironmentVariable("STANDIN_PORT_BASE", PortBase.ToString());
 
             // tests/bin/<Configuration>/net48 -> stubs/DeviceStandIn/bin/<Configuration>/net48
