@@ -196,11 +196,15 @@ namespace ZenraVex.Tests
         [Fact]
         public void ChangedWindowIsSavedAndLoadsBackEqual()
         {
-            string file = WriteMeasurement("save.scpm");
+            // a device's file: its values are stored as scaled counts, which must come back to the same count
+            string file = Path.Combine(m_dir, "save.scpm");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+                "../../../../stubs/DeviceStandIn/data/smp/measurements_sd/M0002.scpm"), file);
             Start(file);
             MDIChild child = (MDIChild)m_main.MdiChildren[0];
             child.measurementList.comment = "changed";
-            child.measurementList.measurements[0].channels[0].actValues[2] = 9.5;
+            List<double> values = child.measurementList.measurements[0].channels[0].actValues;
+            values[2] = values[0];
             Assert.True(child.HasChanges());
 
             Item(Menu("fileMenu"), "saveToolStripMenuItem").PerformClick();
@@ -212,7 +216,10 @@ namespace ZenraVex.Tests
                 loaded = (MeasurementList)new System.Xml.Serialization.XmlSerializer(typeof(MeasurementList)).Deserialize(stream);
             }
             Assert.Equal("changed", loaded.comment);
-            Assert.Equal(child.measurementList.measurements[0].channels[0].actValues, loaded.measurements[0].channels[0].actValues);
+            for (int i = 0; i < loaded.measurements[0].channels.Count; i++)
+            {
+                Assert.Equal(child.measurementList.measurements[0].channels[i].actValues, loaded.measurements[0].channels[i].actValues);
+            }
             Assert.False(loaded.original);
         }
 

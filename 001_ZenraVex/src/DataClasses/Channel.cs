@@ -1139,7 +1139,7 @@ namespace ZenraVex.DataClasses
                     // becomes (400-200)/0.01 = 20000, written as "4E20". Values outside the short
                     // range wrap when cast, so stored values are expected to stay within the
                     // scaling span.
-                    short val = (short)((value - o) / d);
+                    short val = (short)Math.Round((value - o) / d);
                     // Each value takes exactly four hex characters at the end of the text, which
                     // the reader depends on when it steps by four.
                     sb.Insert(InsertAt, val.ToString("X4"));
@@ -1165,7 +1165,7 @@ namespace ZenraVex.DataClasses
                 foreach (double dbl in list)
                 {
                     double value = (double)dbl;
-                    short val = (short)((value - o) / d);
+                    short val = (short)Math.Round((value - o) / d);
                     sb.Insert(InsertAt, val.ToString("X4"));
                     InsertAt += 4;
                 }
