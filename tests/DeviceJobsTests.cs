@@ -462,6 +462,38 @@ namespace ZenraVex.Tests
         }
 
         [Fact]
+        public void SmpDevicePropertiesAreSentTwiceUnderTheTypedName()
+        {
+            ChooseDevice(DeviceInfo.DeviceType.SMP);
+            Answer<DlgDevicePropertiesSMP>(dlg =>
+            {
+                Func<TextBox> duration = () => Editor(Field<Control>(dlg, "m_CtrlDevicePropSMPProject"),
+                    StringLoader.getInstance().LoadString("KEY_DLG_DEVICE_PROP_DURATION_S"), 1);
+                // source: the device's current project; destination: its SD card folder
+                Field<Button>(dlg, "m_loadButton").PerformClick();
+                Field<ComboBox>(dlg, "m_destCombo").SelectedIndex = 2;
+                Field<TextBox>(dlg, "m_destText").Text = "GSet2";
+                duration().Text = "12";
+                Field<Button>(dlg, "m_sendButton").PerformClick();
+                duration().Text = "13";
+                Field<Button>(dlg, "m_sendButton").PerformClick();
+                Field<Button>(dlg, "m_closeButton").PerformClick();
+            });
+            Invoke("devicepropSMPToolStrip_Click");
+
+            Assert.True(m_messages.Count == 0, string.Join(Environment.NewLine, m_messages));
+            List<DeviceInfo> devices;
+            Assert.True(Devices.Enumerate(out devices, DeviceInfo.DeviceType.SMP, DeviceInfo.DeviceType.unkown));
+            SMPConnection connection = new SMPConnection();
+            Assert.Equal(ConnectionStatus.OK, connection.Open(devices[0]));
+            string xml;
+            ConnectionStatus read = connection.ReceiveFile("Projects/SD/GSet2.scpd", out xml);
+            connection.Close();
+            Assert.Equal(ConnectionStatus.OK, read);
+            Assert.Equal(13000, ((SMPProjectProperties)SerializationHelper.DeserializeObject(typeof(SMPProjectProperties), xml, true)).Duration);
+        }
+
+        [Fact]
         public void SmmDevicePropertiesAreReadEditedWrittenAndReadBack()
         {
             string upperRead = null;

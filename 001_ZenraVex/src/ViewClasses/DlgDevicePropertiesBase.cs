@@ -158,9 +158,13 @@ namespace ZenraVex.ViewClasses
             }
             SendDestComboEntry(m_destCombo.SelectedIndex);
             // After a successful send or save the pages show anew what was sent, so a value set
-            // back to the one shown before counts as an entry.
+            // back to the one shown before counts as an entry. The typed destination name stays.
             if (!HasChanges())
+            {
+                string dest = DestText;
                 dataToView();
+                DestText = dest;
+            }
             return true;
         }
 
