@@ -336,6 +336,29 @@ namespace ZenraVex.Tests
             Assert.Equal(first.Top, second.Top);
             Assert.NotEqual(first.Left, second.Left);
 
+            // a window chosen from the Window list gets the commands of its own state
+            ToolStripMenuItem titleVisible = Item(Menu("editMenu"), "visibleTitelToolStripMenuItem");
+            Form shown = m_main.ActiveMdiChild;
+            Action<Form> choose = form =>
+            {
+                windows.ShowDropDown();
+                foreach (ToolStripItem item in windows.DropDownItems)
+                {
+                    if (item.Text.EndsWith(((MDIChild)form).filename))
+                    {
+                        item.PerformClick();
+                    }
+                }
+                windows.HideDropDown();
+                Pump(() => m_main.ActiveMdiChild == form);
+            };
+            titleVisible.PerformClick();
+            choose(shown == first ? second : first);
+            Assert.True(titleVisible.Checked);
+            choose(shown);
+            Assert.False(titleVisible.Checked);
+            titleVisible.PerformClick();
+
             // the window that stays keeps its commands when the other one closes
             second.Close();
             Pump(() => Item(Menu("fileMenu"), "saveToolStripMenuItem").Enabled);
