@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Khendys.Controls;
 using Xunit;
 using ZenraVex.Communication;
 using ZenraVex.DataClasses;
@@ -152,6 +153,11 @@ namespace ZenraVex.Tests
                 form.Show();
                 display.dataToView(project);
                 aux.dataToView(project);
+                // The summary shows each caption and value on a line of its own.
+                ExRichTextBox summary = new ExRichTextBox();
+                form.Controls.Add(summary);
+                display.FillProjectView(summary);
+                Assert.Contains("IN1: bar", summary.Lines);
                 Editor<TextBox>(display, "IN1").Text = "psi";
                 TextBox lower = Editor<TextBox>(aux, "IN1", 1);
                 TextBox upper = Editor<TextBox>(aux, "IN1", 2);

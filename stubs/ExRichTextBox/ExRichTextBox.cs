@@ -32,6 +32,18 @@ namespace Khendys.Controls
         {
             if (string.IsNullOrEmpty(text))
                 return;
+            // Mono's RTF reader does not split the line at a \par that follows text already in
+            // that line (it only adds a line end to the line's text, and the next piece lands
+            // behind it on the same line), so line breaks go in as plain text.
+            text = text.Replace("\r\n", "\n").Replace('\r', '\n');
+            int cut = text.IndexOf('\n');
+            if (cut >= 0)
+            {
+                InsertTextAsRtf(text.Substring(0, cut), font);
+                SelectedText = "\n";
+                InsertTextAsRtf(text.Substring(cut + 1), font);
+                return;
+            }
             int start = SelectionStart;
             int before = TextLength - SelectionLength;
             SelectedRtf = BuildRtf(text, font);
