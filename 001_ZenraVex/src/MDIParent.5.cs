@@ -49,8 +49,12 @@ namespace ZenraVex
             // Mono raises no MdiChildActivate when the user activates a window with the mouse or
             // the Window list, only the window's Activated: that one updates the commands too.
             foreach (Control control in Controls)
+            {
                 if (control is MdiClient)
+                {
                     control.ControlAdded += (sender, e) => ((Form)e.Control).Activated += MDIParent_MdiChildActivate;
+                }
+            }
         }
 
         /// <summary>

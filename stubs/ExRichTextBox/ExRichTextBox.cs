@@ -62,12 +62,10 @@ namespace Khendys.Controls
             if (font.Underline)
                 rtf.Append(@"\ul");
             rtf.Append(' ');
-            string normalized = text.Replace("\r\n", "\n").Replace('\r', '\n');
-            foreach (char c in normalized)
+            // line breaks never reach here: InsertTextAsRtf inserts them as plain text
+            foreach (char c in text)
             {
-                if (c == '\n')
-                    rtf.Append(@"\par ");
-                else if (c == '\\' || c == '{' || c == '}')
+                if (c == '\\' || c == '{' || c == '}')
                     rtf.Append('\\').Append(c);
                 else if (c == '\t')
                     rtf.Append(@"\tab ");
