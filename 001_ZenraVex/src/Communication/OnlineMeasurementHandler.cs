@@ -655,9 +655,9 @@ namespace ZenraVex.Communication
             m_currentMeasurementList.measurements[0].channels[i].actValues.AddRange(measurementChannels[i].actValues.GetRange(baseVal, appendValuesCount));
 
             // note correct indexes
-            if (measurementChannels[i].minValues.Count > (baseVal + appendValuesCount)) // only if both values have been read !
+            if (measurementChannels[i].minValues.Count >= (baseVal + appendValuesCount)) // only if both values have been read !
               m_currentMeasurementList.measurements[0].channels[i].minValues.AddRange(measurementChannels[i].minValues.GetRange(baseVal, appendValuesCount));
-            if (measurementChannels[i].maxValues.Count > (baseVal + appendValuesCount))  // only if both values have been read !
+            if (measurementChannels[i].maxValues.Count >= (baseVal + appendValuesCount))  // only if both values have been read !
               m_currentMeasurementList.measurements[0].channels[i].maxValues.AddRange(measurementChannels[i].maxValues.GetRange(baseVal, appendValuesCount));
           }
         }
@@ -792,9 +792,9 @@ namespace ZenraVex.Communication
                     m_currentMeasurementList.measurements[0].channels[i].actValues.AddRange(measurementChannels[i].actValues.GetRange(baseVal, appendValuesCount));
 
                     // note correct indexes
-                    if (measurementChannels[i].minValues.Count > (baseVal + appendValuesCount)) // only if both values have been read !
+                    if (measurementChannels[i].minValues.Count >= (baseVal + appendValuesCount)) // only if both values have been read !
                       m_currentMeasurementList.measurements[0].channels[i].minValues.AddRange(measurementChannels[i].minValues.GetRange(baseVal, appendValuesCount));
-                    if (measurementChannels[i].maxValues.Count > (baseVal + appendValuesCount))  // only if both values have been read !
+                    if (measurementChannels[i].maxValues.Count >= (baseVal + appendValuesCount))  // only if both values have been read !
                       m_currentMeasurementList.measurements[0].channels[i].maxValues.AddRange(measurementChannels[i].maxValues.GetRange(baseVal, appendValuesCount));
                   }
                 }
@@ -917,9 +917,9 @@ namespace ZenraVex.Communication
                     m_currentMeasurementList.measurements[0].channels[i].actValues.AddRange(measurementChannels[i].actValues.GetRange(baseVal, appendValuesCount));
 
                     // note correct indexes
-                    if (measurementChannels[i].minValues.Count > (baseVal + appendValuesCount)) // only if both values have been read !
+                    if (measurementChannels[i].minValues.Count >= (baseVal + appendValuesCount)) // only if both values have been read !
                       m_currentMeasurementList.measurements[0].channels[i].minValues.AddRange(measurementChannels[i].minValues.GetRange(baseVal, appendValuesCount));
-                    if (measurementChannels[i].maxValues.Count > (baseVal + appendValuesCount))  // only if both values have been read !
+                    if (measurementChannels[i].maxValues.Count >= (baseVal + appendValuesCount))  // only if both values have been read !
                       m_currentMeasurementList.measurements[0].channels[i].maxValues.AddRange(measurementChannels[i].maxValues.GetRange(baseVal, appendValuesCount));
                   }
                 }
