@@ -313,7 +313,9 @@ namespace ZenraVex.Communication
                 seq[0] = 0xFF;
                 seq[3] = 0x07;
 
-                status = SendSequence(seq);
+                ConnectionStatus resetStatus = SendSequence(seq);
+                if (status == ConnectionStatus.OK)
+                    status = resetStatus;
             }
             return status;
         }
