@@ -201,11 +201,12 @@ namespace ZenraVex.Tests
             Assert.True(rec.Visible);
             Button record = (Button)Field(rec, "buttonRec");
             Measurement measurement = child.measurementList.measurements[0];
-            Pump(() => measurement.channels[0].actValues.Count >= 3);
+            // the first point is asked for before the first sample interval has passed
             for (int i = 0; i < 3; i++)
             {
                 record.PerformClick();
                 Pump(() => record.Enabled);
+                Assert.True(record.Enabled);
             }
             Assert.Equal(3, measurement.point_channels[0].actValues.Count);
 

@@ -548,6 +548,7 @@ namespace ZenraVex.DataClasses
                     // Converts the elapsed ticks to a sample index. For example, 1000 ms since
                     // start at 2 ms gives index 499.
                     actInsertStartPointActValues = (int)((deltaTimeToPoint.Ticks / 10000d) / this.interval) - 1;
+                    if (actInsertStartPointActValues < 0) actInsertStartPointActValues = 0;
                     // pointMeasureEnd is the time of the previous point, so this subtracts the
                     // samples since then and the min/max span covers the gap back to it. For
                     // example, a previous point 500 ms ago gives 499 - 250 - 1 = 248.
