@@ -1326,11 +1326,11 @@ namespace ZenraVex.DataClasses
                         else if (LogicalStartOperation == LogicalStartOperationType.e2A_OR_B
                             && (m_TriggerStartTimeA != DateTime.MinValue || m_TriggerStartTimeB != DateTime.MinValue))
                         {
-                            // For OR, A's time is used when only A has fired. In every other case
-                            // B's time is taken.
+                            // For OR, the earlier of the fired times is used. A trigger that has
+                            // not fired is ignored.
                             m_TriggerStartTime =
-                                m_TriggerStartTimeA > m_TriggerStartTimeB
-                                && m_TriggerStartTimeB == DateTime.MinValue ?
+                                m_TriggerStartTimeB == DateTime.MinValue
+                                || (m_TriggerStartTimeA != DateTime.MinValue && m_TriggerStartTimeA < m_TriggerStartTimeB) ?
                                 m_TriggerStartTimeA : m_TriggerStartTimeB;
                         }
                     }
@@ -1376,11 +1376,11 @@ namespace ZenraVex.DataClasses
                         else if (LogicalStopOperation == LogicalStopOperationType.e2C_OR_D
                             && (m_TriggerStopTimeC != DateTime.MinValue || m_TriggerStopTimeD != DateTime.MinValue))
                         {
-                            // For OR on stop, C's time is used when only C has fired. In every
-                            // other case D's time is taken.
+                            // For OR on stop, the earlier of the fired times is used. A trigger
+                            // that has not fired is ignored.
                             m_TriggerStopTime =
-                                m_TriggerStopTimeC > m_TriggerStopTimeD
-                                && m_TriggerStopTimeD == DateTime.MinValue ?
+                                m_TriggerStopTimeD == DateTime.MinValue
+                                || (m_TriggerStopTimeC != DateTime.MinValue && m_TriggerStopTimeC < m_TriggerStopTimeD) ?
                                 m_TriggerStopTimeC : m_TriggerStopTimeD;
                         }
                     }
@@ -1467,9 +1467,9 @@ namespace ZenraVex.DataClasses
                     // trigger for the time
                     if (TimeSpan.TryParse(condition, out checkTS))
                     {
-                        // The time span is added to the current block's start, not to the start
-                        // trigger time.
-                        timeDate = measurement.dateTime + checkTS;
+                        // The time span is added to the start trigger time, not to the current
+                        // block's start.
+                        timeDate = m_TriggerStartTime + checkTS;
                         if (measurement.dateTime.AddMilliseconds(measurement.duration) >= timeDate)
                             retval = timeDate;
                     }
