@@ -324,8 +324,14 @@ namespace ZenraVex
                     foreach (Channel ch in l)
                         channels.Add(ch);
                 }
-                else
+                else {
+                    foreach (Measurement u in m_measurementList.measurements) {
+                        if (object.ReferenceEquals(u, m))
+                            break;
+                        u.UnlockChannels();
+                    }
                     return; // try again on next update
+                }
             }
 
             // updated scope?
