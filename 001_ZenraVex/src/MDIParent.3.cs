@@ -882,8 +882,16 @@ namespace ZenraVex
 			if (DialogResult.OK == dlg.ShowDialog(this))
 			{
 				DlgSequence qDlg = new DlgSequence();
-				// A read error here is not caught and passes to the caller.
-				qDlg.Sequence = (Sequence)SerializationHelper.DeserializeObject(typeof(Sequence), dlg.FileName, false, false, false);
+				// A read error here is shown to the user and editing is not started.
+				try
+				{
+					qDlg.Sequence = (Sequence)SerializationHelper.DeserializeObject(typeof(Sequence), dlg.FileName, false, false, false);
+				}
+				catch (Exception err)
+				{
+					MessageBox.Show(err.Message, sLoader.LoadString("KEY_APPLICATION_TITLE"));
+					return;
+				}
 				if (DialogResult.OK == qDlg.ShowDialog())
 				{
 					// jetzt die Seq speichern
