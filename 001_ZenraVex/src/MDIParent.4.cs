@@ -136,6 +136,7 @@ namespace ZenraVex
             {
                 // Errors from loading the file or from the device check end up here, and the timer
                 // stays off. updateActionItems still runs afterwards.
+                m_ActiveSequence = null;
                 MessageBox.Show(ex.Message,StringLoader.getInstance().LoadString("KEY_APPLICATION_TITLE"));
             }
 
