@@ -191,9 +191,10 @@ namespace ZenraVex.Tests
                 mean += highPass.actValues[i] / 100;
             Assert.InRange(mean, -0.1, 0.1);
 
-            // Above a quarter of the sample rate (25 Hz) the channel is left as it is.
+            // Above a quarter of the sample rate (25 Hz), or at 0 Hz, the channel is left as it is.
             Channel tooHigh = AlternatingChannel();
             Assert.False(Filter.filterChannel(Filter.Type.eTP, tooHigh, 0, 30));
+            Assert.False(Filter.filterChannel(Filter.Type.eTP, tooHigh, 0, 0));
             Assert.Equal(AlternatingChannel().actValues, tooHigh.actValues);
         }
 

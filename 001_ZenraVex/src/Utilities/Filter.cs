@@ -79,17 +79,17 @@ namespace ZenraVex.Utilities
             switch (type)
             {
                 case Type.eTP:  // only fHigh is valid
-                    ret = (fHigh >= 0 && fHigh <= fMax);
+                    ret = (fHigh > 0 && fHigh <= fMax);
                     break;
                 case Type.eHP:  // only fLow is valid
-                    ret = (fLow >= 0 && fLow <= fMax);
+                    ret = (fLow > 0 && fLow <= fMax);
                     break;
                 case Type.eBP:
                 case Type.eBS:
                     // fHigh is only checked against fMax and fLow only against zero, and fLow <
-                    // fHigh keeps fHigh - fLow above zero for the Q division. fLow = 0 passes this
+                    // fHigh keeps fHigh - fLow above zero for the Q division. fLow = 0 fails this
                     // check.
-                    ret = (fLow >= 0 && fHigh <= fMax && fLow < fHigh);
+                    ret = (fLow > 0 && fHigh <= fMax && fLow < fHigh);
                     break;
             }
 
@@ -172,7 +172,7 @@ namespace ZenraVex.Utilities
                 case Type.eTP:
                     {
                         // As fHigh approaches zero the tangent goes to zero and wt becomes
-                        // infinite. The check allows fHigh = 0.
+                        // infinite. The check rejects fHigh = 0.
                         double wt = 1 / Math.Tan(Math.PI * fHigh * tsp);
                         a0 = 1 / (1 + KA1 * wt + KB1 * wt * wt);
                         a1 = 2 * a0;
