@@ -342,13 +342,16 @@ namespace ZenraVex.Utilities
             {
                 // The stored stream is what IsWriteAble, IsStillOpen, SerializeObject and
                 // CloseFile find by file name.
-                OpenFileListHelper helper = new OpenFileListHelper();
-                helper.filename = filename;
-                helper.fStream = fStream;
-                m_openFileList.Add(helper);
+                if (!IsStillOpen(filename))
+                {
+                    OpenFileListHelper helper = new OpenFileListHelper();
+                    helper.filename = filename;
+                    helper.fStream = fStream;
+                    m_openFileList.Add(helper);
+                }
             }
             // close filestream
-            else
+            else if (!IsStillOpen(filename))
             {
                 fStream.Close();
             }
