@@ -435,9 +435,8 @@ namespace ZenraVex.Utilities
 			offset = 0f;
 			switch (unit) {
 			case UnitConverter.UnitFlow.g_per_min:
-				// This uses a different ratio from convertFlow's 3.7855; the two methods are not
-				// inverses of each other.
-				factor = 0.2641659f;
+				// This uses the same ratio as convertFlow's 3.7855 litres per gallon.
+				factor = 3.7855f;
 				break;
 			case UnitConverter.UnitFlow.cm3_per_min:
 				factor = 0.001f;
