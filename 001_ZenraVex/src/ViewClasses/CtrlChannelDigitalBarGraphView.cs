@@ -428,7 +428,7 @@ namespace ZenraVex.ViewClasses
             // to 600 and a Maximum of 1000, a value of 150 becomes 250.
             progressBarValue.Value = (int)((maxValue - m_channel.viewingOptions.statusRange[0]) * progressBarValue.Maximum / overAllDiff);
             progressBarValue.SecondValue = (int)((maxValue - m_channel.viewingOptions.statusRange[0]) * progressBarValue.Maximum / overAllDiff);
-            labelUnitValue.Text = Utilities.ValFormat.StdFormat(maxValue) + unit;
+            labelUnitValue.Text = Utilities.ValFormat.StdFormat(Utilities.UnitConverter.convertValue(maxValue, m_channel.unit, unit)) + unit;
 
 
             if (m_channel.filteredACT < 0.5)

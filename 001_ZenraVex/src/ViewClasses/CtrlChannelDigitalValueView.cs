@@ -33,7 +33,7 @@ namespace ZenraVex.ViewClasses
             double maxValue = 0;
             if (channel.maxValues.Count > 0)
                 maxValue = channel.maxValues[channel.maxValues.Count - 1];
-            labelUnitValue.Text = ValFormat.StdFormat(maxValue) + unit;
+            labelUnitValue.Text = ValFormat.StdFormat(UnitConverter.convertValue(maxValue, channel.unit, unit)) + unit;
             pictureBoxBlob.Image = channel.filteredACT < 0.5 ? blobs[0] : blobs[1];
         }
     }
