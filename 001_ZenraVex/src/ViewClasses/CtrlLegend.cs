@@ -294,8 +294,9 @@ namespace ZenraVex.ViewClasses
                                         ComboBox filterComboBoxEditor = new ComboBox(typeof(string), filterValues, true);
 
                                         filterComboBoxEditor.Control.SelectedIndexChanged += new EventHandler(Control_SelectedIndexChanged);
-                                        grid[row, 6 + compareOptionsWidth - 3] = new Cell(string.Format("{0} {1}", BasicSettings.getInstance().onlineFilter, strLoader.LoadString("KEY_UNIT_TIME_MS")));
-                                        grid[row, 6 + compareOptionsWidth - 3].Editor = filterComboBoxEditor;
+                                        grid[row, 6 + compareOptionsWidth - 2] = new Cell(string.Format("{0} {1}", BasicSettings.getInstance().onlineFilter, strLoader.LoadString("KEY_UNIT_TIME_MS")));
+                                        grid[row, 6 + compareOptionsWidth - 2].ColumnSpan = 2;
+                                        grid[row, 6 + compareOptionsWidth - 2].Editor = filterComboBoxEditor;
                                         filterComboBoxEditor.Control.DropDownStyle = ComboBoxStyle.DropDownList;
                                     }
                                     else
