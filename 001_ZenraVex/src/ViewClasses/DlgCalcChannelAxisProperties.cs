@@ -115,6 +115,7 @@ namespace ZenraVex.ViewClasses
             properties.callingForm = this;
             // The button's value is the channel's short name, set in dataToView.
             properties.selectedChannel = ((SourceGrid.Cells.Button) ((CellContext) sender).Cell).Value.ToString();
+            this.viewToData();
             if (properties.ShowDialog(this.Owner) == DialogResult.OK)
             {
                 if (this.mdiChild.isOnlineMode)
@@ -765,6 +766,7 @@ namespace ZenraVex.ViewClasses
             // Converts the grid column back to an axis index. For example, with 3 axes column 1
             // gives index 2.
             properties.indexSelAxis = this.m_measurementListWork.viewingOptions.yAxisProperties.Count - ((SourceGrid.CellContext)sender).Position.Column;
+            this.viewToData();
             if (properties.ShowDialog(this) == DialogResult.OK)
             {
                 this.mdiChild.graph.zoomReset();
