@@ -39,6 +39,7 @@ namespace ZenraVex.ViewClasses
 			// The view must be filled before the change snapshot is taken, so opening the dialog
 			// alone never counts as a change.
 			this.dataToView ();
+			this.viewToData ();
 			// The baseline for HasChanges starts out as the default properties shown in the view.
 			this.CreateChangeDetectionCopy ();
 		}
