@@ -446,6 +446,11 @@ namespace ZenraVex.ViewClasses
                     {
                         MeasurementList measurement_list = null;
                         measurement_list = (MeasurementList)SerializationHelper.DeserializeObject(typeof(MeasurementList), readBuffer, true);
+                        if (measurement_list.measurements[0].SMPProjectProperties == null)
+                        {
+                            connection.Close();
+                            return;
+                        }
                         m_ProjectProperties = measurement_list.measurements[0].SMPProjectProperties;
                     }
                     // The data did not come from a local file, so the source path is cleared. A
