@@ -93,9 +93,9 @@ namespace ZenraVex.ViewClasses
                 // grid is finished.
                 if (isRowEmpty(r))
                 {
-                    // Unlike the other exits this reports the absolute Y position, not the height
-                    // from the top of the bounds.
-                    heightUsed = y;
+                    // Like the other exits this reports the height used from the top of the
+                    // bounds.
+                    heightUsed = y - bounds.Y;
                     if (r >= this.RowsCount - 1)
                         return -1;
                     else
@@ -106,7 +106,7 @@ namespace ZenraVex.ViewClasses
                 if (y + rowHeight > bounds.Bottom)
                 {
                     heightUsed = y - bounds.Y;
-                    return (r - 1);
+                    return r;
                 }
                 rowRect.Y = y;
                 PrintRow(e, rowRect, r, startingCol, endingCol, rowWidth, measurementList);
