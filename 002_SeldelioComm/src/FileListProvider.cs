@@ -97,7 +97,7 @@ namespace Seldelio.Comm
             myDoc.Save(ms);
 
             // The saved bytes are decoded as UTF-8 to form the returned string.
-            return Encoding.UTF8.GetString(ms.ToArray());
+            return Encoding.UTF8.GetString(ms.ToArray()).TrimStart('\uFEFF');
         }
     }
 }
