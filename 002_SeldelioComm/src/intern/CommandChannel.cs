@@ -356,8 +356,16 @@ namespace Seldelio.Comm.intern
         System.Array.Copy(BitConverter.GetBytes((ushort)length), 0, command, sizeof(ushort), sizeof(ushort));
         System.Array.Copy(data, offset, command, TLV_HEADER_SIZE, length);
 
-        m_communicationChannel.write(command, 0, command.Length);
-        m_communicationChannel.flush();
+        try
+        {
+          m_communicationChannel.write(command, 0, command.Length);
+          m_communicationChannel.flush();
+        }
+        catch (NativeException ex)
+        {
+          SimpleLogger.log.WriteLine(System.DateTime.Now.ToString("dd.MM.yyyy-HH:mm:ss.ffff") + " Native Exception: " + ex);
+          throw new DeviceDisconnectedException();
+        }
       }
     }
 
