@@ -31,6 +31,7 @@ namespace Seldelio.Comm.intern.Http
                     string newKey = FormatPropertyKey(key);
                     if (!newKey.Equals(key))
                     {
+                        properties.Remove(key);
                         properties[newKey] = entry.Value;
                     }
                 }
