@@ -78,22 +78,25 @@ namespace Seldelio.Comm.intern.ServiceMasterPlus
 
         public override string getDeviceID()
         {
-            this.m_CommandChannel.writeInt(0x0016, 1);
-            Console.WriteLine(this.m_CommandChannel.getCommunicationChannel());
-            // Exact type comparison. A subclass of either channel type gets no prefix.
-            if (this.m_CommandChannel.getCommunicationChannel().GetType() == typeof(SMPUSBImpl))
+            lock (this.m_CommandChannel)
             {
-                return "USB;" + this.m_CommandChannel.readString();
-            }
-            else
-            {
-                if (this.m_CommandChannel.getCommunicationChannel().GetType() == typeof(EthernetImpl))
+                this.m_CommandChannel.writeInt(0x0016, 1);
+                Console.WriteLine(this.m_CommandChannel.getCommunicationChannel());
+                // Exact type comparison. A subclass of either channel type gets no prefix.
+                if (this.m_CommandChannel.getCommunicationChannel().GetType() == typeof(SMPUSBImpl))
                 {
-                    return "Ethernet;" + this.m_CommandChannel.readString();
+                    return "USB;" + this.m_CommandChannel.readString();
                 }
                 else
                 {
-                    return this.m_CommandChannel.readString();
+                    if (this.m_CommandChannel.getCommunicationChannel().GetType() == typeof(EthernetImpl))
+                    {
+                        return "Ethernet;" + this.m_CommandChannel.readString();
+                    }
+                    else
+                    {
+                        return this.m_CommandChannel.readString();
+                    }
                 }
             }
         }
