@@ -231,7 +231,7 @@ namespace Seldelio.Comm.intern.ServiceMasterPlus
                                     {
                                         lastValidTimestamp[channelNumber] = System.DateTime.Now;
                                         timestamp = BitConverter.ToUInt64(data, pos + CHANNEL_HEADER_TIMESTAMP_OFFSET);
-                                        if (lastTimeStamp[channelNumber] > 0 && ((timestamp - (UInt32)((dataLength / 6) * m_measDataInterval * 10)) - (ulong)lastTimeStamp[channelNumber]) > (uint)(m_measDataInterval * 10))
+                                        if (lastTimeStamp[channelNumber] > 0 && (((Int64)timestamp - (Int64)(dataLength / 6) * (Int64)(UInt32)(m_measDataInterval * 10)) - (Int64)lastTimeStamp[channelNumber]) > (Int64)(UInt32)(m_measDataInterval * 10))
                                         {
                                             countOfMeas = (UInt32)(((Int64)timestamp - (Int64)(dataLength / 6) * (Int64)(UInt32)(m_measDataInterval * 10)) - (Int64)lastTimeStamp[channelNumber]) / (UInt32)(10 * m_measDataInterval);
                                             SimpleLogger.log.WriteLine(DateTime.Now.ToString("dd.MM.yyyy-HH:mm:ss.ffff") +  " Timestamp error, channel: {0} missing: {1}ms ({2} Values) last Act: {3:x02} {4:x02}", channelNumber, (ulong)(((Int64)timestamp - (Int64)(dataLength / 6) * (Int64)(UInt32)(m_measDataInterval * 10)) - (Int64)lastTimeStamp[channelNumber]) / 10, countOfMeas, lastMeasData[channelNumber, 0], lastMeasData[channelNumber, 1]);
@@ -368,7 +368,21 @@ namespace Seldelio.Comm.intern.ServiceMasterPlus
                         catch (System.Exception ex)
                         {
                             SimpleLogger.log.WriteLine(DateTime.Now.ToString("dd.MM.yyyy-HH:mm:ss.ffff") +  " Exception in onlineModeThread: " + ex);
-                            throw ex;
+                            try { m_CommandChannel.writeInt(5, 0); }
+                            catch { }
+
+                            try { m_CommandChannel.close(); }
+                            catch { }
+                            onlineModeActive = false;
+                            try
+                            {
+                                if (this.m_onlineModeDelegate is OnlineModeDelegate)
+                                    ((OnlineModeDelegate)m_onlineModeDelegate)(null, OnlineModeErrorCodeBitmask.DEVICE_DISCONNECTED);
+                                else if (this.m_onlineModeDelegate is SMPOnlineModeStatsDelegate)
+                                    ((SMPOnlineModeStatsDelegate)m_onlineModeDelegate)(null, OnlineModeErrorCodeBitmask.DEVICE_DISCONNECTED, null);
+                            }
+                            catch { }
+                            return;
                         }
 
                         continue;
