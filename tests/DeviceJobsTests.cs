@@ -14,9 +14,10 @@ using ZenraVex.ViewClasses;
 namespace ZenraVex.Tests
 {
     /// <summary>
-    /// The device jobs (JOBS.md J6-J17) through the main window's handlers against the device
-    /// stand-in (needs a display, e.g. xvfb-run). The dialogs that the handlers show are answered
-    /// by a timer, as a user would answer them; message boxes are noted and closed.
+    /// The device jobs (read out, online, sequences, device properties) through the main window's
+    /// handlers against the device stand-in (needs a display, e.g. xvfb-run). The dialogs that the
+    /// handlers show are answered by a timer, as a user would answer them; message boxes are noted
+    /// and closed.
     /// </summary>
     [Collection("DeviceStandIn")]
     public class DeviceJobsTests : IDisposable

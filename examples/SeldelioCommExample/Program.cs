@@ -24,7 +24,7 @@ namespace SeldelioCommExample
         }
 
         /// <summary>
-        /// L2: the SMP device (the device stand-in, Ethernet on 127.0.0.1) enters and leaves production
+        /// The SMP device (the device stand-in, Ethernet on 127.0.0.1) enters and leaves production
         /// mode, then lists its SD measurements folder in parameter mode as FileListProvider's XML.
         /// </summary>
         private static void SmpDeviceModes()
@@ -55,7 +55,7 @@ namespace SeldelioCommExample
         }
 
         /// <summary>
-        /// L1: a client posts one document with two parts (MIME) to a server on 127.0.0.1, which
+        /// A client posts one document with two parts (MIME) to a server on 127.0.0.1, which
         /// answers with the same parts as DIME records.
         /// </summary>
         private static bool HttpExchange()
