@@ -9,29 +9,27 @@ namespace ZenraVex.Utilities
 	{
 		public static string CreateTemporaryFileName (string ext)
 		{
-			string[] array = TemporaryFileHelper.ListAllTemporaryFiles ();
+			string[] existingFiles = TemporaryFileHelper.ListAllTemporaryFiles ();
 			DateTime now = DateTime.Now;
 			// The date fields have no zero padding, so the base name can be ambiguous, for example
 			// 1/11 against 11/1. The _n suffix below only avoids files already listed.
-			string text = BasicSettings.getInstance ().measureDefaultDir + "\\temp_" + now.Day.ToString () + now.Month.ToString () + now.Year.ToString () + now.Hour.ToString () + now.Minute.ToString () + now.Second.ToString ();
-			bool flag;
-			int num = 0;
+			string baseName = BasicSettings.getInstance ().measureDefaultDir + "\\temp_" + now.Day.ToString () + now.Month.ToString () + now.Year.ToString () + now.Hour.ToString () + now.Minute.ToString () + now.Second.ToString ();
+			bool unique;
+			int counter = 0;
 			string result;
 			do {
-				num++;
+				counter++;
 				// The counter starts at 1 and goes up until the name is not among the listed
 				// files. The match is exact and case-sensitive against full paths.
-				result = text + "_" + num.ToString () + ext;
-				flag = true;
-				string[] array2 = array;
-				for (int i = 0; i < array2.Length; i++) {
-					string text2 = array2 [i];
-					if (result == text2) {
-						flag = false;
+				result = baseName + "_" + counter.ToString () + ext;
+				unique = true;
+				for (int i = 0; i < existingFiles.Length; i++) {
+					if (result == existingFiles [i]) {
+						unique = false;
 						break;
 					}
 				}
-			} while (!flag);
+			} while (!unique);
 			return result;
 		}
 		public static string[] ListAllTemporaryFiles ()
@@ -49,20 +47,17 @@ namespace ZenraVex.Utilities
 		{
 			// The cs field is reset before saving, while the lock is not yet held.
 			measurementList.cs = 0uL;
-			object obj = measurementList;
 			// The lock is held on the list while it is written, so the write does not run at the
 			// same moment as other code that locks on the same instance.
-			lock (obj) {
+			lock (measurementList) {
 				SerializationHelper.SerializeObject (measurementList, path, true, true);
 			}
 		}
 		public static void DeleteAllTemporaryFiles ()
 		{
-			string[] array = TemporaryFileHelper.ListAllTemporaryFiles ();
-			string[] array2 = array;
-			for (int i = 0; i < array2.Length; i++) {
-				string path = array2 [i];
-				TemporaryFileHelper.DeleteTemporaryFile (path);
+			string[] files = TemporaryFileHelper.ListAllTemporaryFiles ();
+			for (int i = 0; i < files.Length; i++) {
+				TemporaryFileHelper.DeleteTemporaryFile (files [i]);
 			}
 		}
 		public static void DeleteTemporaryFile (string path)

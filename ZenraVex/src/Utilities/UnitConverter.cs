@@ -303,8 +303,7 @@ namespace ZenraVex.Utilities
 			// unit throws.
 			unit = unit.ToLower ();
 			bool result = true;
-			string text;
-			switch (text = unit) {
+			switch (unit) {
 			case "psi":
 				u = UnitConverter.UnitPressure.psi;
 				break;
@@ -335,8 +334,7 @@ namespace ZenraVex.Utilities
 		{
 			unit = unit.ToLower ();
 			bool result = true;
-			string text;
-			switch (text = unit) {
+			switch (unit) {
 			case "c":
 			case "°c":
 				u = UnitConverter.UnitTemp.C;
@@ -362,8 +360,7 @@ namespace ZenraVex.Utilities
 		{
 			unit = unit.ToLower ();
 			bool result = true;
-			string text;
-			switch (text = unit) {
+			switch (unit) {
 			case "l/min":
 				u = UnitConverter.UnitFlow.l_per_min;
 				break;
@@ -385,8 +382,7 @@ namespace ZenraVex.Utilities
 		{
 			unit = unit.ToLower ();
 			bool result = true;
-			string text;
-			switch (text = unit) {
+			switch (unit) {
 			case "rpm":
 				u = UnitConverter.UnitRevolution.RPM;
 				break;
@@ -409,8 +405,7 @@ namespace ZenraVex.Utilities
 		{
 			unit = unit.ToLower ();
 			bool result = true;
-			string text;
-			switch (text = unit) {
+			switch (unit) {
 			case "kw":
 				u = UnitConverter.UnitPower.KW;
 				break;
