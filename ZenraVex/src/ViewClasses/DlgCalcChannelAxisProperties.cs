@@ -149,7 +149,7 @@ namespace ZenraVex.ViewClasses
             // There are 6 header rows plus one per channel, and one label column plus one per axis
             // plus six channel columns. For example, 2 axes and 4 channels give 10 rows and 9
             // columns.
-            this.grid.Redim(this.m_channelsWork.Count + 6, this.m_measurementListWork.viewingOptions.yAxisProperties.Count + 7);
+            this.grid.Redim(this.m_channelsWork.Count + RowsForYAxis, this.m_measurementListWork.viewingOptions.yAxisProperties.Count + ColsForChannels);
             int position_column = 0;
             int position_row = 0;
             SourceGrid.Cells.Button pCell = new SourceGrid.Cells.Button(loader.LoadString("KEY_DLG_CHANNEL_AXIS_PROP_NEW_Y"));
@@ -778,42 +778,42 @@ namespace ZenraVex.ViewClasses
         private bool viewToData()
         {
             StringLoader.getInstance();
-            bool flag = true;
+            bool applied = true;
             try
             {
                 // First channel row.
-                int num = 6;
+                int row = RowsForYAxis;
                 foreach (Channel channel in this.m_channelsWork)
                 {
-                    int num2 = 0;
-                    // Walking from column Count down to 1 makes num2 equal Count - column, the
+                    int axis = 0;
+                    // Walking from column Count down to 1 makes axis equal Count - column, the
                     // inverse of the layout. If no box in the row is checked, the channel keeps
                     // its axis.
                     for (int j = this.m_measurementListWork.viewingOptions.yAxisProperties.Count; j >= 1; j--)
                     {
-                        if (((this.grid[num, j] != null) && (this.grid[num, j] is SourceGrid.Cells.CheckBox)) && ((bool) this.grid[num, j].Value))
+                        if (((this.grid[row, j] != null) && (this.grid[row, j] is SourceGrid.Cells.CheckBox)) && ((bool) this.grid[row, j].Value))
                         {
-                            channel.viewingOptions.yAxis = num2;
+                            channel.viewingOptions.yAxis = axis;
                             break;
                         }
-                        num2++;
+                        axis++;
                     }
                     // Count + 5 is the time-offset column and Count + 6 the Y-offset column.
-                    int num3 = this.m_measurementListWork.viewingOptions.yAxisProperties.Count + 5;
-                    SourceGrid.Cells.Cell cell2 = (SourceGrid.Cells.Cell)this.grid[num, num3];
+                    int offsetColumn = this.m_measurementListWork.viewingOptions.yAxisProperties.Count + 5;
+                    SourceGrid.Cells.Cell offsetCell = (SourceGrid.Cells.Cell)this.grid[row, offsetColumn];
                     // A cell whose value is not a double is skipped, and the previous offset
                     // stays.
-                    if (cell2.Value is double)
+                    if (offsetCell.Value is double)
                     {
                         // Seconds are converted to 100 ns ticks, so 1.5 s gives 15,000,000 ticks.
-                        channel.viewingOptions.timeOffset = new TimeSpan((long)(((double)cell2.Value) * 10000000.0));
+                        channel.viewingOptions.timeOffset = new TimeSpan((long)(((double)offsetCell.Value) * 10000000.0));
                     }
-                    cell2 = (SourceGrid.Cells.Cell)this.grid[num, num3 + 1];
-                    if (cell2.Value is double)
+                    offsetCell = (SourceGrid.Cells.Cell)this.grid[row, offsetColumn + 1];
+                    if (offsetCell.Value is double)
                     {
-                        channel.viewingOptions.yOffset = (double)cell2.Value;
+                        channel.viewingOptions.yOffset = (double)offsetCell.Value;
                     }
-                    num++;
+                    row++;
                 }
                 this.m_measurementListWork.viewingOptions.pointsConnected = (bool) this.grid[0, this.grid.ColumnsCount - 2].Value;
                 // If neither radio button is checked, the base mode stays as it was.
@@ -836,9 +836,9 @@ namespace ZenraVex.ViewClasses
             {
                 // Any exception, such as a failed cast of a grid value, makes the apply fail.
                 // Fields written before it stay changed in the working copy.
-                flag = false;
+                applied = false;
             }
-            return flag;
+            return applied;
         }
 
         public MDIChild mdiChild
