@@ -228,12 +228,16 @@ namespace ZenraVex.Tests
         {
             string file = WriteMeasurement("export.scpm");
             Start(file);
-            MemoryStream memory = new MemoryStream();
-            using (StreamWriter writer = new StreamWriter(memory))
+            Func<string[]> export = () =>
             {
-                typeof(MDIParent).GetMethod("WriteCSVData", Private).Invoke(m_main, new object[] { writer, m_main.MdiChildren[0] });
-            }
-            string[] lines = Encoding.UTF8.GetString(memory.ToArray()).Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+                MemoryStream memory = new MemoryStream();
+                using (StreamWriter writer = new StreamWriter(memory))
+                {
+                    typeof(MDIParent).GetMethod("WriteCSVData", Private).Invoke(m_main, new object[] { writer, m_main.MdiChildren[0] });
+                }
+                return Encoding.UTF8.GetString(memory.ToArray()).Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries);
+            };
+            string[] lines = export();
 
             Assert.EndsWith("export.scpm", lines[0]);
             // a header line, seven property lines, then one line per value
@@ -243,6 +247,17 @@ namespace ZenraVex.Tests
             Assert.Equal("Channel no." + separator + "Channel A1" + separator + separator, lines[6]);
             Assert.EndsWith(separator + 1.25.ToString("f3"), lines[8]);
             Assert.EndsWith(separator + 6.25.ToString("f3"), lines[12]);
+
+            // a channel sampled five times slower has a value every fifth row, also when it has
+            // as many steps as the measurement has rows
+            Channel slow = new Channel();
+            slow.unit = "bar";
+            slow.interval = 500;
+            slow.actValues.Add(7.5);
+            ((MDIChild)m_main.MdiChildren[0]).measurementList.measurements[0].channels.Add(slow);
+            lines = export();
+            Assert.EndsWith(separator + 7.5.ToString("f3"), lines[8]);
+            Assert.EndsWith(separator + separator, lines[9]);
         }
 
         [Fact]

@@ -219,6 +219,27 @@ namespace ZenraVex.Tests
             Assert.Equal(6, analyse.Evaluate(Analyse.Type.eMean, channel));
             Assert.Equal(2, analyse.Evaluate(Analyse.Type.eDelayTime, channel));
             Assert.Equal(2, analyse.Evaluate(Analyse.Type.eGradient, channel));
+
+            // The integral follows the display unit: l/min shown in gpm is integrated per second.
+            channel.unit = "l/min";
+            string unit;
+            Assert.Equal(18 / 3.7855, channel.getIntegrateValue(1, 3, out unit, "gpm"), 3);
+            Assert.Equal("gpm " + StringLoader.getInstance().LoadString("KEY_UNIT_TIME_S"), unit);
+        }
+
+        [Fact]
+        public void SmpScalingLeavesTheDigitalMinAndMaxAsStored()
+        {
+            // Digital min and max values are stored unscaled, act values scaled.
+            Channel digital = new Channel();
+            digital.inputType = "D-IN";
+            digital.actValues.Add(20000);
+            digital.minValues.Add(1);
+            digital.maxValues.Add(1);
+            digital.ScaleSMPValues(0, 10);
+            Assert.Equal(10, digital.actValues[0]);
+            Assert.Equal(1, digital.minValues[0]);
+            Assert.Equal(1, digital.maxValues[0]);
         }
 
         [Fact]

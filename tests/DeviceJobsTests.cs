@@ -313,6 +313,17 @@ namespace ZenraVex.Tests
                 Assert.False(child.isOnlineMode);
                 Assert.InRange(ValueCount(child), 15, 40);
                 Assert.True(m_messages.Count == 0, string.Join(Environment.NewLine, m_messages));
+
+                // A project sequence whose project file is missing says so once and ends.
+                sequence.ProjectType = Sequence.SeqProjectType.eProjectMeasure;
+                sequence.ProjectFile = file + ".missing.scpd";
+                SerializationHelper.SerializeObject(sequence, file, true, false);
+                button.PerformClick();
+                Pump(() => Field<Sequence>(m_main, "m_ActiveSequence") == null);
+                Assert.Null(Field<Sequence>(m_main, "m_ActiveSequence"));
+                Pump(() => m_messages.Count > 0);
+                Assert.Single(m_messages);
+                Assert.Contains(".missing.scpd", m_messages[0]);
             }
             finally
             {

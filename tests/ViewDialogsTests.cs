@@ -149,6 +149,7 @@ namespace ZenraVex.Tests
                 Find<ComboBox>(d, "comboBoxDevice").SelectedIndex = (int)Sequence.SeqDeviceType.eSM;
                 Find<ComboBox>(d, "comboBoxView").SelectedIndex = (int)Sequence.SeqViewingType.eValueView;
                 Find<ComboBox>(d, "comboBoxIntervall").SelectedIndex = (int)Sequence.SeqIntervallType.eIntervallMeasure;
+                Find<CheckBox>(d, "checkBoxDay0").Checked = true;
                 Find<CheckBox>(d, "checkBoxDay4").Checked = true;
                 Find<NumericUpDown>(d, "numericUpDownStopTime").Value = 90;
                 Find<CheckBox>(d, "checkBoxAutoRepeat").Checked = true;
@@ -162,7 +163,7 @@ namespace ZenraVex.Tests
             Assert.Equal(Sequence.SeqDeviceType.eSM, sequence.DeviceType);
             Assert.Equal(Sequence.SeqViewingType.eValueView, sequence.ViewingType);
             Assert.Equal(Sequence.SeqIntervallType.eIntervallMeasure, sequence.IntervallType);
-            Assert.Equal(Sequence.SeqIntervallDaysType.eFriday, sequence.IntervallDays);
+            Assert.Equal(Sequence.SeqIntervallDaysType.eMonday | Sequence.SeqIntervallDaysType.eFriday, sequence.IntervallDays);
             Assert.Equal(90, sequence.StopTime);
 
             // saved and loaded as the sequence menu does it

@@ -182,6 +182,25 @@ namespace ZenraVex.Tests
             byZero.interval = 100;
             byZero.formula = "A1/(A2-A2)";
             Assert.False(DlgCalcChannelProperties.BuildChannel(m, byZero, 2, false, list.viewingOptions));
+
+            // Edited onto a channel sampled every 200 ms, a calculated channel takes that interval.
+            Channel slow = NewChannel("A2", "p2", "bar", 4);
+            slow.interval = 200;
+            Channel mix = NewChannel("A3", "Mix", "bar", 10, 20);
+            mix.formula = "A1";
+            using (DlgCalcChannelProperties edit = new DlgCalcChannelProperties(NewList(NewChannel("A1", "p1", "bar", 10, 20), slow, mix), mix))
+            {
+                edit.Shown += delegate
+                {
+                    edit.Controls.Find("textBoxFormula", true)[0].Text = "A2*2";
+                    ClickOK(edit);
+                    if (edit.Visible)
+                        edit.Close();
+                };
+                Assert.Equal(DialogResult.OK, edit.ShowDialog());
+            }
+            Assert.Equal(200, mix.interval);
+            Assert.Equal(new double[] { 8 }, mix.actValues.ToArray());
         }
 
         [Fact]
@@ -207,7 +226,10 @@ namespace ZenraVex.Tests
         [Fact]
         public void TableChannelIsAddedThroughOKByInterpolationAndGapsAreRefused()
         {
-            WithMainWindow(NewList(NewChannel("A1", "p1", "bar", 1, 2, 3, 4, 5), NewChannel("A2", "p2", "bar", 5, 4, 3, 2, 1)), (main, child) =>
+            // A2 is sampled every 200 ms: one value every second row.
+            Channel coarse = NewChannel("A2", "p2", "bar", 5, 3, 1);
+            coarse.interval = 200;
+            WithMainWindow(NewList(NewChannel("A1", "p1", "bar", 1, 2, 3, 4, 5), coarse), (main, child) =>
             {
                 bool refused = false;
                 RunInsertCommand(main, "insertChannelTabletoolStripMenuItem", dlg =>
@@ -219,7 +241,7 @@ namespace ZenraVex.Tests
                     for (int i = 0; i < 5; i++)
                     {
                         Assert.Equal(i + 1.0, double.Parse(grid[3 + i, 2].DisplayText));
-                        Assert.Equal(5.0 - i, double.Parse(grid[3 + i, 3].DisplayText));
+                        Assert.Equal(i % 2 == 0 ? (5.0 - i).ToString() : "", grid[3 + i, 3].DisplayText);
                         Assert.Equal("", grid[3 + i, 1].DisplayText);
                     }
 
@@ -229,6 +251,9 @@ namespace ZenraVex.Tests
                     Type(grid, 10.ToString());
                     Click(grid, 7, 1);
                     Type(grid, 30.ToString());
+                    // A2's value at 200 ms is its second sample
+                    Click(grid, 5, 3);
+                    Type(grid, 7.ToString());
                     Click(grid, 3, 0);
                     ClickOK(dlg);
                     Assert.True(refused);
@@ -246,6 +271,7 @@ namespace ZenraVex.Tests
                 Assert.Equal("A3", added.short_name);
                 Assert.Equal("TABLE", added.inputType);
                 Assert.Equal(new double[] { 10, 15, 20, 25, 30 }, added.actValues.ToArray());
+                Assert.Equal(new double[] { 5, 7, 1 }, child.measurementList.measurements[0].channels[1].actValues.ToArray());
             });
         }
 
@@ -301,6 +327,13 @@ namespace ZenraVex.Tests
                 Assert.Equal(30.0, ValueOf(Find<Label>(valueViews[0], "labelUnitValue").Text, "bar"));
                 Assert.Equal(150.0, ValueOf(Find<Label>(valueViews[1], "labelUnitValue").Text, "bar"));
                 Assert.Equal(1.0, ValueOf(Find<Label>(valueViews[2], "labelUnitValue").Text, "V"));
+
+                // A channel hidden later loses its bar and its number, which are freed.
+                above.viewingOptions.visible = false;
+                bars.updateView();
+                values.updateView();
+                Assert.True(barViews[1].IsDisposed);
+                Assert.True(valueViews[1].IsDisposed);
             }
         }
     }

@@ -855,7 +855,7 @@ namespace ZenraVex
                         int channelIteration = iteration / stepsPerIteration[i];
                         // Every channel occupies three columns (min, max, act); both branches must
                         // write the same number of separators so columns stay aligned across rows.
-                        if (stepsPerIteration[i] < maxIterations && (iteration % stepsPerIteration[i]) == 0)
+                        if (stepsPerIteration[i] < int.MaxValue && (iteration % stepsPerIteration[i]) == 0)
                         {
                             string destUnit = viewingOptions.getViewingUnit(measurement.channels[i]);
                             if (measurement.channels[i].minValues.Count > channelIteration)

@@ -437,7 +437,14 @@ namespace ZenraVex
                             }
                         }
                     }
-                    catch (System.Exception) { }
+                    catch (System.Exception ex)
+                    {
+                        // Without its project the sequence cannot run: it ends, as StartSequence
+                        // ends one that fails, so the timer does not retry on every tick.
+                        StopSequence();
+                        MessageBox.Show(ex.Message, StringLoader.getInstance().LoadString("KEY_APPLICATION_TITLE"));
+                        return;
+                    }
                 }
 
                 // Both checks are needed because the sequence path does not validate

@@ -564,8 +564,8 @@ namespace ZenraVex.DataClasses
             int ind_a = (int)((from - m_viewingOptions.timeOffset.TotalSeconds) / (m_interval / 1000));
             int ind_b = (int)((to - m_viewingOptions.timeOffset.TotalSeconds) / (m_interval / 1000));
             
-            // A unit containing "/min" is integrated per minute. Ten l/min over 60 s at a 100 ms
-            // interval gives 600 * 10 * 0.1 / 60 = 10, reported as "l".
+            // A display unit containing "/min" is integrated per minute. Ten l/min over 60 s at a
+            // 100 ms interval gives 600 * 10 * 0.1 / 60 = 10, reported as "l".
             double timeFactor = 60; // in Minuten umwandeln für die Berechnung vom Integralwert. Volt*Minuten reicht den meisten Leuten. Um es auf Sekunden wieder umzuwandeln wird die timefactor gleich 1 gesetzt wenn die Einheit z.B. °/s ist.
             if (vUnit.ToLower() == "rpm")
             {
@@ -574,7 +574,7 @@ namespace ZenraVex.DataClasses
             }
             else
             {
-                if (m_unit.ToLower().LastIndexOf("/min") > 0)
+                if (vUnit.ToLower().LastIndexOf("/min") > 0)
                 {
                     // The result unit is the display unit cut before its last "/min", so "l/min"
                     // gives "l".
@@ -1255,14 +1255,14 @@ namespace ZenraVex.DataClasses
                 {
                     m_actValues[i] = scale(m_actValues[i], d, o);
                 }
-                for (int i = 0; i < m_minValues.Count; i++)
-                {
-                    m_minValues[i] = scale(m_minValues[i], d, o);
-                }
-                // For digital inputs the max list is left as it is, which matches
-                // maxValuesSerializedSMP storing digital max values without scaling.
+                // For digital inputs the min and max lists are left as they are, which matches
+                // minValuesSerializedSMP and maxValuesSerializedSMP storing them without scaling.
                 if (!SMPInputDescription.IsDigital(inputType))
                 {
+                    for (int i = 0; i < m_minValues.Count; i++)
+                    {
+                        m_minValues[i] = scale(m_minValues[i], d, o);
+                    }
                     for (int i = 0; i < m_maxValues.Count; i++)
                     {
                         m_maxValues[i] = scale(m_maxValues[i], d, o);

@@ -81,6 +81,7 @@ namespace ZenraVex.DataClasses
         /// Flags enum: one bit per weekday, so several days combine with bitwise OR, for example
         /// Monday and Friday give 1 | 16 = 17.
         /// </summary>
+        [Flags]
         public enum SeqIntervallDaysType
         {
             eNone    = 0,

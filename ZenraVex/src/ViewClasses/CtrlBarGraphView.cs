@@ -43,7 +43,10 @@ namespace ZenraVex.ViewClasses
                 {
                     if (!m_channels.Contains(((IChannelView)c).channel) ||
                         !((IChannelView)c).channel.viewingOptions.visible)
+                    {
                         tableLayoutPanelBarGraph.Controls.Remove(c);
+                        c.Dispose();
+                    }
                 }
             }
 

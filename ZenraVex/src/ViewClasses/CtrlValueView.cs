@@ -94,6 +94,7 @@ namespace ZenraVex.ViewClasses
                     if (!m_channels.Contains(((IChannelView)ctrl).channel) || !((IChannelView)ctrl).channel.viewingOptions.visible)
                     {
                         flowLayoutPanelValues.Controls.Remove(ctrl);
+                        ctrl.Dispose();
                     }
 
                 }

@@ -1796,7 +1796,9 @@ namespace ZenraVex.ViewClasses
 				}
 				// update channel values
 				m_calcChannel.formula = calcChannel.formula;
-				// The edited channel takes over the newly built lists; no values are copied.
+				// The edited channel takes over the newly built lists and the interval they were
+				// built for; no values are copied.
+				m_calcChannel.interval = calcChannel.interval;
 				m_calcChannel.actValues = calcChannel.actValues;
 				m_calcChannel.minValues = calcChannel.minValues;
 				m_calcChannel.maxValues = calcChannel.maxValues;

@@ -543,10 +543,18 @@ namespace ZenraVex.ViewClasses
             try
             {
                 // A grid row maps to sample index row - HeaderCount + TopIndex; with TopIndex 40,
-                // row 5 writes index 42. The typed value is converted back from the viewing unit
-                // to the channel unit. Any failure, such as no matching list or an index out of
-                // range, leaves the list unchanged.
-                chValue[row - HeaderCount + TopIndex] = UnitConverter.convertValue(val, unitViewing, ch.unit);
+                // row 5 writes index 42. A channel sampled more coarsely holds one value per fact
+                // rows, as channelToView shows it, so the index is divided by fact, and a row
+                // between its values has none to write. The typed value is converted back from the
+                // viewing unit to the channel unit. Any failure, such as no matching list or an
+                // index out of range, leaves the list unchanged.
+                int fact = Math.Max(1, (int)(ch.interval / m_measurementListWork.measurements[comboBoxMeasure.SelectedIndex].interval));
+                int index = row - HeaderCount + TopIndex;
+                if (index % fact != 0)
+                {
+                    return;
+                }
+                chValue[index / fact] = UnitConverter.convertValue(val, unitViewing, ch.unit);
             }
             catch (Exception)
             {

@@ -342,7 +342,8 @@ namespace Seldelio.Comm.intern.ServiceMasterPlus
             PipeStream pipeBulkIn = m_device.PipeStreams[1];
             pipeBulkIn.ReadTimeout = timeout / 3;
 
-            // Single-byte path: on -1 it logs and returns normally, leaving data unchanged.
+            // Single-byte path: on -1 it logs and throws NativeException, as a failed chunk read
+            // below does.
             if (len == 1)
             {
                 n = pipeBulkIn.ReadByte();
@@ -350,7 +351,7 @@ namespace Seldelio.Comm.intern.ServiceMasterPlus
                 {
                     n = 0;
                     SimpleLogger.log.WriteLine("############ Read Byte Error #############");
-                    return;
+                    throw new NativeException(0, null);
                 }
                 else
                 {
@@ -412,10 +413,16 @@ namespace Seldelio.Comm.intern.ServiceMasterPlus
                         if (m_bytesSentCounter > CTS_CHECK_EVERY_NUMBER_OF_BYTES)
                         {
                             m_bytesSentCounter = 0;
-                            // Polls without limit: a 0 byte waits 200 ms and a failed read waits
-                            // 500 ms. Only a nonzero byte lets sending continue.
+                            // Polls until a nonzero byte comes: a 0 byte waits 200 ms and a
+                            // failed read waits 500 ms. After PIPE_LONG_READ_TIMEOUT ms without
+                            // one, as long as a read may wait, the device counts as lost.
+                            DateTime readyDeadline = DateTime.Now.AddMilliseconds(PIPE_LONG_READ_TIMEOUT);
                             do
                             {
+                                if (DateTime.Now > readyDeadline)
+                                {
+                                    throw new TimeoutException("device not ready");
+                                }
                                 p = receiveControlMSG(0x21, 0x20, 0x0000, 0x0000, 1);
                                 if ((p != null) && (p.Length > 0))
                                 {
